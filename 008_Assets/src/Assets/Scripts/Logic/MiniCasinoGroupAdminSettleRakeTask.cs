@@ -1,0 +1,134 @@
+using System;
+using System.Text;
+using libjingleCSharp.Source.XMLLite;
+using libjingleCSharp.Source.XMPP;
+using libjingleCSharp.Interfaces.XMLLite;
+using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
+using Poker.Structs;
+
+namespace Poker.Tasks {
+		public class MiniCasinoGroupAdminSettleRakeTask :XmppTask {
+		 
+
+			protected static readonly String NS_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE = @"teenpatti:iq:groupadminsettlerake";
+			protected static readonly QName QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_QUERY = new QName(true, NS_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE, "query");
+
+			protected static readonly QName QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_PLATFORM = new QName(true, NS_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE, "platform");
+			protected static readonly QName QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_VERSION = new QName(true, NS_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE, "version");
+			protected static readonly QName QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_ERROR = new QName(true, NS_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE, "error");
+			 
+			private XmlElement stanza_ = null;
+		   
+			private static int next_id = 0;
+			private String id_;
+
+			#region handlerfunc
+			public event EventHandler<GenericEventArgs1<MiniCasinoSettleRakeStruct>> OnGetAdminSettleRakeInfoSuccess;
+
+		    #endregion
+
+			public MiniCasinoGroupAdminSettleRakeTask(Task parent) : base(parent, HandlerLevel.HL_SINGLE) {
+				set_timeout_seconds(30);
+			}
+
+			protected override TaskState ProcessStart() {
+				if (SendStanza(stanza_) != XmppReturnStatus.XMPP_RETURN_OK) {
+					return TaskState.STATE_ERROR;
+				}
+
+				return TaskState.STATE_RESPONSE;
+			}
+
+			protected String NextId() {
+				StringBuilder sb = new StringBuilder("AdminSettleRake");
+				sb.Append(next_id++);
+				return sb.ToString();
+			}
+
+			protected override TaskState OnTimeout() {
+				return base.OnTimeout();
+			}
+
+			protected override TaskState ProcessResponse() {
+				XmlElement stanza = NextStanza();
+				if (stanza == null) {
+					return TaskState.STATE_BLOCKED;
+				}
+			
+				return TaskState.STATE_DONE;
+			}
+
+		  
+			public XmppReturnStatus adminSettleRake(string version, string platform, string group_id, Jid server) {
+				if (GetState() != TaskState.STATE_INIT) {
+					return XmppReturnStatus.XMPP_RETURN_BADSTATE;
+				}
+
+				id_ = NextId();
+
+				XmlElement iq = MakeIq(XmppConstants.STR_IQ_TYPE_SET, new Jid(group_id), id_);
+
+				XmlElement queryIq = new XmlElement(QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_QUERY, true);
+				XmlElement regVersion = new XmlElement(QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_VERSION);
+				XmlElement regPlatform = new XmlElement(QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_PLATFORM);
+				regVersion.AddText(version);
+				regPlatform.AddText(platform);
+				queryIq.AddElement(regVersion);
+				queryIq.AddElement(regPlatform);
+
+				iq.AddElement(queryIq);
+
+				stanza_ = iq;
+
+				return XmppReturnStatus.XMPP_RETURN_OK;
+			}
+
+			public override bool HandleStanza(XmlElement stanza) {
+				Jid search_any = XmppConstants.JID_EMPTY;
+
+
+				if (!MatchResponseIqFromArbitrary(stanza, search_any, id_)) {
+					return false;
+				}
+				QueueStanza(stanza);
+				ParseResponse(stanza);
+				return true;
+			}
+
+
+			protected void ParseResponse(XmlElement stanza) {
+				if (stanza != null) {
+
+					XmlElement regIq = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_QUERY);
+					if (!stanza.Name().Equals(XmppConstants.QN_IQ) || regIq == null) {
+						return;
+					}
+
+                    MiniCasinoSettleRakeStruct adminSettleRakeInfoStruct = new MiniCasinoSettleRakeStruct();
+                    
+					Jid from = new Jid(stanza.Attr(XmppConstants.QN_FROM));
+					adminSettleRakeInfoStruct.m_groupId = from.BareJid.Str();
+                   
+					FireAdminSettleRakeInfoReceived(adminSettleRakeInfoStruct);
+				}
+
+
+			}
+
+			
+            #region handlerexecutors
+            
+			protected virtual void FireAdminSettleRakeInfoReceived(MiniCasinoSettleRakeStruct adminSettleRakeInfoStruct) {
+				var handler = OnGetAdminSettleRakeInfoSuccess;
+				if (handler != null) {
+                    handler(this, new GenericEventArgs1<MiniCasinoSettleRakeStruct>(adminSettleRakeInfoStruct));
+				}
+			}
+
+
+            #endregion
+
+		}
+
+}

@@ -1,0 +1,2 @@
+public class WP8EventSubscription : GeneralEvents {
+}

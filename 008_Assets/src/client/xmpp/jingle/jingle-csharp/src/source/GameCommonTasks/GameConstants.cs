@@ -1,0 +1,9 @@
+namespace libjingleCSharp.Source.GameCommonTasks
+{
+    public class GameConstants
+    {
+        public GameConstants()
+        {
+        }
+    }
+}

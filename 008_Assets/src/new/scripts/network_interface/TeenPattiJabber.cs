@@ -1,0 +1,66 @@
+using System;
+using TeenPatti.Structs;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
+using libjingleCSharp.Source.XMPP;
+using libjingleCSharp.Source.Config;
+
+namespace TeenPatti.NetworkInterface
+{
+    partial class TeenPattiJabber : libjingleCSharp.Source.engine.Jabber
+    {
+
+        private void WithdrawMoneySuccess(object sender, GenericEventArgs1<string> e)
+        {
+            EventHandler<GenericEventArgs1<string>> temp = OnWithdrawMoneySuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void WithdrawMoneyError(object sender, GenericEventArgs1<string> e)
+        {
+            EventHandler<GenericEventArgs1<string>> temp = OnWithdrawMoneyError;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void SetBetSuccess(object sender, GenericEventArgs1<SetBetResult> e)
+        {
+            EventHandler<GenericEventArgs1<SetBetResult>> temp = OnSetBetSuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void SetBetError(object sender, GenericEventArgs1<string> e)
+        {
+            EventHandler<GenericEventArgs1<string>> temp = OnSetBetError;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void ClearNotificationsSuccess(object sender, GenericEventArgs1<string> e)
+        {
+            EventHandler<GenericEventArgs1<string>> temp = OnClearNotificationsSuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void ClearNotificationsError(object sender, GenericEventArgs1<string> e)
+        {
+            EventHandler<GenericEventArgs1<string>> temp = OnClearNotificationsError;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using libjingleCSharp.Source.XMPP;
+
+namespace libjingleCSharp.Interfaces.XMPP
+{
+    public interface XmppPumpNotify
+    {
+        void OnStateChange(XmppState state);
+    }
+}

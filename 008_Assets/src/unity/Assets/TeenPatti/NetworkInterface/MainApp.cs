@@ -1,0 +1,1196 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+using TeenPatti.Structs;
+using TeenPatti.Utils;
+using System.ComponentModel;
+using TeenPatti;
+using TeenPatti.NetworkInterface;
+using TeenPatti.GameData;
+using TeenPatti.Helpers;
+using Prime31;
+using TeenPatti.jabber;
+using libjingleCSharp.Source.XMPP;
+using libjingleCSharp.Source.engine;
+using Poker.Structs;
+using Social;
+using Facebook;
+using GooglePlayGames;
+using Ice;
+
+namespace TeenPatti.NetworkInterface
+{
+	public sealed partial class MainApp : MonoBehaviour, INotifyPropertyChanged
+	{	
+		internal void Update()
+		{
+			lock (m_jabberMessagesQueue)
+			{
+				if (m_jabberMessagesQueue.Count < 1)
+					return;
+
+				JabberEvent jabberEvent = m_jabberMessagesQueue.Dequeue();
+				object[] retVal = (object[])jabberEvent.parameters[0];
+				CallbackMessages callBackType = (CallbackMessages)retVal[0];
+
+				switch (callBackType)
+				{
+				case CallbackMessages.MSG_EXCEPTION:
+				{
+					Exception e = (Exception)retVal[1];
+					HandleException(e);
+				}
+					break;
+				case CallbackMessages.MSG_TRY_LOGIN:
+				{
+					XmppState state = m_jabber.GetJabberState ();
+					if(state == XmppState.STATE_CLOSED || state == XmppState.STATE_INIT)
+					DoLogin ();
+
+					m_loginRetryTimer.Stop ();
+				}
+					break;
+				case CallbackMessages.MSG_LOGGEDIN:
+				{
+					HandleLoggedIn();
+				}
+					break;
+				case CallbackMessages.MSG_STATE_CHANGE:
+				{
+					HandleStateChange();
+				}
+					break;
+				case CallbackMessages.MSG_LOGGEDOUT:
+				{
+					XmppError error = (XmppError)retVal[1];
+					int serverLogout = (int)retVal[2];
+					bool firstTime = (bool)retVal[3];
+					HandleLoggedOut(error, serverLogout, firstTime);
+				}
+					break;
+
+				case CallbackMessages.MSG_MESSAGE_RECEIVED:
+				{
+					libjingleCSharp.Source.talk_base.TalkEventArgs.MessageEventArgs args = (libjingleCSharp.Source.talk_base.TalkEventArgs.MessageEventArgs)retVal[1];					
+					HandleMessageReceived(args.jid, args.text, args.delayed, args.delay, args.type);
+				}
+					break;
+				case CallbackMessages.MSG_FRIEND_LIST:
+				{
+					List<FriendInfo> friends = (List<FriendInfo>)retVal[1];
+					bool shouldFetchVCard = (bool)retVal[2];
+					HandleFriendList(friends, shouldFetchVCard);
+				}
+					break;
+
+				case CallbackMessages.MSG_SET_VCARD:
+				{
+					VCardInfoStrt vcardInfo = (VCardInfoStrt)retVal[1];
+					HandleSetVCard(vcardInfo);
+				}
+					break;
+
+				case CallbackMessages.MSG_FRIEND_VCARD:
+				{
+					string jid = (string)retVal[1];
+					string externImgURL = (string)retVal[2];
+					string country = (string)retVal[3];
+					byte[] imgData = (byte[])retVal[4];
+					
+					HandleFriendVCard(jid, externImgURL, country, imgData, false);
+				}
+					break;
+				case CallbackMessages.MSG_FRIEND_VCARD_ERROR:
+				{
+					string externImgURL = (string)retVal[1];
+					string country = (string)retVal[2];
+					string jid = (string)retVal[3];
+					HandleFriendVCardError(externImgURL, country, jid);
+				}
+					break;
+				case CallbackMessages.MSG_ADMIN_MESSAGE:
+				{
+					AdminMessageStruct message = (AdminMessageStruct)retVal[1];
+					HandleAdminMessage(message);
+				}
+					break;
+
+				case CallbackMessages.MSG_INVITE_CODE_MESSAGE:
+				{
+					RedeemCouponInfoStruct message = (RedeemCouponInfoStruct)retVal[1];
+					HandleInviteCodeMessage(message);
+				}
+					break;
+
+				case CallbackMessages.MSG_ACTIVE_TABLES:
+				{
+					libjingleCSharp.Source.XMPP.Jid clubJid = (libjingleCSharp.Source.XMPP.Jid)retVal[1];
+					HandleActiveTableRetrieved(clubJid);
+				}
+					break;
+
+				case CallbackMessages.MSG_ACTIVE_TABLES_ERROR:
+				{
+					string msg = 	(string)retVal[1];
+					HandleActiveTableRetrieveError(msg);
+				}
+					break;
+				case CallbackMessages.MSG_PROMOTIONAL_GAMES_SUCCESS:
+				{
+					List<PromotionalGame> promoGames = (List<PromotionalGame>)retVal[1];
+					HandlePromotionGamesSuccess(promoGames);
+				}
+					break;
+				case CallbackMessages.MSG_PROMOTIONAL_GAMES_ERROR:
+				{
+					string msg = (string)retVal[1];
+					HandlePromotionGamesError(msg);
+				}
+					break;
+				case CallbackMessages.MSG_GET_PDMS_LIST_SUCCESS:
+				{
+					List<string> pdms = (List<string>)retVal[1];
+					HandlePdmsList(pdms);
+				}
+					break;
+				case CallbackMessages.MSG_GET_PDMS_LIST_ERROR:
+				{
+					string msg = (string)retVal[1];
+					HandlePdmsListError(msg);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_TABLE_SUCCESS:
+				{
+					string tableId = (string)retVal[1];	
+					HandleJoinTableSuccess(tableId);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_TABLE_ERROR:
+				{
+					string reason = (string)retVal[1];
+					bool quick = (bool)retVal[2];
+					HandleJoinTableError (reason, quick);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_PREMIUM_TABLE_SUCCESS:
+				{
+					string tableId = (string)retVal[1];	
+					HandleJoinPremiumTableSuccess(tableId);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_PREMIUM_TABLE_ERROR:
+				{
+					string reason = (string)retVal[1];
+					bool quick = (bool)retVal[2];
+					HandleJoinPremiumTableError (reason, quick);
+				}
+					break;
+				case CallbackMessages.MSG_REJOIN_TABLE_SUCCESS:
+				{
+					libjingleCSharp.Source.XMPP.Jid tableJid = (libjingleCSharp.Source.XMPP.Jid)retVal[1];
+					bool isSilent = (bool)retVal[2];
+					HandleRejoinTableSuccess (tableJid, isSilent);
+				}
+					break;
+				case CallbackMessages.MSG_REJOIN_TABLE_ERROR:
+				{
+					libjingleCSharp.Source.XMPP.Jid tableJid = (libjingleCSharp.Source.XMPP.Jid)retVal[1];
+					bool isSilent = (bool)retVal[2];
+					string msg = (string)retVal[3];
+					HandleRejoinTableError (tableJid, isSilent, msg);
+				}
+					break;
+				case CallbackMessages.MSG_CREATE_TABLE_SUCCESS:
+				{
+					TableData tableData = (TableData)retVal[1];	
+					HandleCreateTableSuccess(tableData);
+				}
+					break;
+				case CallbackMessages.MSG_CREATE_TABLE_ERROR:
+				{
+					string reason = (string)retVal[1];	
+					bool showAlert = (bool)retVal[2];
+					HandleCreateTableError (reason, showAlert);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_TOURNAMENT_SUCCESS:
+				{
+					string chatRoomPath = (string)retVal[1];
+					string tournamentGamePath = (string)retVal[2];
+					HandleJoinTournamentSuccess(chatRoomPath, tournamentGamePath);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_TOURNAMENT_ERROR:
+				{
+					string reason = (string)retVal[1];	
+					HandleJoinTournamentError(reason);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_6PATTI_TOURNAMENT_SUCCESS:
+				{
+					string tableId = (string)retVal[1];
+					string tournamentId = (string)retVal[2];
+					HandleJoin6PattiTournamentSuccess(tableId, tournamentId);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_6PATTI_TOURNAMENT_ERROR:
+				{
+					string reason = (string)retVal[1];	
+					HandleJoin6PattiTournamentError(reason);
+				}					
+					break;	
+				case CallbackMessages.MSG_TOURNAMENT_INFO:
+                {
+					TournamentInfoStruct st = (TournamentInfoStruct)retVal[1];
+                    HandleTournamentInfo(st);
+                }                    
+                    break;	
+				case CallbackMessages.MSG_GET_VARIATION_MODES_SUCCESS:
+				{
+					List<Variation> variations = (List<Variation>)retVal[1];
+					HandleVariationListSuccess(variations);
+				}
+					break;	
+					
+					case CallbackMessages.MSG_REDEEM_CODE_ERROR:
+                    {
+                        string msg = (string)retVal[1];
+                        HandleRedeemCodeError(msg);
+                    }
+                        break;
+					case CallbackMessages.MSG_REDEEM_CODE_SUCCESS:
+                    {
+                        HandleRedeemCodeSuccess();
+                    }
+					break;					
+				case CallbackMessages.MSG_GET_VARIATION_MODES_ERROR:
+
+				{
+					string msg = (string)retVal[1];
+					HandleVariationListError(msg);
+				}
+					break;	
+				case CallbackMessages.MSG_JOIN_VARIATION_SUCCESS:
+				{
+					HandleJoinVariationTableSuccess();
+				}
+					break;	
+				case CallbackMessages.MSG_JOIN_VARIATION_ERROR:
+				{
+					string reason = (string)retVal[1];
+					bool quick = (bool)retVal[2];
+					HandleJoinVariationTableError (reason, quick);
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_PREMIUM_VARIATION_SUCCESS:
+				{
+					HandleJoinVariationTableSuccess();
+				}
+					break;
+				case CallbackMessages.MSG_JOIN_PREMIUM_VARIATION_ERROR:
+				{
+					string reason = (string)retVal[1];
+					bool quick = (bool)retVal[2];
+					HandleJoinVariationTableError (reason, quick);
+				}
+					break;
+				case CallbackMessages.MSG_SELECT_VARIATION_SUCCESS:
+				{
+					string variationType = (string)retVal[1];
+					HandleSelectVariationSuccess(variationType);
+				}
+					break;
+				case CallbackMessages.MSG_SELECT_VARIATION_ERROR:
+				{
+					string tableId = (string)retVal[1];	
+					HandleSelectVariationError(tableId);
+				}
+					break;
+				case CallbackMessages.MSG_CHOOSE_VARIATION_RECEIVED:
+				{
+					ChooseVariationStruct vars = (ChooseVariationStruct)retVal[1];
+					HandleChooseVariation(vars);
+				}
+					break;
+				case CallbackMessages.MSG_BUTTON_ORDER_RECEIVED:
+				{
+					List<TeenPattiButtonsOrderStruct> buttonOrders = (List<TeenPattiButtonsOrderStruct>)retVal[1];
+					HandleButtonOrderReceived(buttonOrders);
+				}
+					break;
+				case CallbackMessages.MSG_VARIATION_SELECTION_RECEIVED:
+				{
+					SelectedVariation vars = (SelectedVariation)retVal[1];
+					HandleVariationSelected(vars);
+				}
+					break;
+				case CallbackMessages.MSG_PAYMENT_SUCCESS:
+				{
+					string id = (string)retVal[1];
+					HandlePaymentSuccess(id);
+				}
+					break;
+				case CallbackMessages.MSG_PAYMENT_ERROR:
+				{
+					string id = (string)retVal[1];
+					string methodId = (string)retVal[2];
+					string reason = (string)retVal[3];
+					
+					HandlePaymentError(id, methodId, reason);
+				}
+					break;									
+				case CallbackMessages.MSG_LEADER_PLAYER_RECEIVED:
+				{
+					string jid = (string)retVal[1];
+					string clubJid = (string)retVal[2];
+					HandleLeaderPlayerReceived(jid, clubJid);
+				}
+					break;	
+				case CallbackMessages.MSG_FRIEND_INVITATION_RECEIVED:
+				{
+					string friendJid = (string)retVal[1];
+					string senderJid = (string)retVal[2];
+					string senderName = (string)retVal[3];
+					string uniqueId = (string)retVal[4];
+					bool flag = (bool)retVal[5];
+					HandleFriendInvitationReceived(friendJid, senderJid, senderName, uniqueId, flag);
+				}
+					break;
+				case CallbackMessages.MSG_PLAYER_BET_RECEIVED:
+				{
+					TeenPattiBetInfoStruct playerBetInfo = (TeenPattiBetInfoStruct)retVal[1];
+					HandlePlayerBetReceived(playerBetInfo);
+				}		
+					break;
+				case CallbackMessages.MSG_PLAYER_TURN_RECEIVED:
+				{
+					TeenPattiPlayerTurnStruct playerTurnStruct = (TeenPattiPlayerTurnStruct)retVal[1];
+					HandlePlayerTurn(playerTurnStruct);
+				}
+					break;
+				case CallbackMessages.MSG_MONEY_DISTRIBUTION_RECEIVED:
+				{
+				}
+					break;
+				case CallbackMessages.MSG_FORCE_BET_RECEIVED:
+				{
+					BetInfo bi = (BetInfo)retVal[1];
+					handleForceBet(bi);
+				}
+					break;
+				case CallbackMessages.MSG_PLAYER_MONEY_UPDATE_RECEIVED:
+				{
+					PlayerInfoData data = (PlayerInfoData)retVal[1];	
+					HandlePlayerMoneyUpdate(data);
+				}
+					break;
+				case CallbackMessages.MSG_TABLE_INFORMATION_RECEIVED:
+				{
+					TeenPattiTableInfoStruct tableInfo = (TeenPattiTableInfoStruct)retVal[1];	
+					HandleTableInformationReceived(tableInfo);
+				}
+					break;
+				case CallbackMessages.MSG_TABLE_LEAVE_RECEIVED:
+				{
+					string playerID = (string)retVal[1];
+					string name = (string)retVal[2];
+					HandlePlayerLeaveReceived(playerID, name);
+				}
+					break;
+				case CallbackMessages.MSG_TABLE_SEAT_UPDATE_RECEIVED:
+				{
+					string playerID = (string)retVal[1];	
+					SeatInfoStruct st = (SeatInfoStruct)retVal[2];	
+					bool wasPreviouslyVisible = (bool)retVal[3];
+					HandleTableSeatUpdate(playerID, st, wasPreviouslyVisible);
+				}
+					break;
+				case CallbackMessages.MSG_BOOT_RECEIVED:
+				{
+					string name = (string)retVal[1];	
+					string id = (string)retVal[2];	
+					string profileURL = (string)retVal[3];	
+					List<string> bootUsersList = (List<string>)retVal[4];
+					HandleBootReceived(name, id, profileURL, bootUsersList);
+				}
+					break;
+				case CallbackMessages.MSG_SIX_CARD_RECEIVED:
+				{
+					TeenPatti.Structs.SixCardInfo teenPattiDetailInfo = (TeenPatti.Structs.SixCardInfo)retVal[1];
+					HandleSixCardReceived(teenPattiDetailInfo);
+				}		
+					break;
+				case CallbackMessages.MSG_CARDS_SEEN_RECEIVED:
+				{
+					string id = (string)retVal[1];
+					string name = (string)retVal[2];
+					List<string> cards = (List<string>)retVal[3];
+					int isBlind = (int)retVal[4];
+					int betAmount  = (int)retVal[5];
+					int maxbet = (int)retVal[6];
+					ShowSideShowState state = (ShowSideShowState)retVal[7];
+					HandleCardsSeendReceived(id, name, cards, isBlind, betAmount, maxbet, state);
+				}
+					break;
+				case CallbackMessages.MSG_SHOW_RECEIVED:
+				{
+					string id = (string)retVal[1];
+					string cardOne = (string)retVal[2];
+					string cardTwo = (string)retVal[3];
+					string cardThree = (string)retVal[4];
+					
+					HandleShowReceived(id, cardOne, cardTwo, cardThree);
+				}		
+					break;
+				case CallbackMessages.MSG_SIDE_SHOW_RECEIVED:
+				{
+					string id = (string)retVal[1];
+					string cardOne = (string)retVal[2];
+					string cardTwo = (string)retVal[3];
+					string cardThree = (string)retVal[4];
+					long timeOut = (long)retVal[5];
+					HandleSideShowReceived(id, cardOne, cardTwo, cardThree, timeOut);
+				}		
+					break;
+				case CallbackMessages.MSG_SIDE_SHOW_REPLY_RECEIVED:
+				{
+					string id = (string)retVal[1];
+					string cardOne = (string)retVal[2];
+					string cardTwo = (string)retVal[3];
+					bool accepted = (bool)retVal[4];
+					
+					HandleSideShowReplyReceived(id, cardOne, cardTwo, accepted);
+				}
+					break;
+				case CallbackMessages.MSG_SIDE_SHOW_RESULT_RECEIVED:
+				{
+					TeenPattiResultStruct sideShowResult = (TeenPattiResultStruct)retVal[1];
+					HandleSideShowResultReceived(sideShowResult);
+				}
+					break;
+				case CallbackMessages.MSG_WINNER_RECEIVED:
+				{
+					TeenPattiResultStruct result = (TeenPattiResultStruct)retVal[1];
+					HandleWinnerReceived(result);
+				}
+					break;
+				case CallbackMessages.MSG_DEALER_MESSAGE_RECEIVED:
+				{
+					GameDealerInfo dealerinfo = (GameDealerInfo)retVal[1];
+					HandleDealerMessage(dealerinfo);
+				}
+					break;
+				case CallbackMessages.MSG_CHANGE_DEALER_RECEIVED:
+				{
+					GameDealerInfo newDealerinfo = (GameDealerInfo)retVal[1];
+					HandleChangeDealerReceived(newDealerinfo);
+				}
+					break;
+				case CallbackMessages.MSG_TIP_DEALER_RECEIVED:
+				{
+					GameDealerInfo tipDealerData = (GameDealerInfo)retVal[1];
+					HandleTipDealerReceived(tipDealerData);
+				}
+					break;
+				case CallbackMessages.MSG_DISTRIBUTE_CARDS_RECEIVED:
+				{
+					DistributeCards distributeCardData = (DistributeCards)retVal[1];
+					HandleDistributeCardsReceived(distributeCardData);
+					break;
+				}
+				case CallbackMessages.MSG_PLAYER_TURN_UPDATE_RECEIVED:
+				{	
+					TeenPattiPlayerTurnStruct playerTurnStruct = (TeenPattiPlayerTurnStruct)retVal[1];
+					HandlePlayerTurnUpdateReceived(playerTurnStruct);
+					break;
+				}
+					case CallbackMessages.MSG_TABLE_PLAYER_MONEY_UPDATE_RECEIVED:
+				{	
+					Debug.LogError("inside mainapp case=======================");
+					string id = (string)retVal[1];
+					string pocket = (string)retVal[2];
+					string onTable = (string)retVal[3];
+					string bankAc = (string)retVal[4];
+					HandleTablePlayerMoneyUpdateReceived(id, pocket, onTable, bankAc);
+					break;
+				}
+					
+				case CallbackMessages.MSG_GROUP_MONEY_UPDATE_RECEIVED:
+				{	
+					Debug.LogError("inside mainapp case=======================");
+					MiniCasinoGroupInformationUpdateStruct  miniCasinoGroupInformationUpdate = (MiniCasinoGroupInformationUpdateStruct)retVal[1];
+					HandleGroupMoneyUpdateReceived (miniCasinoGroupInformationUpdate);
+					break;
+				}
+
+				case CallbackMessages.MSG_LEADER_BOARD_FRIEND_INFO_SUCCESS:
+				{
+					PlayerTableInfo playerTableInfo = (PlayerTableInfo)retVal[1];
+					HandlePlayerLeaderBoardInfo ( playerTableInfo);
+					break;
+				}
+			case CallbackMessages.MSG_CASINO_ADMIN_GROUP_INFO_SUCCESS:
+				{
+					miniCasinoAdminInfoStruct miniAdminGroupInfo = (miniCasinoAdminInfoStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_GROUP_INFO_SUCCESS");
+					HandleCasinoAdminGroupInfo(miniAdminGroupInfo);
+					break;
+				}
+
+						case CallbackMessages.MSG_CASINO_ADMIN_GROUP_COUPON_CODE_INFO_SUCCESS:
+				{
+					MiniCasinoAdminAllUsersInviteInfoStruct miniGameGroupCouponInfoStruct = (MiniCasinoAdminAllUsersInviteInfoStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_GROUP_COUPON_CODE_INFO_SUCCESS");
+					HandleCasinoAdminGroupCouponCodeInfo(miniGameGroupCouponInfoStruct);
+					break;
+				}
+			case CallbackMessages.MSG_CASINO_ADMIN_REGENERATE_COUPON_CODE_INFO_SUCCESS:
+				{
+					MiniCasinoRegenerateCouponStruct miniCasinoRegenerateCouponInfo = (MiniCasinoRegenerateCouponStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_GROUP_COUPON_CODE_INFO_SUCCESS");
+					HandleCasinoAdminRegenerateCouponCodeInfo(miniCasinoRegenerateCouponInfo);
+					break;
+				}
+	case CallbackMessages.MSG_CASINO_ADMIN_BLOCK_USER_INFO_SUCCESS:
+				{
+					MiniCasinoGroupAdminBlockUserStruct miniCasinoGroupBlockUser = (MiniCasinoGroupAdminBlockUserStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_BLOCK_USER_INFO_SUCCESS");
+					HandleCasinoBlockUserInfo(miniCasinoGroupBlockUser);
+					break;
+				}
+	case CallbackMessages.MSG_CASINO_ADMIN_UNBLOCK_USER_INFO_SUCCESS:
+				{
+					MiniCasinoGroupAdminBlockUserStruct miniCasinoGroupUnBlockUser = (MiniCasinoGroupAdminBlockUserStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_UNBLOCK_USER_INFO_SUCCESS");
+					HandleCasinoUnBlockUserInfo(miniCasinoGroupUnBlockUser);
+					break;
+				}
+	case CallbackMessages.MSG_CASINO_ADMIN_SETTLE_USER_CREDIT_USED_INFO_SUCCESS:
+				{
+					MiniCasinoSettleCreditUsedStruct settleGroupUser = (MiniCasinoSettleCreditUsedStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_UNBLOCK_USER_INFO_SUCCESS");
+					HandleCasinoSettleUserInfo(settleGroupUser);
+					break;
+				}
+		    case CallbackMessages.MSG_CASINO_ADMIN_ADD_GROUP_BAL_INFO_SUCCESS:
+				{
+					MiniCasinoUpdateGroupBalance miniCasinoInfo = (MiniCasinoUpdateGroupBalance)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_ADD_GROUP_BAL_INFO_SUCCESS");
+					HandleCasinoAdminAddGroupBalInfo(miniCasinoInfo);
+					break;
+				}
+			case CallbackMessages.MSG_CASINO_ADMIN_ADD_USER_BAL_INFO_SUCCESS:
+				{
+					MiniCasinoUpdateUserBalance miniTeenPattiUserBalance = (MiniCasinoUpdateUserBalance)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_ADD_USER_BAL_INFO_SUCCESS");
+					HandleCasinoAdminAddUserBalInfo (miniTeenPattiUserBalance);
+					break;
+				}
+				case CallbackMessages.MSG_CASINO_ADMIN_ADD_USER_SEAT_INFO_SUCCESS:
+				{
+					MiniCasinoUpdateUserSeats miniTeenPattiUserBalance = (MiniCasinoUpdateUserSeats)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_ADD_USER_SEAT_INFO_SUCCESS");
+					HandleCasinoAdminAddUserSeatInfo (miniTeenPattiUserBalance);
+					break;
+				}
+			case CallbackMessages.MSG_CASINO_ADMIN_ADD_USER_CREDIT_LIMIT_INFO_SUCCESS:
+				{
+					MiniCasinoUpdateCreditLimitStruct updateLimitInfo = (MiniCasinoUpdateCreditLimitStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_ADD_USER_BAL_INFO_SUCCESS");
+					HandleCasinoAdminAddUserCreditLimitInfo(updateLimitInfo);
+					break;
+				}
+			case CallbackMessages.MSG_CASINO_ADMIN_SETTLE_RAKE_INFO_SUCCESS:
+				{
+					MiniCasinoSettleRakeStruct rakeInfo = (MiniCasinoSettleRakeStruct)retVal[1];
+					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_ADD_USER_BAL_INFO_SUCCESS");
+					HandleCasinoAdminSettleRakeInfo(rakeInfo);
+					break;
+				}
+				case CallbackMessages.MSG_CASINO_USER_GROUP_INFO_SUCCESS:
+				{
+					MiniCasinoUserInfoVectorStruct userGroupInformation = (MiniCasinoUserInfoVectorStruct)retVal[1];
+					HandleCasinoUserGroupInfo(userGroupInformation);
+					break;
+				}
+		case CallbackMessages.MSG_CREATE_GROUP_INFO_SUCCESS:
+				{
+					{
+						string versionCode = DeviceHelper.GetApplicationVersion();
+						string packagename = "teenpattiliveandroid";
+						string groups = "all_groups";
+						getAdminGroupInfo (versionCode, packagename, groups, String.Empty);
+						Util.ShowSceneLoadingDialog ("Preparing Casino...");
+					}
+					break;
+			}
+				case CallbackMessages.MSG_DEALER_STORE_ITEMS_RETRIEVE_SUCCESS:
+				{
+					GameDealerStoreStruct gameDealerStore = (GameDealerStoreStruct)retVal[1];
+					HandleDealerStoreItemSuccess (gameDealerStore);
+				}
+					break;
+
+				case CallbackMessages.MSG_DEALER_STORE_HASH_SUCCESS:
+				{
+					string hash = (string)retVal[1];
+					HandleDealerStoreHash(hash);
+				}
+					break;
+
+				case CallbackMessages.MSG_CHAT_ACTION_ERROR:
+				{
+					GameChatActionStruct chatInfo = (GameChatActionStruct)retVal[1];
+					HandleGameChatActionError(chatInfo);
+					break;
+				}
+				case CallbackMessages.MSG_CHAT_ACTION_SUCCESS:
+				{
+					GameChatActionStruct chatInfo = (GameChatActionStruct)retVal[1];
+					HandleGameChatActionSuccess(chatInfo);
+					break;
+				}
+				case CallbackMessages.MSG_CHANGE_DEALER_SUCCESS:
+				{
+					string dealerid= (string)retVal[1];
+					string name = (string)retVal[2];
+					HandleChangeDealerSuccess(dealerid, name);
+				}
+					break;
+
+				case CallbackMessages.MSG_CHANGE_DEALER_ERROR:
+				{
+					string dealerid= (string)retVal[1];
+					string name = (string)retVal[2];
+					string reason = (string)retVal[3];
+					HandleChangeDealerError(dealerid, name, reason);
+				}
+					break;
+
+				case CallbackMessages.MSG_TIP_DEALER_SUCCESS:
+				{
+					GameDealerInfo gameDealerInfo= (GameDealerInfo)retVal[1];
+					HandleTipToDealerSuccess(gameDealerInfo);
+				}
+					break;
+
+				case CallbackMessages.MSG_TIP_DEALER_ERROR:
+				{
+					GameDealerInfo gameDealerInfo= (GameDealerInfo)retVal[1];
+					HandleTipToDealerError(gameDealerInfo);
+				}
+					break;
+
+				case CallbackMessages.MSG_INVITATION_LIST_ERROR:
+				{
+					HandleInvitationListRetrieveError();
+				}
+					break;
+				case CallbackMessages.MSG_INVITATION_LIST_SUCCESS:
+				{
+					List<GameInvitationData> vect = (List<GameInvitationData>)retVal[1];
+					foreach(GameInvitationData data in vect)
+					{
+						m_gameInvitationList.Add(data);				
+					}
+					HandleInvitationListRetrieved();
+				}
+					break;
+
+				case CallbackMessages.MSG_PLAYER_INFO_SUCCESS:
+				{
+					GetPlayerInfoTaskData ds = (GetPlayerInfoTaskData)retVal[1];
+					HandlePlayerInfoSuccess(ds);
+				}
+					break;
+
+				case CallbackMessages.MSG_PLAYER_INFO_ERROR:
+				{
+					GetPlayerInfoTaskData ds = (GetPlayerInfoTaskData)retVal[1];
+					HandlePlayerInfoError(ds);
+				}                    
+					break;
+
+				case CallbackMessages.MSG_LEADER_BOARD_SUCCESS:
+				{
+					LeaderboardItemInfoList items  = (LeaderboardItemInfoList)retVal[1];
+					HandleLeaderBoardSuccess(items);	
+				}
+					break;
+
+				case CallbackMessages.MSG_LEADER_BOARD_ERROR:
+				{
+					string msg = (string)retVal[1];	
+					HandleLeaderBoardError(msg);	
+				}
+					break;
+				case CallbackMessages.MSG_LEVEL_LIST_SUCCESS:
+				{
+					List<TeenPattiLevelStruct> lists = (List<TeenPattiLevelStruct>)retVal[1];	
+					HandleTableLevelListSuccess(lists);	
+				}
+					break;
+
+				case CallbackMessages.MSG_LEVEL_LIST_ERROR:
+				{
+					string msg = (string)retVal[1];	
+					HandleTableLevelListError(msg);	
+				}
+					break;
+
+				case CallbackMessages.MSG_GAMESTUFF_SUCCESS:
+				{
+					GameStuffData data = (GameStuffData)retVal[1];
+					HandleGameStuffSuccess(data);
+				}
+					break;
+
+				case CallbackMessages.MSG_GAMESTUFF_ERROR:
+				{
+					string data = (string)retVal[1];
+					HandleGameStuffError(data);
+				}                    
+				break;
+			case CallbackMessages.MSG_REDEEM_DIAMONDS_SUCCESS:
+                    {
+                        string data = (string)retVal[1];
+                        string messageId = (string)retVal[2];
+                        HandleRedeemDiamondSuccess(data, messageId);
+                    }
+                    break;
+                case CallbackMessages.MSG_REDEEM_DIAMONDS_ERROR:
+                    {
+                        string msg = (string)retVal[1];
+                        string messageId = (string)retVal[2];
+                        HandleRedeemDiamondError(msg, messageId);
+                    }
+                    break;
+
+				case CallbackMessages.MSG_BET_SUCCESS:
+				{
+					BetInfo data = (BetInfo)retVal[1];
+					bool isFirst = (bool)retVal[2];
+					HandlePlayerBetSuccess (data, isFirst);
+				}
+					break;
+				case CallbackMessages.MSG_BET_ERROR:
+				{
+					BetInfo data = (BetInfo)retVal[1];
+					HandlePlayerBetError (data);
+				}
+					break;
+				case CallbackMessages.MSG_USE_CREDIT_SUCCESS:
+				{
+					MiniCasinoUseCreditLimitStruct miCsData = (MiniCasinoUseCreditLimitStruct)retVal[1];
+					HandlePlayerUseCreditSuccess (miCsData);
+				}
+					break;
+				case CallbackMessages.MSG_USE_CREDIT_ERROR:
+				{
+					string jid = (string)retVal[1];
+					HandlePlayerUseCreditError (jid);
+				}
+					break;
+				case CallbackMessages.MSG_LEAVE_SUCCESS:
+				{
+					string jid = (string)retVal[1];
+					HandleLeaveTableSuccess (jid);
+				}
+					break;
+				case CallbackMessages.MSG_LEAVE_ERROR:
+				{
+					string msg = (string)retVal[1];
+					HandleLeaveTableError(msg);
+				}
+					break;
+				case CallbackMessages.MSG_STAND_UP_SUCCESS:
+				{
+					string id = (string)retVal[1];
+					bool sendThankYouMsg = (bool)retVal[2];
+					HandleStandUpSuccess(id, sendThankYouMsg );
+				}
+					break;
+				case CallbackMessages.MSG_STAND_UP_ERROR:
+				{
+					string id = (string)retVal[1];
+					HandleStandUpError(id);
+				}
+					break;
+				case CallbackMessages.MSG_CARDS_SEE_ERROR:
+				{
+					string reason = (string)retVal[1];
+					string jid = (string)retVal[2];
+					HandleCardsSeenError(reason, jid );
+				}
+					break;
+				case CallbackMessages.MSG_CARDS_SEE_SUCCESS:
+				{
+					string jid = (string)retVal[1];
+					HandleCardsSeenSuccess (jid );
+				}
+					break;
+				case CallbackMessages.MSG_CHOOSE_INDEX_ERROR:
+				{
+					string reason = (string)retVal[1];
+					string jid = (string)retVal[2];
+					string ind = (string)retVal[3];
+					HandleSelectDesiredSeatError (reason, jid, ind);
+				}
+
+					break;
+				case CallbackMessages.MSG_CHOOSE_INDEX_SUCCESS:
+				{
+					string jid = (string)retVal[1];
+					string ind = (string)retVal[2];
+					HandleChooseIndexSuccess (jid, ind);
+				}
+					break;
+				case CallbackMessages.MSG_SHOW_SUCCESS:
+				{
+					string id = (string)retVal[1];
+					string isBlind = (string)retVal[2];
+					HandleShowSuccess (id, isBlind);
+				}
+
+					break;
+				case CallbackMessages.MSG_SHOW_ERROR:
+                {
+                    string reason = (string)retVal[1];
+                    string id = (string)retVal[2];
+                    string isBlind = (string)retVal[3];
+                    HandleShowError (reason, id, isBlind);
+                }
+                    break;
+                case CallbackMessages.MSG_SIDE_SHOW_ERROR:
+                    {
+                        string reason = (string)retVal[1];
+                        string id = (string)retVal[2];
+                        string isBlind = (string)retVal[3];
+                        HandleSideShowError (reason, id, isBlind);
+                    }
+                    break;
+                case CallbackMessages.MSG_SIDE_SHOW_SUCCESS:
+                    {
+                        string id = (string)retVal[1];
+                        string cardOne = (string)retVal[2];
+                        string cardTwo = (string)retVal[3];
+                        string cardThree = (string)retVal[4];
+                        HandleSideShowSuccess (id, cardOne, cardTwo, cardThree);
+                    }
+                    break;
+                case CallbackMessages.MSG_SIDE_SHOW_REPLY_SUCCESS:
+                    {
+                        string id = (string)retVal[1];
+                        string cardOne = (string)retVal[2];
+                        string cardTwo = (string)retVal[3];
+                        bool accepted = (bool)retVal[4];
+                        HandleSideShowReplySuccess (id, cardOne, cardTwo, accepted);
+                    }
+                    break;
+                case CallbackMessages.MSG_SIDE_SHOW_REPLY_ERROR:
+                    {
+                        string reason = (string)retVal[1];
+                        string id = (string)retVal[2];
+                        HandleSideShowReplyError (reason, id);
+                    }
+                    break;
+                case CallbackMessages.MSG_INAPP_PRODUCT_LIST:
+                    {
+                        ProductListStruct productlist = (ProductListStruct)retVal[1];
+                        HandleInAppProducts (productlist);
+                    }
+                    break;
+				case CallbackMessages.MSG_GIFT_HASH_SUCCESS:
+			{
+				string hash = (string)retVal[1];
+				HandleGiftsStoreHashSuccess (hash);
+			}
+				break;
+			case CallbackMessages.MSG_GIFT_HASH_ERROR:
+			{
+				HandleGiftsStoreHashError ();
+			}
+				break;
+			case CallbackMessages.MSG_GIFT_ITEMS_SUCCESS:
+			{
+				VirtualGiftsStore vgstore = (VirtualGiftsStore)retVal[1];
+				string hash = (string)retVal[2];
+				HandleGiftsStoreItemsSuccess (vgstore, hash);
+			}
+				break;
+			case CallbackMessages.MSG_GIFT_ITEMS_ERROR:
+			{
+				HandleGiftsStoreItemsError ();
+			}
+				break;
+
+			case CallbackMessages.MSG_BUY_GIFT_ERROR:
+			{
+			}
+				break;
+			case CallbackMessages.MSG_BUY_GIFT_SUCCESS:
+			{
+				string playerid = (string)retVal[1];
+				HandleBuyGiftSuccess (playerid);
+			}
+				break;
+			case CallbackMessages.MSG_RECEIVED_GIFT_ITEM_SUCCESS:
+			{
+				string jid = (string)retVal[1];
+				string itemid = (string)retVal[2];
+				int units = (int)retVal[3];
+				string timestamp = (string)retVal[4];
+				HandleReceivedGift (jid, itemid, units, timestamp);
+			}
+					break;
+			case CallbackMessages.MSG_RECEIVED_REDEEM_DIAMOND_SUCCESS:
+			{
+				string jid = (string)retVal[1];
+				string amt = (string)retVal[2];
+				string timestamp = (string)retVal[3];
+				HandleReceivedDiamond (jid, amt, timestamp);
+			}
+					break;
+			case CallbackMessages.MSG_THEME_STORE_HASH_SUCCESS:
+			{
+				string hash = (string)retVal[1];
+				HandleThemeStoreHashSuccess (hash);
+				break;
+			}
+			case CallbackMessages.MSG_THEME_STORE_HASH_ERROR:
+			{
+				string error = (string)retVal[1];
+				HandleThemeStoreHashError (error);
+				break;
+			}
+
+			case CallbackMessages.MSG_THEME_STORE_ITEMS_SUCCESS:
+			{
+				string hash = (string)retVal[1];
+				VirtualThemeStore vtstore = (VirtualThemeStore)retVal[2];
+				HandleThemeStoreItemsSuccess (hash, vtstore);
+				break;
+			}
+			case CallbackMessages.MSG_THEME_STORE_ITEMS_ERROR:
+			{
+				string error = (string)retVal[1];
+				HandleThemeStoreItemsError (error);
+				break;
+			}
+			case CallbackMessages.MSG_BUY_THEME_SUCCESS:
+			{
+				int idx = (int)retVal[1];
+				string name = (string)retVal[2];
+				string effect = (string)retVal[3];
+				string sound = (string)retVal[4];
+				HandleBuyThemeSuccess (idx, name, effect, sound);
+				break;
+			}
+
+			case CallbackMessages.MSG_BUY_THEME_ERROR:
+				{
+					string error = (string)retVal[1];
+					HandleBuyThemeError(error);
+					break;
+				}
+
+			case CallbackMessages.MSG_REPLY_INVITE_TO_PRIVATE_TABLE_SUCCESS:
+				{
+				}
+					break;
+
+			case CallbackMessages.MSG_REPLY_INVITE_TO_PRIVATE_TABLE_ERROR:
+				{
+					string jid = (string)retVal[1];
+					string reason = (string)retVal[2];
+					HandleReplyInviteToFriendError(jid, reason);
+				}
+					break;
+	//GetBetStuff        
+			case CallbackMessages.MSG_GET_BET_STUFF_RECEIVED:
+			{
+				BetStuffStruct st = (BetStuffStruct)retVal[1];
+				HandleBetStuffReceived(st);
+			}
+					break;
+			case CallbackMessages.MSG_GET_BET_HISTORY_SUCCESS:
+			{
+				List<BetHistoryInfoStruct> betHistoryInfoStruct = (List<BetHistoryInfoStruct>)retVal[1];
+				HandleGetBetHistorySuccess (betHistoryInfoStruct);
+			}
+					break;
+			case CallbackMessages.MSG_GET_BET_HISTORY_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleGetBetHistoryError (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_MATCHES_SUCCESS:
+				{
+					BetMatchIdsStruct m = (BetMatchIdsStruct)retVal[1];
+					HandleGetBetMatchesSuccess (m);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_MATCHES_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleGetBetMatchesError (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_NOTIFICATION_COUNT_SUCCESS:
+				{
+					string message = (string)retVal[1];
+					HandleGetBetNotificationCountSuccess (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_NOTIFICATION_COUNT_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleGetBetNotificationCountError (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_NOTIFICATION_SUCCESS:
+				{
+					BetNotificationStruct m = (BetNotificationStruct)retVal[1];
+					HandleGetBetNotificationSuccess (m);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_NOTIFICATION_ERROR:
+				{
+					string m = (string)retVal[1];
+					HandleGetBetNotificationError (m);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_STUFF_SUCCESS:
+				{
+					BetStuffStruct m = (BetStuffStruct)retVal[1];
+					HandleGetBetStuffSuccess (m);
+				}
+					break;
+			case CallbackMessages.MSG_GET_BET_STUFF_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleGetBetStuffError (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_FRND_BET_HISTORY_SUCCESS:
+				{
+					List<FriendBetStruct> list = (List<FriendBetStruct>)retVal[1];
+					HandleGetFriendBetHistorySuccess (list);
+				}
+					break;
+			case CallbackMessages.MSG_GET_FRND_BET_HISTORY_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleGetFriendBetHistoryError (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_MATCH_INFO_SUCCESS:
+				{
+					MatchInfoStruct message = (MatchInfoStruct)retVal[1];
+					HandleGetMatchInfoSuccess (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_MATCH_INFO_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleGetMatchInfoError (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_MATCH_ODDS_SUCCESS:
+				{
+					MatchOddsStruct message = (MatchOddsStruct)retVal[1];
+					HandleGetMatchOddsSuccess (message);
+				}
+					break;
+			case CallbackMessages.MSG_GET_MATCH_ODDS_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleGetMatchOddsError (message);
+				}
+					break;
+			case CallbackMessages.MSG_WITHDRAW_MONEY_SUCCESS:
+				{
+					string cashAndPlayChips = (string)retVal[1];
+					HandleWithdrawMoneySuccess (cashAndPlayChips);
+				}
+					break;
+			case CallbackMessages.MSG_WITHDRAW_MONEY_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleWithdrawMoneyError (message);
+				}
+					break;
+			case CallbackMessages.MSG_SET_BET_SUCCESS:
+				{
+					SetBetResult message = (SetBetResult)retVal[1];
+					HandleSetBetSuccess (message);
+				}
+				break;
+			case CallbackMessages.MSG_SET_BET_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleSetBetError (message);
+				}
+					break;
+			case CallbackMessages.MSG_CLEAR_NOTIFICATION_SUCCESS:
+				{
+					string message = (string)retVal[1];
+					HandleClearNotificationSuccess (message);
+				}
+					break;
+			case CallbackMessages.MSG_CLEAR_NOTIFICATION_ERROR:
+				{
+					string message = (string)retVal[1];
+					HandleClearNotificationError (message);
+				}
+					break;
+			case CallbackMessages.MSG_PAY_PER_EVENT_RECEIVED:
+				{
+					string id = (string)retVal[1];
+					HandlePayPerEventReceived (id);
+				}
+					break;
+			case CallbackMessages.MSG_SWITCH_TABLE_ERROR:
+				{
+					string reason = (string)retVal[1];
+					HandleSwitchTableError (reason);
+				}
+					break;
+			case CallbackMessages.MSG_INVITE_TO_PRIVATE_TABLE_SUCCESS:
+				{
+				}
+					break;
+
+			case CallbackMessages.MSG_INVITE_TO_PRIVATE_TABLE_ERROR:
+				{
+				}
+					break;
+				case CallbackMessages.MSG_SHOW_REPLY_RECEIVED:
+					{
+					}
+					break;
+				case CallbackMessages.MSG_SHOW_RESULT_RECEIVED:
+					{
+					}
+					break;
+				case CallbackMessages.MSG_LEADER_BOARD_FRIEND_INFO_ERROR:
+					{
+					}
+					break;
+				case CallbackMessages.MSG_DEALER_STORE_ITEMS_RETRIEVE_ERROR:
+					{
+						break;
+					}
+
+				case CallbackMessages.MSG_DEALER_STORE_HASH_ERROR:
+					{
+						break;
+					}
+	default:
+		break;
+				}
+			}
+		}
+	}
+}

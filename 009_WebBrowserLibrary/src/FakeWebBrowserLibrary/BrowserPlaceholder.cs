@@ -1,0 +1,9 @@
+namespace FakeWebBrowserLibrary
+{
+	public class BrowserPlaceholder
+	{
+		public BrowserPlaceholder()
+		{
+		}
+	}
+}
