@@ -1,4 +1,0 @@
-// Stand-in of the Unity engine: the namespace the game imports.
-namespace UnityEngine
-{
-}
