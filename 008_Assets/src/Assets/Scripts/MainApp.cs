@@ -6,6 +6,7 @@ using System;
 using libjingleCSharp.Source.engine;
 using libjingleCSharp.Source.procedures;
 using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.xml;
 using libjingleCSharp.Source.Parser;
@@ -318,6 +319,22 @@ namespace TeenPatti.NetworkInterface
             CheckForRemoteNotification();
         }
 
+        private void InitializeTapjoyPlugin()
+        {
+            if (tapjoyObj != null)
+            {
+                return;
+            }
+
+            tapjoyPrefab = Resources.Load("TapjoyIntegration") as GameObject;
+            if (tapjoyPrefab != null)
+            {
+                tapjoyObj = Instantiate(tapjoyPrefab) as GameObject;
+                tapjoyObj.name = "TapjoyIntegration";
+                DontDestroyOnLoad(tapjoyObj);
+            }
+        }
+
         void CheckForRemoteNotification()
         {
 
@@ -447,8 +464,6 @@ namespace TeenPatti.NetworkInterface
                 port = 5222;
             }
 
-            server = "chat.game-server.example";
-            port = 5222;
             m_config.Server = TalkSocketAddress.CreateTalkSocketAddress(server, port);
             m_config.Host = "chat.game-server.example";
             m_config.IgnoreBadCert = false;

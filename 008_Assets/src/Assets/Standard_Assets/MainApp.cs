@@ -35,7 +35,7 @@ namespace TeenPatti.NetworkInterface
 
                     if (OnUserBalanceUpdateInfoRetrieved != null)
                     {
-                        OnUserBalanceUpdateInfoRetrieved(this, new GenericEventArgs<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
+                        OnUserBalanceUpdateInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
                     }
                 }
                 ++i;
@@ -54,7 +54,7 @@ namespace TeenPatti.NetworkInterface
 
                     if (OnUserBalanceUpdateInfoRetrieved != null)
                     {
-                        OnUserBalanceUpdateInfoRetrieved(this, new GenericEventArgs<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
+                        OnUserBalanceUpdateInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
                     }
                 }
                 ++i;
@@ -73,7 +73,7 @@ namespace TeenPatti.NetworkInterface
                     m_mainApp.casinoInfo.m_minicasinoAdminAllUsersInfoStruct[i].m_creditLimit = (Convert.ToInt32(m_mainApp.casinoInfo.m_minicasinoAdminAllUsersInfoStruct[i].m_creditLimit) + (Convert.ToInt32(creditInfo.m_amount))).ToString();
                     if (OnUserCreditLimitUpdateInfoRetrieved != null)
                     {
-                        OnUserCreditLimitUpdateInfoRetrieved(this, new GenericEventArgs<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
+                        OnUserCreditLimitUpdateInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
                     }
                 }
                 ++i;
@@ -93,10 +93,118 @@ namespace TeenPatti.NetworkInterface
 
                     if (OnAdminSettleRakeInfoRetrieved != null)
                     {
-                        OnAdminSettleRakeInfoRetrieved(this, new GenericEventArgs<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
+                        OnAdminSettleRakeInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(m_mainApp.casinoInfo));
                     }
                 }
                 ++i;
+            }
+        }
+
+        private void HandleCasinoAdminGroupInfo(miniCasinoAdminInfoStruct info)
+        {
+            casinoInfo.UpdateInfoData(info);
+            Util.HideSceneLoadingDialog();
+            if (!MainApplication.mApp.casinoPanel.activeInHierarchy)
+            {
+                MainApplication.mApp.showCasinoPanel();
+            }
+            FireOnManageCasinoInformationReceived(casinoInfo);
+        }
+
+        private void HandleCasinoAdminGroupCouponCodeInfo(MiniCasinoAdminAllUsersInviteInfoStruct couponInfo)
+        {
+            if (casinoInfo.m_minicasinoAllUsersInviteInfoStruct == null)
+            {
+                casinoInfo.m_minicasinoAllUsersInviteInfoStruct = new List<MiniCasinoAdminAllUsersInviteInfoStruct>();
+            }
+            casinoInfo.m_minicasinoAllUsersInviteInfoStruct.Add(couponInfo);
+            foreach (MiniCasinoAdminAllGroupsInfoStruct groupInfo in casinoInfo.m_miniCasinoAdminAllGroupsInfoStruct)
+            {
+                if (groupInfo.m_groupId == couponInfo.m_groupId)
+                {
+                    // one invite of this casino is used by the new coupon
+                    groupInfo.m_invitesLeft = (Convert.ToInt32(groupInfo.m_invitesLeft) - 1).ToString();
+                }
+            }
+
+            if (OnInviteUserInfoRetrieved != null)
+            {
+                OnInviteUserInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(casinoInfo));
+            }
+        }
+
+        private void HandleCasinoAdminRegenerateCouponCodeInfo(MiniCasinoRegenerateCouponStruct couponInfo)
+        {
+            foreach (MiniCasinoAdminAllUsersInviteInfoStruct invite in casinoInfo.m_minicasinoAllUsersInviteInfoStruct)
+            {
+                if (invite.m_couponCode == couponInfo.m_couponCode)
+                {
+                    invite.m_couponCode = couponInfo.m_newCouponCode;
+                    invite.m_deeplink = couponInfo.m_deeplink;
+                }
+            }
+
+            if (OnInviteUserInfoRetrieved != null)
+            {
+                OnInviteUserInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(casinoInfo));
+            }
+        }
+
+        private void HandleCasinoBlockUserInfo(MiniCasinoGroupAdminBlockUserStruct blockInfo)
+        {
+            SetCasinoUserStatus(blockInfo, "removed");
+        }
+
+        private void HandleCasinoUnBlockUserInfo(MiniCasinoGroupAdminBlockUserStruct unblockInfo)
+        {
+            SetCasinoUserStatus(unblockInfo, "active");
+        }
+
+        private void SetCasinoUserStatus(MiniCasinoGroupAdminBlockUserStruct userInfo, string status)
+        {
+            foreach (MiniCasinoAdminAllUsersInfoStruct user in casinoInfo.m_minicasinoAdminAllUsersInfoStruct)
+            {
+                if (user.m_userId == userInfo.m_playerId)
+                {
+                    user.m_status = status;
+                }
+            }
+
+            if (OnBlockUserInfoRetrieved != null)
+            {
+                OnBlockUserInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(casinoInfo));
+            }
+        }
+
+        private void HandleCasinoSettleUserInfo(MiniCasinoSettleCreditUsedStruct settleInfo)
+        {
+            foreach (MiniCasinoAdminAllUsersInfoStruct user in casinoInfo.m_minicasinoAdminAllUsersInfoStruct)
+            {
+                if (user.m_userId == settleInfo.m_playerId)
+                {
+                    user.m_creditUsed = "0";
+                }
+            }
+
+            if (OnUserCreditLimitUpdateInfoRetrieved != null)
+            {
+                OnUserCreditLimitUpdateInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(casinoInfo));
+            }
+        }
+
+        private void HandleCasinoAdminAddGroupBalInfo(MiniCasinoUpdateGroupBalance balInfo)
+        {
+            foreach (MiniCasinoAdminAllGroupsInfoStruct groupInfo in casinoInfo.m_miniCasinoAdminAllGroupsInfoStruct)
+            {
+                if (groupInfo.m_groupId == balInfo.groupId)
+                {
+                    groupInfo.m_groupBalance = (Convert.ToInt32(groupInfo.m_groupBalance) + Convert.ToInt32(balInfo.m_amount)).ToString();
+                }
+            }
+
+            if (OnUserBalanceUpdateInfoRetrieved != null)
+            {
+                OnUserBalanceUpdateInfoRetrieved(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(casinoInfo));
             }
         }
 
@@ -185,6 +293,129 @@ namespace TeenPatti.NetworkInterface
             getAppDelegate().onPlayerImage(fbId, imageBytes, fileName);
         }
 
+        private void HandleLoggedIn()
+        {
+            m_isLoggingIn = false;
+            m_loginRetryTimer.Stop();
+
+            if (m_currentUser != null)
+            {
+                m_currentUser.FriendJid = MyId;
+            }
+
+            if (guestAvatarData_ != null)
+            {
+                // the guest's chosen name and avatar become the guest's vCard
+                VCardInfoStrt vcard = new VCardInfoStrt();
+                vcard.m_id = AppSettings.Instance.GuestId;
+                vcard.m_nick = guestAvatarData_.getName();
+                vcard.m_imagePath = guestAvatarData_.getFileName();
+                if (File.Exists(vcard.m_imagePath))
+                {
+                    vcard.image = FileHelper.ReadAllBytes(vcard.m_imagePath);
+                }
+                vcard.m_mine = true;
+                m_jabber.SetVCard(vcard);
+                guestAvatarData_ = null;
+            }
+
+            SetPushToken();
+            getGameStuff();
+            getTableLevels();
+            GetInAppProductList();
+            GetPdmsList();
+            GetGameInvitationsList();
+            getGiftsStoreHash();
+            GetActiveTables();
+
+            if (setUserIDInTapjoy != null)
+            {
+                setUserIDInTapjoy(this, new GenericEventArgs1<string>(MyId.Node));
+            }
+
+            // at a table the active table decides (rejoin); else go on to the lobby
+            if (TeenPattiGame.getInstance() == null && OnShowMainActivity != null)
+            {
+                OnShowMainActivity(this, EventArgs.Empty);
+            }
+        }
+
+        private void HandleStateChange()
+        {
+            FireOnJabberStateChange(m_jabber.GetJabberState());
+        }
+
+        private void HandleLoggedOut(XmppError error, int serverLogout, bool firstTime)
+        {
+            m_isLoggingIn = false;
+
+            if (serverLogout == 100)
+            {
+                // the account was logged in from another device
+                PlayerPrefs.SetInt(Const.PANEL_DIFFERENT_SIGNIN_KEY, 1);
+            }
+
+            if (!m_jabber.dologout_)
+            {
+                // not a real logout: log in again when the timer ticks
+                m_loginRetryTimer.Start();
+                return;
+            }
+
+            gotinvitationList_ = false;
+            m_gameInvitationList.Clear();
+            if (OnShowLoginActivity != null)
+            {
+                OnShowLoginActivity(this, EventArgs.Empty);
+            }
+            if (Application.loadedLevel == 0)
+            {
+                ShowLoginPage();
+            }
+        }
+
+        private void HandleMessageReceived(Jid jid, string text, bool delayed, string delay, MessageReceivedType type)
+        {
+            m_appDelegate.OnMessageReceived(jid, text, type, delayed);
+        }
+
+        private void HandleFriendList(List<FriendInfo> friends, bool shouldFetchVCard)
+        {
+            foreach (FriendInfo info in friends)
+            {
+                Jid jid = new Jid(info.jabberId_);
+                Friend storeFriend = m_friendStore.GetFriendByJabberId(jid);
+                if (storeFriend == null)
+                {
+                    storeFriend = new Friend(info.Gender, info.name_, JidTOidConvertor.getIdFromJabberId(jid), info.jabberId_);
+                    m_friendStore.AddFriend(storeFriend);
+                }
+                storeFriend.Money = info.Money;
+                storeFriend.Hash = info.vcardhash_;
+
+                if (shouldFetchVCard)
+                {
+                    VCardManager.GetVCard(jid.Node, info.vcardhash_, jid.Domain);
+                }
+            }
+
+            FireOnFriendListRetrieved();
+        }
+
+        private void HandlePlayerLeaderBoardInfo(PlayerTableInfo playerTableInfo)
+        {
+            Friend friend = FriendStore.GetFriendByJabberId(playerTableInfo.m_player);
+            if (friend != null)
+            {
+                friend.PlayerTableInfo = playerTableInfo;
+            }
+
+            if (OnLeaderBoardPlayerInfoRetrieved != null)
+            {
+                OnLeaderBoardPlayerInfoRetrieved(this, new GenericEventArgs1<PlayerTableInfo>(playerTableInfo));
+            }
+        }
+
         private void HandleFriendVCardError(string fbId, string hash, string fileName)
         {
             VCardManager.OnVcardRetrieveError(fbId);
@@ -198,7 +429,7 @@ namespace TeenPatti.NetworkInterface
             // Invoke OnAdminMsgReceived event.
             if (OnAdminMsgReceived != null)
                 OnAdminMsgReceived(this,
-                                   new GenericEventArgs<AdminMessageStruct>(
+                                   new GenericEventArgs1<AdminMessageStruct>(
                                        msg));
         }
 
@@ -206,7 +437,7 @@ namespace TeenPatti.NetworkInterface
         {
             // Invoke OnInviteCodeMsgReceived event.
             if (OnInviteCodeMsgReceived != null)
-                OnInviteCodeMsgReceived(this, new GenericEventArgs<RedeemCouponInfoStruct>(msg));
+                OnInviteCodeMsgReceived(this, new GenericEventArgs1<RedeemCouponInfoStruct>(msg));
         }
 
         ///<summary>
@@ -898,7 +1129,7 @@ namespace TeenPatti.NetworkInterface
 
             if (OnVariationInfoRetrieved != null)
             {
-                OnVariationInfoRetrieved(this, new GenericEventArgs<List<TeenPatti.Structs.Variation>>(variation));
+                OnVariationInfoRetrieved(this, new GenericEventArgs1<List<TeenPatti.Structs.Variation>>(variation));
             }
         }
 

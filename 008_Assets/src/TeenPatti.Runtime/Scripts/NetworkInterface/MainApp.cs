@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.ComponentModel;
 using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source;
 using TeenPatti.Game;
@@ -480,11 +481,11 @@ namespace TeenPatti.NetworkInterface
                 gms.m_receiver = receiver;
                 gms.m_key = m_databaseManager.AddChatItem(gms);
 
-                EventHandler<GenericEventArgs<GameMessageStruct>> handler = onChatDataBaseUpdated;
+                EventHandler<GenericEventArgs1<GameMessageStruct>> handler = onChatDataBaseUpdated;
                 if (handler != null)
                 {
                     if (type == GameMessageType.RECEIVED_MSG && AppSettings.Instance.isChatON) 
-                        handler(this, new GenericEventArgs<GameMessageStruct>(gms));
+                        handler(this, new GenericEventArgs1<GameMessageStruct>(gms));
                 }
             }
         }
@@ -515,46 +516,46 @@ namespace TeenPatti.NetworkInterface
 
         private void FireOnJabberStateChange(XmppState state)
         {
-            EventHandler<GenericEventArgs<XmppState>> handler = OnJabberStateChange;
+            EventHandler<GenericEventArgs1<XmppState>> handler = OnJabberStateChange;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<XmppState>(state));
+                handler(this, new GenericEventArgs1<XmppState>(state));
             }
         }
 
         private void FireOnLeaderBoardSuccess(List<Friend> list)
         {
-            EventHandler<GenericEventArgs<List<Friend>>> handler = OnLeaderBoardSuccess;
+            EventHandler<GenericEventArgs1<List<Friend>>> handler = OnLeaderBoardSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<List<Friend>>(list));
+                handler(this, new GenericEventArgs1<List<Friend>>(list));
             }
         }
 
         private void FireOnLeaderBoardError(string error)
         {
-            EventHandler<GenericEventArgs<string>> handler = OnLeaderBoardError;
+            EventHandler<GenericEventArgs1<string>> handler = OnLeaderBoardError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string>(error));
+                handler(this, new GenericEventArgs1<string>(error));
             }
         }
 
         private void FireOnCreateTableSuccess(TableData data)
         {
-            EventHandler<GenericEventArgs<TableData>> handler = OnCreateTableSuccess;
+            EventHandler<GenericEventArgs1<TableData>> handler = OnCreateTableSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<TableData>(data));
+                handler(this, new GenericEventArgs1<TableData>(data));
             }
         }
 
         private void FireOnCreateTableError(string error, Boolean showInAppDialog)
         {
-            EventHandler<GenericEventArgs<string, Boolean>> handler = OnCreateTableError;
+            EventHandler<GenericEventArgs2<string, Boolean>> handler = OnCreateTableError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string, Boolean>(error, showInAppDialog));
+                handler(this, new GenericEventArgs2<string, Boolean>(error, showInAppDialog));
             }
         }
 
@@ -569,10 +570,10 @@ namespace TeenPatti.NetworkInterface
 
         private void FireOnJoinPublicTableError(string error, Boolean showInAppDialog)
         {
-            EventHandler<GenericEventArgs<string, Boolean>> handler = OnJoinPublicTableError;
+            EventHandler<GenericEventArgs2<string, Boolean>> handler = OnJoinPublicTableError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string, Boolean>(error, showInAppDialog));
+                handler(this, new GenericEventArgs2<string, Boolean>(error, showInAppDialog));
             }
         }
 
@@ -586,64 +587,64 @@ namespace TeenPatti.NetworkInterface
         }
         private void FireOnJoinPremiumTableError(string error, Boolean showInAppDialog)
         {
-            EventHandler<GenericEventArgs<string, Boolean>> handler = OnJoinPublicPremiumTableError;
+            EventHandler<GenericEventArgs2<string, Boolean>> handler = OnJoinPublicPremiumTableError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string, Boolean>(error, showInAppDialog));
+                handler(this, new GenericEventArgs2<string, Boolean>(error, showInAppDialog));
             }
         }
 
         private void FireOnRejoinTableSuccess(Jid jid, Boolean rejoin)
         {
-            EventHandler<GenericEventArgs<Jid, Boolean>> handler = OnRejoinTableSuccess;
+            EventHandler<GenericEventArgs2<Jid, Boolean>> handler = OnRejoinTableSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<Jid, Boolean>(jid, rejoin));
+                handler(this, new GenericEventArgs2<Jid, Boolean>(jid, rejoin));
             }
         }
 
         private void FireOnRejoinTableError(string error)
         {
-            EventHandler<GenericEventArgs<string>> handler = OnRejoinTableError;
+            EventHandler<GenericEventArgs1<string>> handler = OnRejoinTableError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string>(error));
+                handler(this, new GenericEventArgs1<string>(error));
             }
         }
 
         private void FireOnJoinTournamentTableSuccess(String tableId, String level)
         {
-            EventHandler<GenericEventArgs<String, String>> handler = OnJoinTournamentTableSuccess;
+            EventHandler<GenericEventArgs2<String, String>> handler = OnJoinTournamentTableSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String, string>(tableId, level));
+                handler(this, new GenericEventArgs2<String, string>(tableId, level));
             }
         }
 
         private void FireOnJoinTournamentTableError(string error)
         {
-            EventHandler<GenericEventArgs<string>> handler = OnJoinTournamentTableError;
+            EventHandler<GenericEventArgs1<string>> handler = OnJoinTournamentTableError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string>(error));
+                handler(this, new GenericEventArgs1<string>(error));
             }
         }
 
         private void FireOnJoin6PattiTournamentTableSuccess(String tableId, String level)
         {
-            EventHandler<GenericEventArgs<String, String>> handler = OnJoin6PattiTournamentTableSuccess;
+            EventHandler<GenericEventArgs2<String, String>> handler = OnJoin6PattiTournamentTableSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String, string>(tableId, level));
+                handler(this, new GenericEventArgs2<String, string>(tableId, level));
             }
         }
 
         private void FireOnJoin6PattiTournamentTableError(string error)
         {
-            EventHandler<GenericEventArgs<string>> handler = OnJoin6PattiTournamentTableError;
+            EventHandler<GenericEventArgs1<string>> handler = OnJoin6PattiTournamentTableError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string>(error));
+                handler(this, new GenericEventArgs1<string>(error));
             }
         }
 
@@ -658,10 +659,10 @@ namespace TeenPatti.NetworkInterface
 
         private void FireOnJoinVariationTableInfoError(string error, Boolean showInAppDialog)
         {
-            EventHandler<GenericEventArgs<string, Boolean>> handler = OnJoinPremiumVariationTableInfoError;
+            EventHandler<GenericEventArgs2<string, Boolean>> handler = OnJoinVariationTableInfoError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string, Boolean>(error, showInAppDialog));
+                handler(this, new GenericEventArgs2<string, Boolean>(error, showInAppDialog));
             }
         }
 
@@ -676,10 +677,10 @@ namespace TeenPatti.NetworkInterface
 
         private void FireOnJoinPremiumVariationTableInfoError(string error, Boolean showInAppDialog)
         {
-            EventHandler<GenericEventArgs<string, Boolean>> handler = OnJoinVariationTableInfoError;
+            EventHandler<GenericEventArgs2<string, Boolean>> handler = OnJoinPremiumVariationTableInfoError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string, Boolean>(error, showInAppDialog));
+                handler(this, new GenericEventArgs2<string, Boolean>(error, showInAppDialog));
             }
         }
 
@@ -703,19 +704,19 @@ namespace TeenPatti.NetworkInterface
 
         private void FireOnActiveTableRetrieveSuccess(Jid table)
         {
-            EventHandler<GenericEventArgs<Jid>> handler = OnActiveTableRetrieveSuccess;
+            EventHandler<GenericEventArgs1<Jid>> handler = OnActiveTableRetrieveSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<Jid>(table));
+                handler(this, new GenericEventArgs1<Jid>(table));
             }
         }
 
         private void FireOnActiveTableRetrieveError(string error)
         {
-            EventHandler<GenericEventArgs<string>> handler = OnActiveTableRetrieveError;
+            EventHandler<GenericEventArgs1<string>> handler = OnActiveTableRetrieveError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string>(error));
+                handler(this, new GenericEventArgs1<string>(error));
             }
         }
 
@@ -736,169 +737,169 @@ namespace TeenPatti.NetworkInterface
 
         private void FireOnTournamentEnableChangeEvent(bool enabled)
         {
-            EventHandler<GenericEventArgs<bool>> handler = OnTournamentEnableChange;
-            if (handler != null) handler(this, new GenericEventArgs<bool>(enabled));
+            EventHandler<GenericEventArgs1<bool>> handler = OnTournamentEnableChange;
+            if (handler != null) handler(this, new GenericEventArgs1<bool>(enabled));
         }
 
         private void FireOnReplyInviteToFriendError(string tableId, string accept)
         {
-            EventHandler<GenericEventArgs<string, string>> handler = OnReplyInviteToFriendError;
+            EventHandler<GenericEventArgs2<string, string>> handler = OnReplyInviteToFriendError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<string, string>(tableId, accept));
+                handler(this, new GenericEventArgs2<string, string>(tableId, accept));
             }
         }
 
         private void FireSetMatchInfo(MatchInfoStruct matchInfo, long userMoney, bool animateOdds)
         {
-            EventHandler<GenericEventArgs<MatchInfoStruct, long, bool>> handler = onGetMatchInfoSuccess;
+            EventHandler<GenericEventArgs3<MatchInfoStruct, long, bool>> handler = onGetMatchInfoSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<MatchInfoStruct, long, bool>(matchInfo, userMoney, animateOdds));
+                handler(this, new GenericEventArgs3<MatchInfoStruct, long, bool>(matchInfo, userMoney, animateOdds));
             }
         }
 
         private void FireOnBetPlaceSuccess(SetBetResult sbr)
         {
-            EventHandler<GenericEventArgs<SetBetResult>> handler = onBetPlaceSuccess;
+            EventHandler<GenericEventArgs1<SetBetResult>> handler = onBetPlaceSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<SetBetResult>(sbr));
+                handler(this, new GenericEventArgs1<SetBetResult>(sbr));
             }
         }
 
         private void FireOnBetPlaceError(String msg)
         {
-            EventHandler<GenericEventArgs<String>> handler = onBetPlaceError;
+            EventHandler<GenericEventArgs1<String>> handler = onBetPlaceError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(msg));
+                handler(this, new GenericEventArgs1<String>(msg));
             }
         }
 
         private void FireOnGetBetNotificationSuccess(BetNotificationStruct betNotification)
         {
-            EventHandler<GenericEventArgs<BetNotificationStruct>> handler = onGetBetNotificationSuccess;
+            EventHandler<GenericEventArgs1<BetNotificationStruct>> handler = onGetBetNotificationSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<BetNotificationStruct>(betNotification));
+                handler(this, new GenericEventArgs1<BetNotificationStruct>(betNotification));
             }
         }
 
         private void FireOnWithdrawMoneySuccess(string msg)
         {
-            EventHandler<GenericEventArgs<String>> handler = onWithdrawMoneySuccess;
+            EventHandler<GenericEventArgs1<String>> handler = onWithdrawMoneySuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(msg));
+                handler(this, new GenericEventArgs1<String>(msg));
             }
         }
 
         private void FireOnGetBetHistorySuccess(List<BetHistoryInfoStruct> betHistoryList)
         {
-            EventHandler<GenericEventArgs<List<BetHistoryInfoStruct>>> handler = onGetBetHistorySuccess;
+            EventHandler<GenericEventArgs1<List<BetHistoryInfoStruct>>> handler = onGetBetHistorySuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<List<BetHistoryInfoStruct>>(betHistoryList));
+                handler(this, new GenericEventArgs1<List<BetHistoryInfoStruct>>(betHistoryList));
             }
         }
 
         private void FireOnGetBetHistoryError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onGetBetHistoryError;
+            EventHandler<GenericEventArgs1<String>> handler = onGetBetHistoryError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnGetFriendsBetHistorySuccess(List<FriendBetStruct> fbs)
         {
-            EventHandler<GenericEventArgs<List<FriendBetStruct>>> handler = onGetFriendsBetHistorySuccess;
+            EventHandler<GenericEventArgs1<List<FriendBetStruct>>> handler = onGetFriendsBetHistorySuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<List<FriendBetStruct>>(fbs));
+                handler(this, new GenericEventArgs1<List<FriendBetStruct>>(fbs));
             }
         }
 
         private void FireOnGetFriendsBetHistoryError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onGetFriendsBetHistoryError;
+            EventHandler<GenericEventArgs1<String>> handler = onGetFriendsBetHistoryError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnGetBetMatchesError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onGetBetMatchesError;
+            EventHandler<GenericEventArgs1<String>> handler = onGetBetMatchesError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnGetBetNotificationError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onGetBetNotificationError;
+            EventHandler<GenericEventArgs1<String>> handler = onGetBetNotificationError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnGetMatchInfoError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onGetMatchInfoError;
+            EventHandler<GenericEventArgs1<String>> handler = onGetMatchInfoError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnGetMatchOddsError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onGetMatchOddsError;
+            EventHandler<GenericEventArgs1<String>> handler = onGetMatchOddsError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnWithdrawMoneyError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onWithdrawMoneyError;
+            EventHandler<GenericEventArgs1<String>> handler = onWithdrawMoneyError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnClearNotificationSuccess(String result)
         {
-            EventHandler<GenericEventArgs<String>> handler = onClearNotificationSuccess;
+            EventHandler<GenericEventArgs1<String>> handler = onClearNotificationSuccess;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(result));
+                handler(this, new GenericEventArgs1<String>(result));
             }
         }
 
         private void FireOnClearNotificationError(String error)
         {
-            EventHandler<GenericEventArgs<String>> handler = onClearNotificationError;
+            EventHandler<GenericEventArgs1<String>> handler = onClearNotificationError;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(error));
+                handler(this, new GenericEventArgs1<String>(error));
             }
         }
 
         private void FireOnPayPerEventReceived(String eventId)
         {
-            EventHandler<GenericEventArgs<String>> handler = OnPayPerEventReceived;
+            EventHandler<GenericEventArgs1<String>> handler = OnPayPerEventReceived;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<String>(eventId));
+                handler(this, new GenericEventArgs1<String>(eventId));
             }
         }
 
@@ -913,10 +914,10 @@ namespace TeenPatti.NetworkInterface
 
         private void FireOnManageCasinoInformationReceived(miniCasinoAdminInfoStruct info)
         {
-            EventHandler<GenericEventArgs<miniCasinoAdminInfoStruct>> handler = OnManageCasinoInfoReceived;
+            EventHandler<GenericEventArgs1<miniCasinoAdminInfoStruct>> handler = OnManageCasinoInfoReceived;
             if (handler != null)
             {
-                handler(this, new GenericEventArgs<miniCasinoAdminInfoStruct>(info));
+                handler(this, new GenericEventArgs1<miniCasinoAdminInfoStruct>(info));
             }
         }
 

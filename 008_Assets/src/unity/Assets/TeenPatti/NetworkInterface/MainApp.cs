@@ -284,14 +284,14 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_JOIN_PREMIUM_VARIATION_SUCCESS:
 				{
-					HandleJoinVariationTableSuccess();
+					HandleJoinPremiumVariationTableSuccess();
 				}
 					break;
 				case CallbackMessages.MSG_JOIN_PREMIUM_VARIATION_ERROR:
 				{
 					string reason = (string)retVal[1];
 					bool quick = (bool)retVal[2];
-					HandleJoinVariationTableError (reason, quick);
+					HandleJoinPremiumVariationTableError (reason, quick);
 				}
 					break;
 				case CallbackMessages.MSG_SELECT_VARIATION_SUCCESS:

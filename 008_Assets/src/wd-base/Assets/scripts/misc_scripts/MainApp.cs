@@ -86,7 +86,7 @@ namespace TeenPatti.NetworkInterface
 				{
 					string text3 = null;
 					dictionary.TryGetValue("type", out text3);
-					RedeemCouponStruct redeemCouponStruct = default(RedeemCouponStruct);
+					RedeemCouponStruct redeemCouponStruct = new RedeemCouponStruct();
 					redeemCouponStruct.couponCode = text2;
 					redeemCouponStruct.couponType = text3;
 					this.applyInviteCode(redeemCouponStruct);
@@ -97,7 +97,7 @@ namespace TeenPatti.NetworkInterface
 					if (!string.IsNullOrEmpty(text2))
 					{
 						this.value_url = (int)short.Parse(text2);
-						this.m_mainApp.Join6PattiTournamentTable(this.value_url);
+						m_mainApp.Join6PattiTournamentTable(this.value_url);
 						MainApplication.mApp.dialogJoin6PattiTournament.SetActive(true);
 						return true;
 					}
@@ -167,7 +167,7 @@ namespace TeenPatti.NetworkInterface
 				else if (dictionary.TryGetValue("play_public", out text2))
 				{
 					Util.ShowSceneLoadingDialog("Joining Table..");
-					this.m_mainApp.joinTable(null, null);
+					m_mainApp.joinTable(null, null);
 					return true;
 				}
 				else if (dictionary.TryGetValue("play_variation", out text2))
@@ -180,7 +180,7 @@ namespace TeenPatti.NetworkInterface
 				}
 				else if (dictionary.TryGetValue("play_vip", out text2))
 				{
-					if (this.m_mainApp.vipFeatureState == VipFeatureState.ENABLED)
+					if (m_mainApp.vipFeatureState == VipFeatureState.ENABLED)
 					{
 						AppSettings.Instance.IsVipTableModeEnabled = false;
 						if (component != null)
@@ -192,7 +192,7 @@ namespace TeenPatti.NetworkInterface
 				}
 				else if (dictionary.TryGetValue("play_vip_public", out text2))
 				{
-					if (this.m_mainApp.vipFeatureState == VipFeatureState.ENABLED)
+					if (m_mainApp.vipFeatureState == VipFeatureState.ENABLED)
 					{
 						AppSettings.Instance.IsVipTableModeEnabled = false;
 						if (component != null)
@@ -200,13 +200,13 @@ namespace TeenPatti.NetworkInterface
 							component.OnVipTableBtnClick();
 						}
 						Util.ShowSceneLoadingDialog("Joining Table..");
-						this.m_mainApp.joinPremiumTable(null);
+						m_mainApp.joinPremiumTable(null);
 					}
 					return true;
 				}
 				else if (dictionary.TryGetValue("play_vip_variation", out text2))
 				{
-					if (this.m_mainApp.vipFeatureState == VipFeatureState.ENABLED)
+					if (m_mainApp.vipFeatureState == VipFeatureState.ENABLED)
 					{
 						AppSettings.Instance.IsVipTableModeEnabled = false;
 						if (component != null)
@@ -262,7 +262,7 @@ namespace TeenPatti.NetworkInterface
 					if (!string.IsNullOrEmpty(text2))
 					{
 						couponCode = text2;
-						RedeemCouponStruct redeemCouponStruct2 = default(RedeemCouponStruct);
+						RedeemCouponStruct redeemCouponStruct2 = new RedeemCouponStruct();
 						redeemCouponStruct2.couponCode = couponCode;
 						this.applyInviteCode(redeemCouponStruct2);
 					}
@@ -363,10 +363,10 @@ namespace TeenPatti.NetworkInterface
 		public void OnNetworkChange(string isNetworkAvail)
 		{
 			bool flag = bool.Parse(isNetworkAvail);
-			EventHandler<GenericEventArgs<bool>> onNetworkStateChange = this.OnNetworkStateChange;
+			EventHandler<GenericEventArgs1<bool>> onNetworkStateChange = this.OnNetworkStateChange;
 			if (onNetworkStateChange != null)
 			{
-				onNetworkStateChange(this, new GenericEventArgs<bool>(flag));
+				onNetworkStateChange(this, new GenericEventArgs1<bool>(flag));
 			}
 			if (!flag)
 			{
@@ -389,7 +389,7 @@ namespace TeenPatti.NetworkInterface
 
 		public void inviteCodeReceived(string invitecode)
 		{
-			RedeemCouponStruct redeemCouponStruct = default(RedeemCouponStruct);
+			RedeemCouponStruct redeemCouponStruct = new RedeemCouponStruct();
 			redeemCouponStruct.couponCode = invitecode;
 			this.applyInviteCode(redeemCouponStruct);
 		}
