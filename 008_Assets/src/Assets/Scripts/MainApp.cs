@@ -4,12 +4,9 @@ using UnityEngine;
 using System;
 
 using libjingleCSharp.Source.engine;
-using libjingleCSharp.Source.procedures;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Source.xml;
-using libjingleCSharp.Source.Parser;
 
 using P31;
 
@@ -22,6 +19,7 @@ using TeenPatti.Game;
 using TeenPatti.Helpers;
 using TeenPatti.Structs;
 using System.Collections;
+using DeviceHelperLibrary;
 
 namespace TeenPatti.NetworkInterface
 {

@@ -19,6 +19,7 @@ using SimpleJSON;
 using TeenPatti.Extensions;
 using TeenPatti.Utils;
 using System.Xml.Serialization;
+using DeviceHelperLibrary;
 
 namespace TeenPatti.NetworkInterface
 {

@@ -6,17 +6,14 @@ using TeenPatti.Utils;
 using System.ComponentModel;
 using TeenPatti;
 using TeenPatti.NetworkInterface;
-using TeenPatti.GameData;
 using TeenPatti.Helpers;
 using Prime31;
-using TeenPatti.jabber;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.engine;
 using Poker.Structs;
+using DeviceHelperLibrary;
 using Social;
 using Facebook;
-using GooglePlayGames;
-using Ice;
 
 namespace TeenPatti.NetworkInterface
 {

@@ -8,8 +8,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using TeenPatti.Data;
 using TeenPatti.Helpers;
-using TeenPatti.NetworkHelper.EventHandler;
-using TeenPatti.NetworkHelper.MessageHelper;
 using TeenPatti.Structs;
 using TeenPatti.UiScripts;
 using TeenPatti.UiScripts.GameScreens;

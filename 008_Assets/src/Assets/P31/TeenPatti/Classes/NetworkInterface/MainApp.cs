@@ -16,25 +16,13 @@ using Tapjoy;
 using ICSharpCode.SharpZipLib.Zip;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using TeenPatti.GameData;
-using TeenPatti.Settings;
-using TeenPatti.SoundEngine;
 using TeenPatti.Structs;
 using libjingleCSharp.Source.MessagingTasks;
 using libjingleCSharp.Source.XMPP;
-using TeenPatti.Classes.ServerComm;
-using Poker.Classes;
 using Poker.Structs;
-using Poker.UI;
-using libjingleCSharp.Source.Tasks;
-using DeviceHelper;
 using ImagePickerLibrary;
 using libjingleCSharp.Source;
 using libjingleCSharp.Source.engine;
-using libjingleCSharp.Source.PackageMessaging.PackageTask;
-using TeenPatti.HelperClasses;
-using TeenPatti.Classes.TeenPattiEngineIntegration;
-using TeenPatti.UIComponents;
 using UnityEngine.SocialPlatforms;
 
 namespace TeenPatti.NetworkInterface
