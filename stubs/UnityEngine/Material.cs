@@ -15,6 +15,7 @@ namespace UnityEngine
     {
         Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
         Dictionary<string, float> m_floats = new Dictionary<string, float>();
+        Dictionary<string, Vector2> m_vectors = new Dictionary<string, Vector2>();
 
         public Shader shader;
         public Texture mainTexture;
@@ -43,6 +44,7 @@ namespace UnityEngine
             mainTexture = mat.mainTexture;
             m_colors = new Dictionary<string, Color>(mat.m_colors);
             m_floats = new Dictionary<string, float>(mat.m_floats);
+            m_vectors = new Dictionary<string, Vector2>(mat.m_vectors);
         }
 
         public void SetColor(string name, Color color)
@@ -54,6 +56,16 @@ namespace UnityEngine
         {
             Color color;
             return m_colors.TryGetValue(name, out color) ? color : Color.white;
+        }
+
+        public void SetTextureOffset(string name, Vector2 offset)
+        {
+            m_vectors[name + "_ST_offset"] = offset;
+        }
+
+        public void SetTextureScale(string name, Vector2 scale)
+        {
+            m_vectors[name + "_ST_scale"] = scale;
         }
 
         public void SetFloat(string name, float value)

@@ -9,6 +9,12 @@ namespace UnityEngine
         public bool enabled = true;
         public Material sharedMaterial;
 
+        public Material[] sharedMaterials
+        {
+            get { return (object)sharedMaterial == null ? new Material[0] : new Material[] { sharedMaterial }; }
+            set { sharedMaterial = value.Length > 0 ? value[0] : null; }
+        }
+
         public Material material
         {
             get
@@ -34,6 +40,9 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
+        public void RecalculateBounds()
+        {
+        }
     }
 
     public class MeshFilter : Component

@@ -91,6 +91,12 @@ namespace UnityEngine
             }
         }
 
+        // No asset bundle is packed on the server stand-in's side either.
+        public AssetBundle assetBundle
+        {
+            get { return null; }
+        }
+
         public void LoadImageIntoTexture(Texture2D tex)
         {
             tex.LoadImage(bytes);
