@@ -27,7 +27,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, Type), MethodInfo> s_methods = new Dictionary<(Type, string, Type), MethodInfo>();
         static AsyncOperation s_levelLoad;
         static int s_levelIndex;
         static string s_levelName;
@@ -98,7 +98,7 @@ namespace UnityEngine
         // or with one that takes the value.
         internal static MethodInfo FindMethod(Type type, string methodName, object value)
         {
-            string key = type.AssemblyQualifiedName + ":" + methodName + ":" + (value == null ? "" : value.GetType().FullName);
+            (Type, string, Type) key = (type, methodName, value == null ? null : value.GetType());
             MethodInfo found;
             if (s_methods.TryGetValue(key, out found)) return found;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

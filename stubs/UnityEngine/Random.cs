@@ -14,10 +14,5 @@ namespace UnityEngine
         {
             return min + (float)s_random.NextDouble() * (max - min);
         }
-
-        public static float value
-        {
-            get { return (float)s_random.NextDouble(); }
-        }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -28,7 +27,6 @@ namespace UnityEngine
         internal static void Advance(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
         }
