@@ -1,0 +1,4 @@
+// Stand-in of NGUI's UISlider: a progress bar the player drags.
+public class UISlider : UIProgressBar
+{
+}

@@ -1,4 +1,0 @@
-// Stand-ins of the Unity store assets and SDKs the game imports.
-namespace Prime31
-{
-}
