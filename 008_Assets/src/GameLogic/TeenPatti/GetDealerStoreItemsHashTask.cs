@@ -39,7 +39,7 @@ namespace TeenPatti.Tasks {
 
 		#region public methods
 		public XmppReturnStatus getDealerStoreItemsHash(string server) {
-			if (this.GetState() != XmppEngine.State.STATE_START) {
+			if (this.GetState() != TaskState.STATE_INIT) {
 				return XmppReturnStatus.XMPP_RETURN_BADSTATE;
 			}
 

@@ -41,7 +41,7 @@ namespace TeenPatti.Tasks {
 
 		#region Override methods
 		public XmppReturnStatus getDealerStoreItems(string server, string dealerHash) {
-			if (this.GetState() != XmppEngine.State.STATE_START) {
+			if (this.GetState() != TaskState.STATE_INIT) {
 				return XmppReturnStatus.XMPP_RETURN_BADSTATE;
 			}
 

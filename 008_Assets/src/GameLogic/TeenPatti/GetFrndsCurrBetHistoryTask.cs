@@ -47,7 +47,7 @@ namespace TeenPatti.Tasks {
 		}
 
 		public XmppReturnStatus getFrndsBetHistory(string matchId, Jid server) {
-			if (GetState() != State.STATE_START) {
+			if (GetState() != TaskState.STATE_INIT) {
 				return XmppReturnStatus.XMPP_RETURN_BADSTATE;
 			}
 

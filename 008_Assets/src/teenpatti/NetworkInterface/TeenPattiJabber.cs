@@ -17,7 +17,7 @@ namespace TeenPatti.NetworkInterface
 		{
 			if (iMainThread_ != null) {
 				var data = new GenericMessage4<string, string, string, string>(version, platform, playerId, amount);
-				iMainThread_.Post(this, (int)ActionType.GetPlayerCreditUse, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CREDIT_USE, data);
 			}
 		}
 
@@ -26,7 +26,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage1<string>(tableId);
-                iMainThread_.Post(this, (int)ActionType.LeaveTeenPattiTable, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_LEAVE_TABLE, data);
             }
         }
 
@@ -35,7 +35,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage1<string>(currentTableId);
-				iMainThread_.Post(this, (int)ActionType.switchTable, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_SWITCH_TABLE, data);
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage3<string, bool, int>(tableId, now, set);
-                iMainThread_.Post(this, (int)ActionType.PlayerStandupFromTable, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_STAND_UP, data);
             }
         }
 
@@ -53,7 +53,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage2<string, bool>(tableId,accept);
-                iMainThread_.Post(this, (int)ActionType.replyInviteToPrivateTable, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_REPLY_GAME_REQUEST, data);
             }
         }
 
@@ -62,7 +62,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage1<string>(tableId);
-                iMainThread_.Post(this, (int)ActionType.SeeMyTeenPattiCards, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_SEE_TEENPATTI_CARDS, data);
             }
         }
 
@@ -71,7 +71,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage2<string, string>(tableId, index);
-                iMainThread_.Post(this, (int)ActionType.SelectMySeat, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_SELECT_DESIRED_SEAT, data);
             }
         }
 
@@ -80,7 +80,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage2<string, string>(tableId, bet);
-                iMainThread_.Post(this, (int)ActionType.gameShow, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_SHOW_TEENPATTI_CARDS, data);
             }
         }
 
@@ -89,7 +89,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data1 = new GenericMessage1<ShowReplyData>(data);
-                iMainThread_.Post(this, (int)ActionType.gameSideShowReply, data1);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_SIDESHOW_REPLY_TEENPATTI_CARDS, data1);
             }
         }
        
@@ -98,7 +98,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage2<string, string>(tableId, bet);
-                iMainThread_.Post(this, (int)ActionType.gameSideShow, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_SIDE_SHOW_TEENPATTI_CARDS, data);
             }
         }
 
@@ -107,7 +107,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage1<string>(platform);
-                iMainThread_.Post(this, (int)ActionType.getInAppProductList, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_INAPP_PRODUCTS_LIST, data);
             }
         }
 
@@ -115,7 +115,7 @@ namespace TeenPatti.NetworkInterface
         {
             if (iMainThread_ != null)
             {
-                iMainThread_.Post(this, (int)ActionType.getGiftsStoreHash, null);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_GIFTS_STORE_HASH, null);
             }
         }
 
@@ -124,7 +124,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage1<string>(giftsHash);
-                iMainThread_.Post(this, (int)ActionType.getGiftsStoreItems, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_GIFTS_STORE_ITEMS, data);
             }
         }
 
@@ -133,7 +133,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage1<SendGiftInfo>(sendGiftInfo);
-                iMainThread_.Post(this, (int)ActionType.buyGiftItem, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_BUY_GIFT, data);
             }
         }	
 
@@ -142,7 +142,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage1<string>(version);
-                iMainThread_.Post(this, (int)ActionType.getVariationModes, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_VARIATION_LIST, data);
             }
         }
 
@@ -151,7 +151,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage2<string, string>(platform, version);
-                iMainThread_.Post(this, (int)ActionType.joinVariationTable, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_JOIN_VARIATION_TABLE, data);
             }
         }
 
@@ -160,7 +160,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage4<string, string, string, string>(tableId ,variation, platform, version);
-                iMainThread_.Post(this, (int)ActionType.selectVariation, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_SELECT_VARIATION, data);
             }
         }
 
@@ -168,7 +168,7 @@ namespace TeenPatti.NetworkInterface
 		{
 			if (iMainThread_ != null)
 			{
-				iMainThread_.Post(this, (int)ActionType.getTableLevels, null);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_TEENPATTI_LEVELS, null);
 			}
 		}
 
@@ -176,7 +176,7 @@ namespace TeenPatti.NetworkInterface
 		{
 			if (iMainThread_ != null)
 			{
-				iMainThread_.Post(this, (int)ActionType.getGameStuff, null);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_GAMESTUFF, null);
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage2<string,string>(diamonds.ToString(), tableId);
-                iMainThread_.Post(this, (int)ActionType.getDiamonds, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_REDEEM_DIAMONDS, data);
             }
         }
 
@@ -194,7 +194,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, string>(tableId,tipAmount);
-				iMainThread_.Post(this, (int)ActionType.tipDealer, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_TIP_DEALER, data);
 			}
 		}
 
@@ -203,7 +203,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage3<string, string, string>(tableId, dealerCost, index);
-				iMainThread_.Post(this, (int)ActionType.changeDealer, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CHANGE_DEALER, data);
             }
 		}
 
@@ -211,7 +211,7 @@ namespace TeenPatti.NetworkInterface
 		{
 			if (iMainThread_ != null) {
 				var data = new GenericMessage3<string, string, string>(tableId, playerId, action);
-				iMainThread_.Post(this, (int)ActionType.setGameChatAction, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GAME_CHAT_ACTION, data);
 			}
 		}
 
@@ -219,7 +219,7 @@ namespace TeenPatti.NetworkInterface
 		{
 			if (iMainThread_ != null)
 			{
-				iMainThread_.Post(this, (int)ActionType.getDealerStoreHash, null);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_DEALER_STORE_HASH, null);
 			}
 		}
 
@@ -228,7 +228,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage1<string>(storeHash);
-				iMainThread_.Post(this, (int)ActionType.getDealerStoreItems, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_DEALER_STORE_ITEMS, data);
 			}
 		}
 
@@ -237,7 +237,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage1<string>(jabberId);
-				iMainThread_.Post(this, (int)ActionType.getLeaderboardFriendTableInfo, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_FRIEND_TABLE_INFO, data);
 			}
 		}
 
@@ -246,7 +246,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage4<string,string, string, string>(version, platform, infoType, groupId);
-				iMainThread_.Post(this, (int)ActionType.getAdminGroupInfo, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_ADMIN_GROUP_INFO, data);
 			}
 		}
 
@@ -255,7 +255,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage3<string, string, string>(version, platform, groupId);
-				iMainThread_.Post(this, (int)ActionType.getAdminGroupCreateCoupon, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_ADMIN_GROUP_CREATE_COUPON, data);
 			}
 		}
 		
@@ -264,7 +264,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage3<string, string, string>(version, platform, groupId);
-				iMainThread_.Post(this, (int)ActionType.getAdminGroupCreateBulkCouponCode, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_ADMIN_GROUP_CREATE_BULK_COUPON_CODE, data);
 			}
 		}
 
@@ -273,7 +273,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage4<string, string, string, string>(version, platform, groupId, couponCode);
-				iMainThread_.Post(this, (int)ActionType.getAdminRegenerateCouponCode, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_ADMIN_REGENERATE_COUPON_CODE, data);
 			}
 		}
 
@@ -282,7 +282,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage4<string, string, string, string>(version, platform, groupId, userId);
-				iMainThread_.Post(this, (int)ActionType.blockUser, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_ADMIN_BLOCK_USER, data);
 			}
 		}
 		
@@ -291,7 +291,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage4<string, string, string, string>(version, platform, groupId, userId);
-				iMainThread_.Post(this, (int)ActionType.unblockUser, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_ADMIN_UNBLOCK_USER, data);
 			}
 		}
 
@@ -300,7 +300,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage4<string, string, string, string>(version, platform, groupId, userId);
-				iMainThread_.Post(this, (int)ActionType.settlePlayerCreditUsed, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_ADMIN_SETTLE_USER_CREDIT_USED, data);
 			}
 		}
 		
@@ -309,7 +309,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage5<string, string, string, string, string>(version, platform, diamonds, amount, groupId);
-				iMainThread_.Post(this, (int)ActionType.setCasinoBalance, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_ADD_CASINO_BALANCE, data);
 			}
 		}
 		
@@ -318,7 +318,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage4<string, string, string, string>(version, platform, amount, groupId);
-				iMainThread_.Post(this, (int)ActionType.addUserseat, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_ADD_SEAT, data);
 			}
 		}
 
@@ -327,7 +327,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage3<string, string, string>(version, platform, groupId);
-				iMainThread_.Post(this, (int)ActionType.adminSettleCasinofee, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_ADMIN_SETTLE_FEE, data);
 			}
 		}
 		
@@ -336,7 +336,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage5<string, string, string, string, string>(version, platform, groupId, userId, userBalance);
-				iMainThread_.Post(this, (int)ActionType.setUserBalance, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_ADD_USER_BALANCE, data);
 			}
 		}
 
@@ -345,7 +345,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage5<string, string, string, string, string>(version, platform, groupId, userId, userCreitLimit);
-				iMainThread_.Post(this, (int)ActionType.setUserCreditLimit, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_ADD_USER_CREDIT_LIMIT, data);
 			}
 		}
 		
@@ -354,7 +354,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, string>(version, platform);
-				iMainThread_.Post(this, (int)ActionType.getUserGroupInfo, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_USER_GROUP_INFO, data);
 			}
 		}
 
@@ -363,7 +363,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage6<string, string, string, string, string, string>(version, platform, groupName, players, adminRake, groupType);
-				iMainThread_.Post(this, (int)ActionType.setCreateGroupInfo, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CASINO_CREATE_GROUP_INFO, data);
 			}
 		}
 
@@ -371,7 +371,7 @@ namespace TeenPatti.NetworkInterface
         {
             if (iMainThread_ != null)
             {
-                iMainThread_.Post(this, (int)ActionType.getThemeStoreHash, null);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_THEME_STORE_HASH, null);
             }
         }
 
@@ -380,7 +380,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage1<string>(themeHash);
-                iMainThread_.Post(this, (int)ActionType.getThemeStoreItems, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_THEME_STORE_ITEMS, data);
             }
         }
 
@@ -389,7 +389,7 @@ namespace TeenPatti.NetworkInterface
             if (iMainThread_ != null)
             {
                 var data = new GenericMessage2<string, int>(tableId, index);
-                iMainThread_.Post(this, (int)ActionType.purchaseTheme, data);
+                iMainThread_.Post(this, (int)JabberMessageType.MSG_PURCHASE_THEME, data);
             }
 		}
 
@@ -398,7 +398,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, string>(server, matchId);
-				iMainThread_.Post(this, (int)ActionType.GetBetHistory, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_BET_HISTORY, data);
 			}
 		}
 
@@ -407,7 +407,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, string>(server, matchId);
-				iMainThread_.Post(this, (int)ActionType.GetFriendsBetHistory, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_FRND_BET_HISTORY, data);
 			}
 		}
 
@@ -416,7 +416,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage1<string>(server);
-				iMainThread_.Post(this, (int)ActionType.GetBetMatches, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_BET_MATCHES, data);
 			}
 		}
 
@@ -425,7 +425,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage1<string>(server);
-				iMainThread_.Post(this, (int)ActionType.GetBetNotificationCount, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_BET_NOTIFICATION_COUNT, data);
 			}
 		}
 
@@ -434,7 +434,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage1<string>(server);
-				iMainThread_.Post(this, (int)ActionType.GetBetNotification, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_BET_NOTIFICATION, data);
 			}
 		}
 
@@ -442,7 +442,7 @@ namespace TeenPatti.NetworkInterface
 		{
 			if (iMainThread_ != null)
 			{
-				iMainThread_.Post(this, (int)ActionType.GetBetStuff, null);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_BET_STUFF, null);
 			}
 		}
 
@@ -451,7 +451,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, string>(server, matchId);
-				iMainThread_.Post(this, (int)ActionType.GetMatchInfo, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_MATCH_INFO, data);
 			}
 		}
 
@@ -461,7 +461,7 @@ namespace TeenPatti.NetworkInterface
 			{
 				var obj = new object[] {server, matchId, teamId, betOdds, betAmount};
 				var args = new GenericMessage1<object[]>(obj);
-				iMainThread_.Post(this, (int)ActionType.PlaceBet, args);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_SET_BET, args);
 			}
 		}
 
@@ -470,7 +470,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, string>(server, matchId);
-				iMainThread_.Post(this, (int)ActionType.GetMatchOdds, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_MATCH_ODDS, data);
 			}
 		}
 
@@ -479,7 +479,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, BetNotificationStruct>(server, betNotifications);
-				iMainThread_.Post(this, (int)ActionType.WithdrawMoney, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_WITHDRAW_MONEY, data);
 			}
 		}
 
@@ -488,7 +488,7 @@ namespace TeenPatti.NetworkInterface
 			if (iMainThread_ != null)
 			{
 				var data = new GenericMessage2<string, BetNotificationStruct>(server, mBetNotifications);
-				iMainThread_.Post(this, (int)ActionType.ClearNotification, data);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CLEAR_NOTIFICATION, data);
 			}
 		}
 		#endregion

@@ -283,7 +283,7 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_CHANGE_DEALER:
 						GenericMessage3<string, string, string> changedealerMessage = (GenericMessage3<string, string, string>)(msg.pdata);
 						string userid =  changedealerMessage.Data;
-						string dealerNametoSelect = changedealerMessage.Data;
+						string dealerNametoSelect = changedealerMessage.Data2;
 						string dealerMode = changedealerMessage.Data3;
 						GameChangeDealerTask gameChangeDealerTask = new TeenPatti.Tasks.GameChangeDealerTask(this.iXmppClient_);
 						gameChangeDealerTask.OnChangeDealerSuccess    += new EventHandler<GenericEventArgs2<string, string>>                                (this.ChangeDealerSuccess);

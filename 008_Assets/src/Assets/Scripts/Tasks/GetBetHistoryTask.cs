@@ -50,7 +50,7 @@ namespace TeenPatti.Tasks
 
         public XmppReturnStatus getBetHistory(String matchId, Jid server)
         {
-            if (GetState() != TaskState.TASK_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }

@@ -50,7 +50,7 @@ namespace TeenPatti.Tasks
 
         public XmppReturnStatus requestBetMatches(Jid gameServer)
         {
-            if (GetState() != TaskState.TASK_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }

@@ -43,7 +43,7 @@ namespace TeenPatti.Tasks
 
         public XmppReturnStatus requestBetNotificationCount(Jid gameServer)
         {
-            if (GetState() != TaskState.TASK_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }

@@ -61,7 +61,7 @@ namespace teenpatti.Tasks
             }
 
             id_ = NextId();
-            var iq = XmppTask.MakeIq("set", new Jid(group_id), id_);
+            var iq = MakeIq("set", new Jid(group_id), id_);
             var query = new XmlElement(QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_CREATE_COUPON_QUERY, true);
 
             var versionElement = new XmlElement(QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_CREATE_COUPON_VERSION);

@@ -37,7 +37,7 @@ namespace TeenPatti.Tasks
 
         public XmppReturnStatus RedeemCoupon(Jid server, RedeemCouponStruct redeemCouponStruct)
         {
-            if ((GetState() != XmppEngine.State.STATE_INIT) || 
+            if ((GetState() != TaskState.STATE_INIT) || 
                 (server == null) || 
                 (redeemCouponStruct == null))
             {

@@ -42,7 +42,7 @@ namespace TeenPatti.Tasks
 
         public XmppReturnStatus RedeemDiamonds(Jid server, String Diamond,String tableID = null)
         {
-            if ((GetState() != XmppEngine.State.STATE_INIT))
+            if ((GetState() != TaskState.STATE_INIT))
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }

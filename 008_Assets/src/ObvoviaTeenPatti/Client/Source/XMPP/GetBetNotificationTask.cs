@@ -49,7 +49,7 @@ namespace TeenPatti.Tasks{
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
             id_ = NextId();
-            XmlElement iq = XmppTask.MakeIq("get",server, id_);
+            XmlElement iq = MakeIq("get",server, id_);
 
 
             XmlElement get_bet_notifications_query_stanza = new XmlElement(QN_GET_BET_NOTIFICATIONS_QUERY,true);
@@ -88,7 +88,7 @@ namespace TeenPatti.Tasks{
         {
 
             Jid f = XmppConstants.JID_EMPTY;
-            if (!XmppTask.MatchResponseIqFromArbitrary(stanza, f, id_)) 
+            if (!MatchResponseIqFromArbitrary(stanza, f, id_)) 
             	return false;
             this.QueueStanza(stanza);
             Signal(stanza);

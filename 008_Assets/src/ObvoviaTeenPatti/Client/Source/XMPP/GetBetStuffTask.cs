@@ -46,7 +46,7 @@ namespace TeenPatti.Tasks
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
             id_ = NextId();
-            XmlElement iq = XmppTask.MakeIq("get",jidGameServer, id_);
+            XmlElement iq = MakeIq("get",jidGameServer, id_);
             XmlElement get_bet_stuff_query_stanza = new XmlElement(QN_GET_BET_STUFF_QUERY, true);
 
 
@@ -83,7 +83,7 @@ namespace TeenPatti.Tasks
         override public bool HandleStanza(XmlElement stanza)
         {
             Jid f = XmppConstants.JID_EMPTY;
-            if (!XmppTask.MatchResponseIqFromArbitrary(stanza, f, id_))
+            if (!MatchResponseIqFromArbitrary(stanza, f, id_))
                 return false;
             this.QueueStanza(stanza);
             Signal(stanza);

@@ -53,7 +53,7 @@ namespace TeenPatti.Tasks
 
         public XmppReturnStatus setBet(string tableId, string bet, bool isRaised, List<string> cards = null)
         {
-            if (GetState() != XmppEngine.State.STATE_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }

@@ -38,7 +38,7 @@ namespace TeenPatti.Tasks
         }
         public XmppReturnStatus LeaveTable(string tableId)
         {
-            if (GetState() != XmppEngine.State.STATE_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }

@@ -25,7 +25,7 @@ namespace TeenPatti.Tasks
 
 		public XmppReturnStatus BuyGiftItem(Jid server, SendGiftInfo sendGiftInfo)
 		{
-			if (GetState() != Task.TaskState.STATE_RUNNING || server == null || sendGiftInfo == null)
+			if (GetState() != Task.TaskState.STATE_INIT || server == null || sendGiftInfo == null)
 			{
 				return libjingleCSharp.Source.XMPP.XmppReturnStatus.XMPP_RETURN_BADSTATE;
 			}

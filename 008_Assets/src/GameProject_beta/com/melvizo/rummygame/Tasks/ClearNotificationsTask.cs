@@ -35,7 +35,7 @@ namespace TeenPatti.Tasks
 
 		public XmppReturnStatus clearNotifications(Jid gameServer, BetNotificationStruct betNotificationStruct)
 		{
-			if (GetState() != Task.TaskState.STATE_RUNNING)
+			if (GetState() != Task.TaskState.STATE_INIT)
 			{
 				return XmppReturnStatus.XMPP_RETURN_BADSTATE;
 			}

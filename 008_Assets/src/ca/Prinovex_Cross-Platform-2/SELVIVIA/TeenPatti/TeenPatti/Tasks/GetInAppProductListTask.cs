@@ -54,7 +54,7 @@ namespace TeenPatti.Tasks {
         }
 
         public XmppReturnStatus getProductList(Jid server, string platform) {
-            if ((GetState() != XmppEngine.XmppTaskState.TASK_STATE_INIT) || (server == null)) {
+            if ((GetState() != TaskState.STATE_INIT) || (server == null)) {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
 

@@ -60,7 +60,7 @@ namespace TeenPatti.Tasks {
         }
 
         public XmppReturnStatus GetInvitationList(Jid server) {
-            if (GetState() != XmppEngine.XmppTaskState.TASK_STATE_INIT) {
+            if (GetState() != TaskState.STATE_INIT) {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
 

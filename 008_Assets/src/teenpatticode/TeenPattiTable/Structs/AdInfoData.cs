@@ -1,0 +1,9 @@
+namespace TeenPatti.Structs
+{
+	public class AdInfoData {
+		public string adimageurl;
+		public string actionkey;
+		public string actiondata;
+		public string deeplinkURL;
+	}
+}
