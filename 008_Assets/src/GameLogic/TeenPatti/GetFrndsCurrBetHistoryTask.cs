@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using libjingleCSharp.Interfaces.XMLLite;
-using libjingleCSharp.Source.Jingle;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.XMPP;

@@ -7,7 +7,6 @@ using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Interfaces.XMLLite;
 using TeenPatti;
 using TeenPatti.Structs;
-using TeenPatti.Utilities;
 
 namespace TeenPatti.Tasks
 {

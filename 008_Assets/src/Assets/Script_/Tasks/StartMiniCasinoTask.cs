@@ -2,18 +2,14 @@ using System;
 using System.Text;
 using libjingleCSharp.Interfaces.XMLLite;
 using libjingleCSharp.Source.XMLLite;
-using libjingleCSharp.Source.TalkBase;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using libjingleCSharp.Source.XmppTasks;
 using TeenPatti.Data;
 using Poker.Structs;
 using Teenaptti.Structs;
-using TeenPatti.Utils;
 using UnityEngine;
-using TeenPatti.Main;
 
 namespace TeenPatti.Tasks
 {

@@ -8,7 +8,6 @@ using libjingleCSharp.Interfaces.XMLLite;
 
 using System.Text;
 
-using TeenPatti.Controller;
 using Teenaptti.Structs;
 using Poker.Structs;
 namespace TeenPatti.Tasks

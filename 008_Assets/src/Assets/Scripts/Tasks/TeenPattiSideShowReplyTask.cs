@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Melvizo;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Interfaces.XMLLite;
 using libjingleCSharp.Source.talk_base;

@@ -1,11 +1,9 @@
 #region
 
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Authenticator;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Interfaces.XMLLite;
-using libjingleCSharp.Source.talk_base.Crypt;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using System;
 #endregion

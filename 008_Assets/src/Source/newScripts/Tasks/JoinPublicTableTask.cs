@@ -1,9 +1,7 @@
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Authenticator;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Interfaces.XMLLite;
-using libjingleCSharp.Source.talk_base.Crypt;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using System;
 using System.Text;

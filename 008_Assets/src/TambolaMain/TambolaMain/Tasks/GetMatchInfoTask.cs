@@ -1,4 +1,3 @@
-using C5;
 using libjingleCSharp.Source.XMPP;
 using System;
 using System.Linq;
@@ -8,10 +7,6 @@ using libjingleCSharp.Interfaces.XMLLite;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.talk_base;
-using TeenPatti.Networking;
-using GalaSoft.MvvmLight.Messaging;
-using TeenPatti.MVVM.Messages;
-using TeenPatti.Values;
 
 namespace TeenPatti.Tasks
 {

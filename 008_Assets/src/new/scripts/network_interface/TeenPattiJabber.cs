@@ -2,7 +2,6 @@ using System;
 using TeenPatti.Structs;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Source.Config;
 
 namespace TeenPatti.NetworkInterface
 {

@@ -1,6 +1,4 @@
-using TeenPatti.Utils;
 using TeenPatti.Structs;
-using TeenPatti.Handlers;
 
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.XMLLite;

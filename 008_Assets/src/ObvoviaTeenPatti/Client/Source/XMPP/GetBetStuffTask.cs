@@ -9,7 +9,6 @@ using libjingleCSharp.Source.talk_base.TalkEventArgs;
 
 using libjingleCSharp.Interfaces.XMLLite;
 
-using TeenPatti.Util;
 using TeenPatti.Structs;
 
 namespace TeenPatti.Tasks

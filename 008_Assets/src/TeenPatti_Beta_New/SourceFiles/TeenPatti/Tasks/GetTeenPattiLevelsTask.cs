@@ -4,7 +4,6 @@ namespace TeenPatti.Tasks
     using System.Collections.Generic;
     using System.Text;
 
-    using libjingleCSharp.Interfaces.IO;
     using libjingleCSharp.Interfaces.XMLLite;
     using libjingleCSharp.Source.talk_base;
     using libjingleCSharp.Source.talk_base.TalkEventArgs;

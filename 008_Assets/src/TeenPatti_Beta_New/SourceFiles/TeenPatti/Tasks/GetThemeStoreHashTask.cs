@@ -2,7 +2,6 @@ namespace TeenPatti.Tasks
 {
     using System;
 
-    using libjingleCSharp.Interfaces.IO;
     using libjingleCSharp.Interfaces.XMLLite;
     using libjingleCSharp.Source.talk_base;
     using libjingleCSharp.Source.talk_base.TalkEventArgs;

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using libjingleCSharp.Source.JingleStructures;
-using libjingleCSharp.Source.Outputs;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using libjingleCSharp.Source.talk_base.Tasks;
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Source.XMPP.AuthResponses;
-using TeenPatti.Helper;
 using TeenPatti.Structs;
 using JSoptions = libjingleCSharp.Source.Options.JSOptions;
 using ParseOptions = libjingleCSharp.Source.Options.JSOptions;

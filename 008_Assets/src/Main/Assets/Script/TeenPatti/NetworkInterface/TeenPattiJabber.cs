@@ -5,16 +5,11 @@ using UnityEngine;
 
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using libjingleCSharp.Source.xmpp.XmppEventArgs;
-using libjingleCSharp.Source.xmpp.XmppUtilityClasses;
 
 using Jabber = libjingleCSharp.Source.engine.Jabber;
 
-using Poker.XmppUtils;
 
-using XmlExtensions;
 
-using JabberNetworkInterface;
 using Poker;
 using Poker.Structs;
 

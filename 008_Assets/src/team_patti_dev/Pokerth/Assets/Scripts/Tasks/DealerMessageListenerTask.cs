@@ -3,10 +3,7 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using libjingleCSharp.Source.XMPP.Hangouts;
 using libjingleCSharp.Interfaces.XMLLite;
-using TeenPatti.Services.Interface;
-using TeenPatti.Utilities;
 using TeenPatti.Structs;
 
 namespace TeenPatti.Tasks

@@ -3,7 +3,6 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using libjingleCSharp.Source.XMPP.Hangouts;
 using libjingleCSharp.Interfaces.XMLLite;
 
 namespace TeenPatti.Tasks

@@ -5,7 +5,6 @@ using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using libjingleCSharp.Interfaces.Enums;
 using libjingleCSharp.Interfaces.XMLLite;
 using TeenPatti.Structs;
 
