@@ -3,13 +3,9 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
-using TeenPatti.Networking.Commands;
-using TeenPatti.NetworkController.Commands;
 using TeenPatti.Helpers;
 using Analytics;
 using TeenPatti.NetworkInterface;
-using LobbyNetworking;
-using LobbyNetworking.Commands;
 using TeenPatti;
 
 
@@ -455,7 +451,7 @@ public class GameManager : MonoBehaviour
 
     void checkBowlingInContinuation()
     {
-        if (bowlerScript.getBowlerState() == BowlerState.BOWLER_BEFORE_BOWLING)
+        if (bowlerScript.getBowlerState() == bowlerState.IDEAL)
         {
             ballBehaviorScript.resetToBowl();
         }

@@ -95,7 +95,7 @@ public class ballRecoder : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        if (collision.other.gameObject.CompareTag("pitch"))
+        if (collision.gameObject.CompareTag("pitch"))
         {
             GetComponent<Rigidbody>().velocity = GetComponent<Rigidbody>().velocity + this.gameManagerScript.ballBehaviorScript.getBallAngularVelocity();
 

@@ -4,9 +4,7 @@ using UnityEngine;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMLLite;
-using libjingleCSharp.Source.XMPP.Hangouts;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using TeenPatti.Utilities;
 using TeenPatti.Structs;
 using libjingleCSharp.Interfaces.XMLLite;
 

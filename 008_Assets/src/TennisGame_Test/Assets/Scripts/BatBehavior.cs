@@ -298,7 +298,7 @@ public class BatBehavior : MonoBehaviour
                 break;
             case "straightDrive":
                 BallBehavior.ballThrownEnum ballThrown = GameManager.Instance.ballBehaviorScript.ballThrown;
-                if (ballThrown == BallBehavior.ballThrownEnum.FAST_BALL || ballThrown == BallBehavior.ballThrownEnum.OFF_SPIN_BALL)
+                if (ballThrown == BallBehavior.ballThrownEnum.LEG_DRIVE_BALL || ballThrown == BallBehavior.ballThrownEnum.OFF_SPIN_BALL)
                     shotToBePlayed = shotToBePlayedEnum.LEG_DRIVE;
                 else
                     shotToBePlayed = shotToBePlayedEnum.STRAIGHT_DRIVE;

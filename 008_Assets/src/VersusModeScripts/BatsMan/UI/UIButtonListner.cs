@@ -159,7 +159,7 @@ public class UIButtonListner : MonoBehaviour
 
     public void OnBattingControlChanged(bool isSwipe)
     {
-        GameManager.Instance.batsmanBehaviorScript.controlSelected = isSwipe ? BatBehavior.ControlSelection.SWIPE : BatBehavior.ControlSelection.ARROW;
+        GameManager.Instance.batsmanBehaviorScript.controlSelected = isSwipe ? BatBehavior.ControlSelection.SWIPE_CONTROL : BatBehavior.ControlSelection.LEFT_RIGHT_BUTTON;
     }
     public void LeftButtonClicked()
     {

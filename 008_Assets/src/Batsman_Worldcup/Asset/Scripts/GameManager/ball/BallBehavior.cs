@@ -356,7 +356,7 @@ public class BallBehavior : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        if (gameManagerScript.gameStatus == GameStatusEnum.BOWL_THROWN && collision.other.gameObject.CompareTag("pitch"))
+        if (gameManagerScript.gameStatus == GameStatusEnum.BOWL_THROWN && collision.gameObject.CompareTag("pitch"))
         {
             CricketAudioManager.INSTANCE.playBawlbounceAudio();
 
