@@ -19,14 +19,6 @@ namespace TeenPatti.Structs
 		}
 	}
 
-	public class DeductionAmountStruct {
-		public int minBallsRemaining;
-		public int maxBallsRemaining;
-		public long baseValue;
-		public string deduciton_name;
-		public long amount;
-	}
-
 	public class CricketInfoStruct {
 		public bool isCurrentlyFree;
 		public long timeForNextGame;

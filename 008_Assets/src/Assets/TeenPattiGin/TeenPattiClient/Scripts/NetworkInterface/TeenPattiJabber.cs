@@ -4,8 +4,6 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
 using TeenPatti.Structs;
-using JSoptions = libjingleCSharp.Source.Options.JSOptions;
-using ParseOptions = libjingleCSharp.Source.Options.JSOptions;
 
 #if UNITY
 using UnityEngine;
