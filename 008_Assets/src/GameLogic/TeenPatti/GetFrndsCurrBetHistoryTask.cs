@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using libjingleCSharp.Interfaces.XMLLite;
-using libjingleCSharp.Source.Jingle;
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.XMPP;
@@ -47,7 +46,7 @@ namespace TeenPatti.Tasks {
 		}
 
 		public XmppReturnStatus getFrndsBetHistory(string matchId, Jid server) {
-			if (GetState() != State.STATE_START) {
+			if (GetState() != TaskState.STATE_INIT) {
 				return XmppReturnStatus.XMPP_RETURN_BADSTATE;
 			}
 
