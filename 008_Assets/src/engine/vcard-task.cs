@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using libjingle.Source.talk_base;
+using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Interfaces.XMLLite;

@@ -7,11 +7,9 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.MessagingTasks;
 using libjingleCSharp.Source.GameCommonTasks;
-using libjingleCSharp.Source.APIBridgeTasks;
 using libjingleCSharp.Source.engine;
 using libjingleCSharp.Interfaces.talk_base;
 using libjingleCSharp.Interfaces.XMLLite;
-using libjingleCSharp.Source.XmlLite;
 
 namespace libjingleCSharp.Source.engine
 {
@@ -311,7 +309,7 @@ public class Jabber : MessageHandler
         ms.str = gameName;
 
         TypedMessageData<MessageSend> dR = new TypedMessageData<MessageSend>(ms);
-        iMainThread_.Post(this, (Int32)JabberMessageType.MSG_GETPLAYERSTATS, dR);						
+        iMainThread_.Post(this, (Int32)JabberMessageType.MSG_GET_PLAYER_STATS, dR);						
     }
 
     public void SendMessage(Jid jid, String msg)
@@ -435,7 +433,7 @@ public class Jabber : MessageHandler
         TypedMessageData<MessageSyncronize> dR = new TypedMessageData<MessageSyncronize>(ms);
         if (this.iMainThread_ != null)
         {
-            this.iMainThread_.Post(this, (Int32)JabberMessageType.MSG_SENDSYNC, dR);
+            this.iMainThread_.Post(this, (Int32)JabberMessageType.MSG_TRY_SYNCHRONIZATION, dR);
         }
 	}
 	
@@ -444,7 +442,7 @@ public class Jabber : MessageHandler
         TypedMessageData<GenericStrt> dR = new TypedMessageData<GenericStrt>(new GenericStrt{ m_str1 = str, m_bool = video });
         if (this.iMainThread_ != null)
         {
-            this.iMainThread_.Post(this, (Int32)JabberMessageType.MSG_GET_VMESSAGING, dR);
+            this.iMainThread_.Post(this, (Int32)JabberMessageType.MSG_GETMESSAGINGRESOURCE, dR);
         }	
 	}
 	

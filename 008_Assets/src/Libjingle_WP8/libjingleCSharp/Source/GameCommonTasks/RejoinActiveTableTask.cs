@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using libjingleCSharp.Source.XMPP;
+using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Interfaces.XMLLite;

@@ -1,16 +1,11 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using libjingleCSharp.Source.Utility;
 using libjingleCSharp.Source.XMLLite;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.talk_base;
-using libjingleCSharp.Source.XMLTasks;
-using libjingleCSharp.samples.HostedTask;
-using libjingleCSharp.Source.p2p.Relay;
 using libjingleCSharp.Interfaces.XMLLite;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
-using UnityEngine;
 
 namespace libjingleCSharp.Source.engine
 {

@@ -7,7 +7,6 @@ using libjingleCSharp.Interfaces.XMLLite;
 
 using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.engine;
-using libjingleCSharp.Source.engine.Log;
 
 namespace libjingleCSharp.Source.MessagingTasks
 {

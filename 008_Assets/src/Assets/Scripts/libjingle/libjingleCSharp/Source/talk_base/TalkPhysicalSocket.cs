@@ -58,20 +58,20 @@ namespace libjingleCSharp.Source.talk_base
 
 		public override TalkSocketAddress GetLocalAddress()
 		{
-			 TalkSocketAddress address = TalkSocketAddress.CreateTalkSocketAddress("192.168.1.123", 40001);
+			 TalkSocketAddress address = TalkSocketAddress.CreateTalkSocketAddress("0.0.0.0", 40001);
 			return address;
 		}
 		
 
 		public override TalkSocketAddress GetRemoteAddress()
 		{
-			return TalkSocketAddress.CreateTalkSocketAddress("192.168.1.121", 40001);
+			return TalkSocketAddress.CreateTalkSocketAddress("127.0.0.1", 40001);
 		}
 		
 
 		public override int Bind(TalkSocketAddress addr)
 		{
-			SendTo(new byte[128], 0, TalkSocketAddress.CreateTalkSocketAddress("192.168.1.126", 40001));
+			SendTo(new byte[128], 0, TalkSocketAddress.CreateTalkSocketAddress("127.0.0.1", 40001));
 			return 0;
 		}
 

@@ -218,7 +218,7 @@ namespace libjingleCSharp.Source.talk_base
 		public static TalkSocketAddress CreateTalkSocketAddress(uint ipint,ushort port)
 		{
 			TalkSocketAddress addr = null;
-			IPAddress IP_ = new IPAddress(ipint);
+			IPAddress IP_ = new IPAddress((uint)IPAddress.HostToNetworkOrder((int)ipint));
 			lock (recSocketAddressList_) {
                 foreach (TalkSocketAddress recAddr in recSocketAddressList_) {
                     if (object.Equals(recAddr.ip(), IP_) && recAddr.port() == port) {
