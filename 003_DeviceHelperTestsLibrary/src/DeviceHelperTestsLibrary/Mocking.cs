@@ -71,6 +71,11 @@ namespace DeviceHelperLibrary
         public static void ShareLink(string title, string message, string uri)
         {
         }
+
+        // Keeps the app's files out of the cloud backup (iOS); a desktop has none
+        public static void preventFileFromCloudStorage()
+        {
+        }
     }
 
     public class DispatcherHelper

@@ -130,7 +130,7 @@ public class ButtonDownloadManager
         }
     }
 
-    void DownloadDataCompleted(Object sender, OpenReadCompletedEventArgs e) {
+    void DownloadDataCompleted(System.Object sender, OpenReadCompletedEventArgs e) {
         int cnt = 0;
         WebClient client = sender as WebClient;
         if (client != null)
@@ -296,13 +296,4 @@ public class ButtonDownloadManager
         string full = Path.GetFullPath(path);
         return full.StartsWith(root, StringComparison.Ordinal);
     }
-}
-
-public class CustomReadCompletedEventArgs
-{
-    internal bool Cancelled = false;
-    internal bool Error = false;
-    internal bool Completed = false;
-
-
 }

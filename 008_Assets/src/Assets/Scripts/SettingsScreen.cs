@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using TeenPatti.Constants;
+using DeviceHelperLibrary;
 using TeenPatti.Helpers;
 using UnityEngine;
 

@@ -7,6 +7,7 @@ using TeenPatti;
 using TeenPatti.InAppPurchase;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
+using DeviceHelperLibrary;
 
 /// <summary>
 ///  User before connecting to any server must login, so get the user authenticated

@@ -17,6 +17,7 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
 using Analytics;
+using DeviceHelperLibrary;
 
 namespace TeenPatti.UiScripts
 {

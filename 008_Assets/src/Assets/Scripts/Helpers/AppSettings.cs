@@ -109,7 +109,7 @@ namespace TeenPatti.Helpers
 
         #region Data Related Methods
 
-        private bool AddOrUpdateValue(string Key, Object value)
+        private bool AddOrUpdateValue(string Key, System.Object value)
         {
             bool valueChanged = true;
             try

@@ -6,6 +6,7 @@ using TeenPatti.NetworkInterface;
 using TeenPatti.Utils;
 using Poker.Structs;
 using TeenPatti.Helpers;
+using DeviceHelperLibrary;
 
 
 public class ManageCasino : MonoBehaviour {

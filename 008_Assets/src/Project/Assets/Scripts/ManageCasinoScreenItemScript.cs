@@ -3,6 +3,7 @@ using Poker.Structs;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Helpers;
 using TeenPatti.Utils;
+using DeviceHelperLibrary;
 
 public class ManageCasinoScreenItemScript : MonoBehaviour {
 	public GameObject balanceSliderPanel;

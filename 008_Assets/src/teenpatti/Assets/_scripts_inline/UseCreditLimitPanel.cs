@@ -5,6 +5,7 @@ using TeenPatti.Game;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
+using DeviceHelperLibrary;
 
 public class UseCreditLimitPanel : MonoBehaviour {
 	int creditLimit;

@@ -137,7 +137,7 @@ namespace TeenPatti.UiScripts
                     handCards.SetActive(false);
                     setActiveGift(false);
                     setActivePlayerInfo(false);
-                    if (TeenPattiViewController.getInstance().m_tableState <= STATE_TABLE.STATE_TOURNAMENT_WAITING_TO_MOVE_BLIND)
+                    if (TeenPattiViewController.getInstance().m_tableState <= TeenPattiTableState.TS_WAITING_GAME_START)
                     {
                         ShowWaitingPlayer();
                     }

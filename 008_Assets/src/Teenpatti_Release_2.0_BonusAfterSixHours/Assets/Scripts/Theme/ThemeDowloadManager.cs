@@ -215,7 +215,7 @@ public class ThemeDowloadManager
 		IsDownloading = false; 
 	}
 
-	private void ExtractZipFile(string archiveFilenameIn, string password, string outFolder)
+	internal static void ExtractZipFile(string archiveFilenameIn, string password, string outFolder)
 	{
 		ZipFile zf = null;
 		try 

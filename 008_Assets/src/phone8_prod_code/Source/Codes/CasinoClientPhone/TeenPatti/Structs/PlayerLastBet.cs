@@ -12,6 +12,8 @@ namespace TeenPatti.Structs
         SHOW,
         SIDE_SHOW,
         NO_BET,
-        PACK
+        PACK,
+        BLIND_CHAAL,
+        RAISE
     };
 }
