@@ -5,7 +5,6 @@ using CardsFramework;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.engine;
 using Poker.Structs;
-using Poker.Util;
 using TeenPatti.Data;
 using TeenPatti.Events;
 using TeenPatti.Helpers;

@@ -1,7 +1,6 @@
 namespace TeenPatti.Game
 {
     using TeenPatti.Helpers;
-    using TeenPatti.Types;
     
     //Animation class
     public class TeenPattiAnimations
