@@ -12,6 +12,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public TransparencySortMode transparencySortMode;
+        public float fieldOfView = 60f;
 
         public static Camera main
         {

@@ -18,6 +18,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         byte[] m_bytes = new byte[0];
+        Color[] m_pixels;
 
         public TextureFormat format;
 
@@ -42,6 +43,29 @@ namespace UnityEngine
         public byte[] EncodeToJPG()
         {
             return m_bytes;
+        }
+
+        // Pixels are kept as they are set (LoadImage decodes none); a blank texture's are clear.
+        public Color[] GetPixels()
+        {
+            return m_pixels ?? new Color[width * height];
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            m_pixels = colors;
+        }
+
+        public bool Resize(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            m_pixels = null;
+            return true;
+        }
+
+        public void Apply()
+        {
         }
 
         bool ReadSize(byte[] d)
