@@ -5,7 +5,6 @@ using Analytics;
 using DeviceHelperLibrary;
 using Prime31;
 using TeenPatti;
-using TeenPatti.Constants;
 using TeenPatti.Helpers;
 using UnityEngine;
 using TeenPatti.UiScripts;

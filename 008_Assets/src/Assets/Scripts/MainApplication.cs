@@ -84,6 +84,7 @@ public class MainApplication : MonoBehaviour
 			return;
 		}
 		MainApp.m_mainApp.OnButtonOrderReceived -= HandleOnButtonOrderReceived;
+		MainApp.m_mainApp.OnProductsReceived -= HandleOnProductsReceived;
 	}
 
 	void subscribeEvents() {
@@ -91,6 +92,12 @@ public class MainApplication : MonoBehaviour
 			return;
 		}
 		MainApp.m_mainApp.OnButtonOrderReceived += HandleOnButtonOrderReceived;
+		MainApp.m_mainApp.OnProductsReceived += HandleOnProductsReceived;
+	}
+
+	void HandleOnProductsReceived (object sender, EventArgs e)
+	{
+		InitStore();
 	}
 
 	void HandleOnButtonOrderReceived (object sender, GenericEventArgs1<List<TeenPattiButtonsOrderStruct>> e)

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using TeenPatti.Constants;
 using TeenPatti.Helpers;
 using UnityEngine;
 

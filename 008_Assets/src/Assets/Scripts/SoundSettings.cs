@@ -1,6 +1,5 @@
 using UnityEngine;
 using TeenPatti.Helpers;
-using TeenPatti.Constants;
 using System.Collections;
 
 namespace TeenPatti.UiScripts.GameScreens

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using TeenPatti.NetworkInterface;
 using TeenPatti;
-using TeenPatti.InAppPurchase;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
 

@@ -1,4 +1,3 @@
-using TeenPatti.Constants;
 using TeenPatti.Helpers;
 using UnityEngine;
 

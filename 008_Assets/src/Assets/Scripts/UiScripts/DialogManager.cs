@@ -6,7 +6,6 @@ using TeenPatti.Data;
 using TeenPatti.Game;
 using TeenPatti.Helpers;
 using TeenPatti.NetworkInterface;
-using TeenPatti.System;
 using TeenPatti.UiScripts.GameScreens;
 using TeenPatti.UiScripts.Store;
 using TeenPatti.Utils;
