@@ -8,11 +8,10 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
 
-using P31;
 
 using System.IO;
 using Poker.Structs;
-using TeenPatti.Analytics;
+using Analytics;
 using TeenPatti.Data;
 using TeenPatti.Extensions;
 using TeenPatti.Game;

@@ -9,7 +9,7 @@ using System.Timers;
 using UnityEngine;
 using TeenPatti.Helpers;
 using TeenPatti.UiScripts;
-using TeenPatti.Analytics;
+using Analytics;
 using TeenPatti.Structs;
 using System.IO;
 using TeenPatti.Game;

@@ -12,7 +12,6 @@ using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.engine;
 using Poker.Structs;
 using DeviceHelperLibrary;
-using Social;
 using Facebook;
 
 namespace TeenPatti.NetworkInterface
@@ -41,7 +40,7 @@ namespace TeenPatti.NetworkInterface
 				case CallbackMessages.MSG_TRY_LOGIN:
 				{
 					XmppState state = m_jabber.GetJabberState ();
-					if(state == XmppState.STATE_CLOSED || state == XmppState.STATE_INIT)
+					if(state == XmppState.STATE_CLOSED || state == XmppState.STATE_NONE)
 					DoLogin ();
 
 					m_loginRetryTimer.Stop ();
