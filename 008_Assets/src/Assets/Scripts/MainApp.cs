@@ -305,12 +305,18 @@ namespace TeenPatti.NetworkInterface
 
         private void RegisterForPushNotification()
         {
-            AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            string valueString = currentActivity.Call<string>("getPushToken");
-            if (valueString != null)
+            try
             {
-                AppSettings.Instance.PushToken = valueString;
+                AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                string valueString = currentActivity.Call<string>("getPushToken");
+                if (valueString != null)
+                {
+                    AppSettings.Instance.PushToken = valueString;
+                }
+            }
+            catch (Exception)
+            {
             }
 
             CheckForRemoteNotification();
