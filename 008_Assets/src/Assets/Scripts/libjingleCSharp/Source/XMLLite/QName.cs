@@ -90,7 +90,7 @@ namespace libjingleCSharp.Source.XMLLite
 		// Hashes the namespace and local name of a qualified name. The current
 		// implementation does not consider any namespace prefix because you cannot
 		// use it to compare qualified names anyway.
-		private static int bits = 10;
+		private static int bits = 12;
 		private static int QName_Hash(string ns, string local)
 		{
 			int ret = ns.Length * 101;
