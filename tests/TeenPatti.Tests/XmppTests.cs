@@ -15,33 +15,33 @@ using Xunit;
 
 namespace TeenPatti.Tests
 {
-    // The game runs its own tasks on the XMPP thread from its Jabber subclass's OnMessage (TeenPattiJabber);
-    // this one runs a test's code there.
-    public class TestJabber : Jabber
-    {
-        private const int MSG_RUN = 1000;
-
-        public TestJabber(XmppClientSettings settings) : base(settings)
-        {
-        }
-
-        public void RunOnXmppThread(Action<XmppClient> action)
-        {
-            iMainThread_.Post(this, MSG_RUN, new TypedMessageData<Action<XmppClient>>(action));
-        }
-
-        public override void OnMessage(Message pmsg)
-        {
-            if (pmsg.messageID == MSG_RUN)
-                ((TypedMessageData<Action<XmppClient>>)pmsg.pdata).data()(iXmppClient_);
-            else
-                base.OnMessage(pmsg);
-        }
-    }
-
     // The XMPP library as the game drives it (Jabber -> XmppPump -> XmppClient, the tasks) against the server stand-in on loopback.
     public class XmppTests : IDisposable
     {
+        // The game runs its own tasks on the XMPP thread from its Jabber subclass's OnMessage (TeenPattiJabber);
+        // this one runs a test's code there.
+        private class TestJabber : Jabber
+        {
+            private const int MSG_RUN = 1000;
+
+            public TestJabber(XmppClientSettings settings) : base(settings)
+            {
+            }
+
+            public void RunOnXmppThread(Action<XmppClient> action)
+            {
+                iMainThread_.Post(this, MSG_RUN, new TypedMessageData<Action<XmppClient>>(action));
+            }
+
+            public override void OnMessage(Message pmsg)
+            {
+                if (pmsg.messageID == MSG_RUN)
+                    ((TypedMessageData<Action<XmppClient>>)pmsg.pdata).data()(iXmppClient_);
+                else
+                    base.OnMessage(pmsg);
+            }
+        }
+
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
         private readonly string replies_ = Directory.CreateTempSubdirectory().FullName;
         private readonly XmppServer server_;
