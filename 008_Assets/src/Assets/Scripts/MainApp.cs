@@ -4,23 +4,21 @@ using UnityEngine;
 using System;
 
 using libjingleCSharp.Source.engine;
-using libjingleCSharp.Source.procedures;
 using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Source.xml;
-using libjingleCSharp.Source.Parser;
 
-using P31;
 
 using System.IO;
 using Poker.Structs;
-using TeenPatti.Analytics;
+using Analytics;
 using TeenPatti.Data;
 using TeenPatti.Extensions;
 using TeenPatti.Game;
 using TeenPatti.Helpers;
 using TeenPatti.Structs;
 using System.Collections;
+using DeviceHelperLibrary;
 
 namespace TeenPatti.NetworkInterface
 {
@@ -307,15 +305,37 @@ namespace TeenPatti.NetworkInterface
 
         private void RegisterForPushNotification()
         {
-            AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            string valueString = currentActivity.Call<string>("getPushToken");
-            if (valueString != null)
+            try
             {
-                AppSettings.Instance.PushToken = valueString;
+                AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                string valueString = currentActivity.Call<string>("getPushToken");
+                if (valueString != null)
+                {
+                    AppSettings.Instance.PushToken = valueString;
+                }
+            }
+            catch (Exception)
+            {
             }
 
             CheckForRemoteNotification();
+        }
+
+        private void InitializeTapjoyPlugin()
+        {
+            if (tapjoyObj != null)
+            {
+                return;
+            }
+
+            tapjoyPrefab = Resources.Load("TapjoyIntegration") as GameObject;
+            if (tapjoyPrefab != null)
+            {
+                tapjoyObj = Instantiate(tapjoyPrefab) as GameObject;
+                tapjoyObj.name = "TapjoyIntegration";
+                DontDestroyOnLoad(tapjoyObj);
+            }
         }
 
         void CheckForRemoteNotification()
@@ -447,8 +467,6 @@ namespace TeenPatti.NetworkInterface
                 port = 5222;
             }
 
-            server = "chat.game-server.example";
-            port = 5222;
             m_config.Server = TalkSocketAddress.CreateTalkSocketAddress(server, port);
             m_config.Host = "chat.game-server.example";
             m_config.IgnoreBadCert = false;

@@ -9,7 +9,7 @@ using System.Timers;
 using UnityEngine;
 using TeenPatti.Helpers;
 using TeenPatti.UiScripts;
-using TeenPatti.Analytics;
+using Analytics;
 using TeenPatti.Structs;
 using System.IO;
 using TeenPatti.Game;
@@ -19,6 +19,7 @@ using SimpleJSON;
 using TeenPatti.Extensions;
 using TeenPatti.Utils;
 using System.Xml.Serialization;
+using DeviceHelperLibrary;
 
 namespace TeenPatti.NetworkInterface
 {

@@ -6,7 +6,6 @@ using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.engine;
 using Poker.Structs;
 using TeenPatti.Data;
-using TeenPatti.Events;
 using TeenPatti.Helpers;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
