@@ -6,6 +6,7 @@ using TeenPatti.NetworkInterface;
 using TeenPatti;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
+using DeviceHelperLibrary;
 
 /// <summary>
 ///  User before connecting to any server must login, so get the user authenticated
