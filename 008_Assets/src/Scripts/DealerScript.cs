@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using TeenPatti.Data;
-using TeenPatti.Events;
 using TeenPatti.Helpers;
 using TeenPatti.Utils;
 using TeenPatti.Structs;
@@ -170,7 +169,7 @@ public class DealerScript : MonoBehaviour
 		}
 	}
 
-	void OnDownloadDealerCompleted(object sender, GenericEventArgs<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs> e)
+	void OnDownloadDealerCompleted(object sender, GenericEventArgs3<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs> e)
 	{
 		nameApplyDealer = e.data1_;
 	}

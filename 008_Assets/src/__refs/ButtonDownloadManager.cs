@@ -10,6 +10,7 @@ using ICSharpCode.SharpZipLib.Core;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Utils;
 using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using TeenPatti.Structs;
 
 public class ButtonDownloadManager

@@ -1,4 +1,6 @@
 using UnityEngine;
+using TeenPatti.Helpers;
+using TeenPatti.Structs;
 
 /// <summary>
 /// The daily (loyalty) bonus the server announces: the bonus of each day, today's marked, and the message.

@@ -7,7 +7,6 @@ using TeenPatti.Helpers;
 using TeenPatti.Data;
 using TeenPatti.Structs;
 using TeenPatti.Utils;
-using TeenPatti.Events;
 using TeenPatti.UiScripts;
 using TeenPatti.NetworkInterface;
 
@@ -142,12 +141,12 @@ public class DealerManager : MonoBehaviour
 
 	#region Dealer download
 
-	internal void OnDownloadingStart(object sender, GenericEventArgs<string> e)
+	internal void OnDownloadingStart(object sender, GenericEventArgs1<string> e)
 	{
 		processQueue.Enqueue(new object[]{ DownloadingState.START, e.data_ });
 	}
 
-	internal void OnDownloadingEnd(object sender, GenericEventArgs<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs> e)
+	internal void OnDownloadingEnd(object sender, GenericEventArgs3<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs> e)
 	{
 		processQueue.Enqueue(new object[]{ DownloadingState.END, e });
 	}
@@ -157,7 +156,7 @@ public class DealerManager : MonoBehaviour
 
 	}
 
-	internal void OnDownloadingProgressChanged(object sender, GenericEventArgs<string, long, long> e)
+	internal void OnDownloadingProgressChanged(object sender, GenericEventArgs3<string, long, long> e)
 	{
 		processQueue.Enqueue(new object[]{ DownloadingState.IN_PROGRESS, e });
 	}
@@ -175,8 +174,8 @@ public class DealerManager : MonoBehaviour
 					break;
 
 				case DownloadingState.END:
-					GenericEventArgs<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs> obj 
-						= (GenericEventArgs<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs>)data[1];
+					GenericEventArgs3<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs> obj 
+						= (GenericEventArgs3<string, System.Net.OpenReadCompletedEventArgs, CustomReadCompletedEventArgs>)data[1];
 					uiTableDealer.transform.Find("Dealer_" + obj.data1_).GetComponent<DealerItem>().OnDownloadingEnd();
 					colider.SetActive(false);
 					break;
@@ -185,7 +184,7 @@ public class DealerManager : MonoBehaviour
 					break;
 
 				case DownloadingState.IN_PROGRESS:
-					GenericEventArgs<string, long, long> arg = (GenericEventArgs<string, long, long>)data[1];
+					GenericEventArgs3<string, long, long> arg = (GenericEventArgs3<string, long, long>)data[1];
 					var transform = uiTableDealer.transform.Find("Dealer_" + arg.data1_);
 					if (transform != null)
 					{

@@ -83,8 +83,8 @@ public class UserProfile : MonoBehaviour{
 
 			MainApp.m_mainApp.getAppDelegate().signalGetPlayerInfo(TeenPattiViewController.getInstance().m_tableId, player.contact.FriendJid.Str());
 			
-			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoSuccess += new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs<GetPlayerInfoTaskData>> (OnPlayerInfoSuccess);
-			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoError += new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs<string>> (OnPlayerInfoError);
+			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoSuccess += new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<GetPlayerInfoTaskData>> (OnPlayerInfoSuccess);
+			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoError += new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<string>> (OnPlayerInfoError);
 			
 			player.contact.PropertyChanged += new PropertyChangedEventHandler (updateProfilePic);
 			
@@ -122,8 +122,8 @@ public class UserProfile : MonoBehaviour{
 	
 	void OnDisable(){
 		if(TeenPattiViewController.getInstance() != null){
-			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoSuccess -= new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs<GetPlayerInfoTaskData>> (OnPlayerInfoSuccess);
-			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoError -= new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs<string>> (OnPlayerInfoError);
+			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoSuccess -= new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<GetPlayerInfoTaskData>> (OnPlayerInfoSuccess);
+			MainApp.m_mainApp.getAppDelegate().OnPlayerInfoError -= new EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<string>> (OnPlayerInfoError);
 			player.contact.PropertyChanged -= new PropertyChangedEventHandler (updateProfilePic);
 		}else{
 			MainApp.m_mainApp.CurrentUser.PropertyChanged -= new PropertyChangedEventHandler (updateProfilePic);
@@ -335,7 +335,7 @@ public class UserProfile : MonoBehaviour{
 		
 	}
 	
-	void OnPlayerInfoSuccess (object sender, libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs<GetPlayerInfoTaskData> e){
+	void OnPlayerInfoSuccess (object sender, libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<GetPlayerInfoTaskData> e){
 		if (e.data_.player == player.contact.FriendJid.Str()) {
 			UpdateHandsWon (e.data_.wins + "/" + e.data_.totalGames);
 			UpdateChipsWon (e.data_.moneydiff);
@@ -348,7 +348,7 @@ public class UserProfile : MonoBehaviour{
 		}
 	}
 	
-	void OnPlayerInfoError (object sender, libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs<string> e){
+	void OnPlayerInfoError (object sender, libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<string> e){
 		UpdateHandsWon ("0/1");
 		UpdateChipsWon ("0");
 		

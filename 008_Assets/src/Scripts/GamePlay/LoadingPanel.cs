@@ -4,7 +4,6 @@ using libjingleCSharp.Source.XMPP;
 using TeenPatti;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using TeenPatti.Utils;
-using TeenPatti.Animators;
 
 public class LoadingPanel : MonoBehaviour
 {

@@ -1,4 +1,5 @@
 using System;
+using TeenPatti.UiScripts;
 
 
 internal class ProcessEvent

@@ -7,7 +7,6 @@ using System.IO;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 
 using TeenPatti.UiScripts;
-using AssemblyCSharp;
 
 
 using TeenPatti.Utils;

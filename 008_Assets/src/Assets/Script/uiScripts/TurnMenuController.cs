@@ -8,9 +8,7 @@ using TeenPatti.Game;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
 using TeenPatti.Structs;
-using TeenPatti.Events;
 using TeenPatti.NetworkInterface;
-using TeenPatti.Models;
 
 namespace TeenPatti.UiScripts{
 	public class TurnMenuController : MonoBehaviour {

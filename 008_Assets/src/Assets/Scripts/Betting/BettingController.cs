@@ -208,7 +208,7 @@ public class BettingController : MonoBehaviour
 
     }
 
-    void onGetBetNotificationSuccess(object sender, TalkEventArgs.GenericEventArgs<BetNotificationStruct> e)
+    void onGetBetNotificationSuccess(object sender, TalkEventArgs.GenericEventArgs1<BetNotificationStruct> e)
     {
         if (CurrentActivatedBettingScreen == BettingScreen.WITHDRAW_MONEY_SCREEN)
         {
@@ -224,7 +224,7 @@ public class BettingController : MonoBehaviour
 
     }
 
-    void onWithdrawMoneySuccess(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onWithdrawMoneySuccess(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         MainApplication.mApp.alertDialogue.GetComponent<TeenPatti.Helpers.AlertDialog>().showDialogue(e.data_);
@@ -237,67 +237,67 @@ public class BettingController : MonoBehaviour
 
     }
 
-    void onGetBetHistorySuccess(object sender, TalkEventArgs.GenericEventArgs<List<BetHistoryInfoStruct>> e)
+    void onGetBetHistorySuccess(object sender, TalkEventArgs.GenericEventArgs1<List<BetHistoryInfoStruct>> e)
     {
         BettingDialog.closeDialogue();
         betHistory.GetComponent<BetHistory>().setYourBetHistory(e.data_);
     }
 
-    void onGetBetMatchesError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onGetBetMatchesError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         MainApplication.mApp.alertDialogue.GetComponent<TeenPatti.Helpers.AlertDialog>().showDialogue(e.data_);
         this.gameObject.SetActive(false);
     }
 
-    void onGetMatchInfoSuccess(object sender, TalkEventArgs.GenericEventArgs<MatchInfoStruct, long, bool> e)
+    void onGetMatchInfoSuccess(object sender, TalkEventArgs.GenericEventArgs3<MatchInfoStruct, long, bool> e)
     {
         BettingDialog.closeDialogue();
         setMatchInfo(e.data1_, e.data2_, e.data3_);
     }
 
-    void onGetMatchInfoError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onGetMatchInfoError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         MainApplication.mApp.alertDialogue.GetComponent<TeenPatti.Helpers.AlertDialog>().showDialogue(e.data_);
         this.gameObject.SetActive(false);
     }
 
-    void onGetMatchOddsError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onGetMatchOddsError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         MainApplication.mApp.alertDialogue.GetComponent<TeenPatti.Helpers.AlertDialog>().showDialogue(e.data_);
     }
 
-    void onGetBetNotificationError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onGetBetNotificationError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         MainApplication.mApp.alertDialogue.GetComponent<TeenPatti.Helpers.AlertDialog>().showDialogue(e.data_);
     }
 
-    void onWithdrawMoneyError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onWithdrawMoneyError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         MainApplication.mApp.alertDialogue.GetComponent<TeenPatti.Helpers.AlertDialog>().showDialogue(e.data_);
     }
 
-    void onGetBetHistoryError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onGetBetHistoryError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
     }
 
-    void onGetFriendsBetHistorySuccess(object sender, TalkEventArgs.GenericEventArgs<List<FriendBetStruct>> e)
+    void onGetFriendsBetHistorySuccess(object sender, TalkEventArgs.GenericEventArgs1<List<FriendBetStruct>> e)
     {
         BettingDialog.closeDialogue();
         betHistory.GetComponent<BetHistory>().setFriendBetHistory(e.data_);
     }
 
-    void onGetFriendsBetHistoryError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onGetFriendsBetHistoryError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
     }
 
-    void onClearNotificationSuccess(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onClearNotificationSuccess(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         MainApp.m_mainApp.BettingInfo.m_noNotification = 0;
@@ -307,18 +307,18 @@ public class BettingController : MonoBehaviour
         }
     }
 
-    void onClearNotificationError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onClearNotificationError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
     }
 
-    void onBetPlaceSuccess(object sender, TalkEventArgs.GenericEventArgs<SetBetResult> e)
+    void onBetPlaceSuccess(object sender, TalkEventArgs.GenericEventArgs1<SetBetResult> e)
     {
         BettingDialog.closeDialogue();
         betScreenWithoutNotification.GetComponent<BettingMatch>().onBetPlaceSuccess(e.data_);
     }
 
-    void onBetPlaceError(object sender, TalkEventArgs.GenericEventArgs<string> e)
+    void onBetPlaceError(object sender, TalkEventArgs.GenericEventArgs1<string> e)
     {
         BettingDialog.closeDialogue();
         if (CurrentActivatedBettingScreen == BettingScreen.BETSCREEN)

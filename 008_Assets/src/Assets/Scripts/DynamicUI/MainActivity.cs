@@ -9,7 +9,6 @@ using TeenPatti.Data;
 using TeenPatti.Game;
 using System.IO;
 using System.Security;
-using TeenPatti.Controls;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
 using TeenPatti.Structs;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using libjingleCSharp.Source.XMPP;
-using Interfaces.UI;
-using Interfaces.IManagers;
 using TeenPatti;
 using TeenPatti.UiScripts;
 using TeenPatti.NetworkInterface;

@@ -7,7 +7,6 @@ using TeenPatti.Game;
 using TeenPatti.Helpers;
 using TeenPatti.NetworkInterface;
 using TeenPatti.UiScripts.GameScreens;
-using TeenPatti.UiScripts.Store;
 using TeenPatti.Utils;
 using UnityEngine;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;

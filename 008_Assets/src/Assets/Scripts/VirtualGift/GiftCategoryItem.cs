@@ -1,5 +1,4 @@
 using UnityEngine;
-using TeenPatti.AudioController;
 using TeenPatti.Helpers;
 using TeenPatti.UiScripts.GameScreens;
 using UnityEngine.UI;

@@ -7,6 +7,7 @@ using TeenPatti.NetworkInterface;
 using TeenPatti.Data;
 
 using ImagePickerLibrary;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 
 using System.IO;
 

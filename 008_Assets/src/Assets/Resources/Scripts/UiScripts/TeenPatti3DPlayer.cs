@@ -7,7 +7,6 @@ using TeenPatti.Helpers;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
 using TeenPatti.Utils;
-using TeenPatti.Vo;
 using UnityEngine;
 
 namespace TeenPatti.UiScripts

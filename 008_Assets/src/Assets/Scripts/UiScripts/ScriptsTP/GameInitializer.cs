@@ -1,5 +1,4 @@
 using UnityEngine;
-using TeenPatti.Game.Player;
 using TeenPatti.Data;
 using TeenPatti.NetworkInterface;
 using TeenPatti.UiScripts;

@@ -13,7 +13,6 @@ using TeenPatti.Helpers;
 using System.Xml;
 using System.IO;
 using TeenPatti.Data;
-using TeenPatti.Networking;
 
 public class ChatDialog : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TeenPatti.ServerMessages;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Game;
 using TeenPatti.Utils;

@@ -6,6 +6,7 @@ using TeenPatti.Structs;
 using TeenPatti.NetworkInterface;
 using Analytics;
 using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using TeenPatti.Helpers;
 
 namespace TeenPatti.UiScripts
