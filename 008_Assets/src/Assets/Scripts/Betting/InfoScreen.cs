@@ -1,4 +1,5 @@
 using TeenPatti.NetworkInterface;
+using TeenPatti.Structs;
 using UnityEngine;
 
 /// <summary>
