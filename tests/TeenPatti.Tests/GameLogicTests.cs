@@ -1,5 +1,10 @@
+using System.Collections.Generic;
+using System.IO;
 using CardsFramework;
+using TeenPatti.Data;
+using TeenPatti.Game;
 using TeenPatti.Helpers;
+using UnityEngine;
 using Xunit;
 
 namespace TeenPatti.Tests
@@ -36,6 +41,26 @@ namespace TeenPatti.Tests
             Assert.Equal("\u20B9999", "999".FormatNumber());
             Assert.Equal("1,00,000", 100000L.FormatNumberWithoutCurrency());
             Assert.Equal("-", "-".FormatNumberWithoutCurrency());
+        }
+
+        [Fact]
+        public void ChatStoreKeepsMessagesAndReadStateOverAReload()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "TeenPattiChat" + System.Guid.NewGuid().ToString("N"));
+            const string me = "guest_1@localhost";
+            const string friend = "fb_2@localhost";
+            DataBaseManager store = new DataBaseManager();
+            store.AddChatItem(new GameMessageStruct { m_sender = friend, m_receiver = me, m_message = "hi\tthere", m_type = GameMessageType.RECEIVED_MSG });
+            string key = store.AddChatItem(new GameMessageStruct { m_sender = me, m_receiver = friend, m_message = "hello", m_type = GameMessageType.SENT_MSG, m_read = true });
+
+            DataBaseManager reloaded = new DataBaseManager();
+            List<GameMessageStruct> chat = reloaded.GetMessages(me, friend);
+            Assert.Equal(new[] { "hi\tthere", "hello" }, chat.ConvertAll(m => m.m_message));
+            Assert.Equal(key, chat[1].m_key);
+            Assert.Single(reloaded.getUnreadMessage(me));
+
+            reloaded.markMessagesAsRead(me, friend);
+            Assert.Empty(new DataBaseManager().getUnreadMessage(me));
         }
     }
 }
