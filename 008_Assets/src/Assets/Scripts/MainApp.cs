@@ -4,11 +4,9 @@ using UnityEngine;
 using System;
 
 using libjingleCSharp.Source.engine;
-using libjingleCSharp.Source.procedures;
 using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Source.xml;
-using libjingleCSharp.Source.Parser;
 
 using P31;
 
@@ -21,6 +19,7 @@ using TeenPatti.Game;
 using TeenPatti.Helpers;
 using TeenPatti.Structs;
 using System.Collections;
+using DeviceHelperLibrary;
 
 namespace TeenPatti.NetworkInterface
 {
@@ -318,6 +317,22 @@ namespace TeenPatti.NetworkInterface
             CheckForRemoteNotification();
         }
 
+        private void InitializeTapjoyPlugin()
+        {
+            if (tapjoyObj != null)
+            {
+                return;
+            }
+
+            tapjoyPrefab = Resources.Load("TapjoyIntegration") as GameObject;
+            if (tapjoyPrefab != null)
+            {
+                tapjoyObj = Instantiate(tapjoyPrefab) as GameObject;
+                tapjoyObj.name = "TapjoyIntegration";
+                DontDestroyOnLoad(tapjoyObj);
+            }
+        }
+
         void CheckForRemoteNotification()
         {
 
@@ -447,8 +462,6 @@ namespace TeenPatti.NetworkInterface
                 port = 5222;
             }
 
-            server = "chat.game-server.example";
-            port = 5222;
             m_config.Server = TalkSocketAddress.CreateTalkSocketAddress(server, port);
             m_config.Host = "chat.game-server.example";
             m_config.IgnoreBadCert = false;
