@@ -42,3 +42,10 @@ public enum bowlerState
     THROWING,
     THROWN,
 }
+
+public enum BatsmanState
+{
+    IDEAL,
+    CHARGE_UP,
+    SHOT_PLAYED,
+}
