@@ -178,6 +178,7 @@ public class MenuScreen : MonoBehaviour
 
 	public void setToPlayCricket ()
 	{
+		MainApp.m_mainApp.playCrickPoker ();
 	}
 
 	public void updateCurrentUser(System.Object sender, EventArgs e)

@@ -6,6 +6,7 @@ using UnityEngine.SocialPlatforms;
 using TeenPatti.Helpers;
 using Analytics;
 using TeenPatti.NetworkInterface;
+using TeenPatti.Structs;
 using TeenPatti;
 
 
@@ -636,5 +637,24 @@ public class GameManager : MonoBehaviour
 
     public void sendResultPacketToServer(bool isQuit)
     {
+        CricketWinStruct cricketWinStruct = new CricketWinStruct();
+        cricketWinStruct.isQuit = isQuit;
+        cricketWinStruct.payTableIndexWon = getPayTableIndexOfHandMade();
+        MainApp.m_mainApp.sendCrickPokerResult(cricketWinStruct);
+    }
+
+    // the first hand of the pay table all of whose cards the hits have opened, -1 if none
+    int getPayTableIndexOfHandMade()
+    {
+        CricketInfoStruct info = MainApp.m_mainApp.cricketInfo;
+        List<int> openedCards = new List<int>(info.cardIndexToOpen).GetRange(0, Mathf.Min(noOfHits, info.cardIndexToOpen.Length));
+        foreach (PayTableStruct hand in info.payTableStruct)
+        {
+            if (hand.cardIndex.Length > 0 && System.Array.TrueForAll(hand.cardIndex, openedCards.Contains))
+            {
+                return hand.payTableIndex;
+            }
+        }
+        return -1;
     }
 }

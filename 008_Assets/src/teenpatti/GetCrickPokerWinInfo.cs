@@ -63,6 +63,17 @@ namespace TeenPatti.Tasks
         {
             if (GetState() != Task.TaskState.STATE_INIT)
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
+            id_ = NextId();
+            XmlElement iq = MakeIq(XmppConstants.STR_SET, server, id_);
+            XmlElement query = new XmlElement(QN_MELVIZO_CRICKET_WIN_INFO_QUERY, true);
+            XmlElement index = new XmlElement(QN_MELVIZO_CRICKET_WIN_INFO_PAYTABLE_ID);
+            index.SetBodyText(cricketWinStruct.payTableIndexWon.ToString());
+            query.AddElement(index);
+            XmlElement quit = new XmlElement(QN_MELVIZO_CRICKET_WIN_INFO_QUIT);
+            quit.SetBodyText(cricketWinStruct.isQuit.ToString());
+            query.AddElement(quit);
+            iq.AddElement(query);
+            stanza_ = iq;
             return XmppReturnStatus.XMPP_RETURN_OK;
         }
 
@@ -102,6 +113,40 @@ namespace TeenPatti.Tasks
 
         protected void ParseResponse(XmlElement stanza)
         {
+            if (!stanza.Attr(XmppConstants.QN_TYPE).Equals(XmppConstants.STR_RESULT))
+            {
+                string error_string = "";
+                XmlElement error = stanza.FirstNamed(QN_MELVIZO_CRICKET_WIN_INFO_ERROR);
+                if (error != null)
+                    error_string = error.BodyText();
+                else
+                    error_string = "Error occured while sending cricket result";
+                FireGetCrickPokerWinError(error_string);
+            }
+            else
+            {
+                XmlElement result = stanza.FirstNamed(QN_MELVIZO_CRICKET_WIN_INFO_QUERY);
+                CricketWinStruct winInfo = new CricketWinStruct();
+                if (result != null)
+                {
+                    XmlElement index = result.FirstNamed(QN_MELVIZO_CRICKET_WIN_INFO_PAYTABLE_ID);
+                    if (index != null)
+                        int.TryParse(index.BodyText(), out winInfo.payTableIndexWon);
+
+                    XmlElement base_amount = result.FirstNamed(QN_MELVIZO_CRICKET_WIN_INFO_BASE_AMOUNT);
+                    if (base_amount != null)
+                        long.TryParse(base_amount.BodyText(), out winInfo.baseAmountWon);
+
+                    XmlElement amount = result.FirstNamed(QN_MELVIZO_CRICKET_WIN_INFO_AMOUNT);
+                    if (amount != null)
+                        long.TryParse(amount.BodyText(), out winInfo.amountWon);
+
+                    XmlElement quit = result.FirstNamed(QN_MELVIZO_CRICKET_WIN_INFO_QUIT);
+                    if (quit != null)
+                        bool.TryParse(quit.BodyText(), out winInfo.isQuit);
+                }
+                FireGetCrickPokerPlaySuccess(winInfo);
+            }
         }
 
         protected virtual void FireGetCrickPokerPlaySuccess(CricketWinStruct crickInfo)
