@@ -8,11 +8,10 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
 
-using P31;
 
 using System.IO;
 using Poker.Structs;
-using TeenPatti.Analytics;
+using Analytics;
 using TeenPatti.Data;
 using TeenPatti.Extensions;
 using TeenPatti.Game;
@@ -306,12 +305,18 @@ namespace TeenPatti.NetworkInterface
 
         private void RegisterForPushNotification()
         {
-            AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            string valueString = currentActivity.Call<string>("getPushToken");
-            if (valueString != null)
+            try
             {
-                AppSettings.Instance.PushToken = valueString;
+                AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                string valueString = currentActivity.Call<string>("getPushToken");
+                if (valueString != null)
+                {
+                    AppSettings.Instance.PushToken = valueString;
+                }
+            }
+            catch (Exception)
+            {
             }
 
             CheckForRemoteNotification();
