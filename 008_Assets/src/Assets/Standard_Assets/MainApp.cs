@@ -390,7 +390,7 @@ namespace TeenPatti.NetworkInterface
                     storeFriend = new Friend(info.Gender, info.name_, JidTOidConvertor.getIdFromJabberId(jid), info.jabberId_);
                     m_friendStore.AddFriend(storeFriend);
                 }
-                storeFriend.Money = info.Money;
+                storeFriend.Money = info.Money.ToString();
                 storeFriend.Hash = info.vcardhash_;
 
                 if (shouldFetchVCard)
