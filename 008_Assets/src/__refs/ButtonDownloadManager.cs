@@ -10,6 +10,7 @@ using ICSharpCode.SharpZipLib.Core;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Utils;
 using libjingleCSharp.Source.talk_base;
+using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using TeenPatti.Structs;
 
 public class ButtonDownloadManager
@@ -130,7 +131,7 @@ public class ButtonDownloadManager
         }
     }
 
-    void DownloadDataCompleted(Object sender, OpenReadCompletedEventArgs e) {
+    void DownloadDataCompleted(System.Object sender, OpenReadCompletedEventArgs e) {
         int cnt = 0;
         WebClient client = sender as WebClient;
         if (client != null)
@@ -296,13 +297,4 @@ public class ButtonDownloadManager
         string full = Path.GetFullPath(path);
         return full.StartsWith(root, StringComparison.Ordinal);
     }
-}
-
-public class CustomReadCompletedEventArgs
-{
-    internal bool Cancelled = false;
-    internal bool Error = false;
-    internal bool Completed = false;
-
-
 }

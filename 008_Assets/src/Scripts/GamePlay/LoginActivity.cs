@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using TeenPatti.NetworkInterface;
 using TeenPatti;
-using TeenPatti.InAppPurchase;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
+using DeviceHelperLibrary;
 
 /// <summary>
 ///  User before connecting to any server must login, so get the user authenticated

@@ -9,7 +9,6 @@ using TeenPatti.Data;
 using TeenPatti.Game;
 using System.IO;
 using System.Security;
-using TeenPatti.Controls;
 using TeenPatti.Utils;
 using TeenPatti.Helpers;
 using TeenPatti.Structs;
@@ -17,6 +16,7 @@ using libjingleCSharp.Source.talk_base;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
 using Analytics;
+using DeviceHelperLibrary;
 
 namespace TeenPatti.UiScripts
 {

@@ -7,7 +7,6 @@ using TeenPatti.Helpers;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
 using TeenPatti.Utils;
-using TeenPatti.Vo;
 using UnityEngine;
 
 namespace TeenPatti.UiScripts
@@ -137,7 +136,7 @@ namespace TeenPatti.UiScripts
                     handCards.SetActive(false);
                     setActiveGift(false);
                     setActivePlayerInfo(false);
-                    if (TeenPattiViewController.getInstance().m_tableState <= STATE_TABLE.STATE_TOURNAMENT_WAITING_TO_MOVE_BLIND)
+                    if (TeenPattiViewController.getInstance().m_tableState <= TeenPattiTableState.TS_WAITING_GAME_START)
                     {
                         ShowWaitingPlayer();
                     }

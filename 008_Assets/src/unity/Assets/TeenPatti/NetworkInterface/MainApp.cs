@@ -6,17 +6,13 @@ using TeenPatti.Utils;
 using System.ComponentModel;
 using TeenPatti;
 using TeenPatti.NetworkInterface;
-using TeenPatti.GameData;
 using TeenPatti.Helpers;
 using Prime31;
-using TeenPatti.jabber;
 using libjingleCSharp.Source.XMPP;
 using libjingleCSharp.Source.engine;
 using Poker.Structs;
-using Social;
+using DeviceHelperLibrary;
 using Facebook;
-using GooglePlayGames;
-using Ice;
 
 namespace TeenPatti.NetworkInterface
 {
@@ -44,7 +40,7 @@ namespace TeenPatti.NetworkInterface
 				case CallbackMessages.MSG_TRY_LOGIN:
 				{
 					XmppState state = m_jabber.GetJabberState ();
-					if(state == XmppState.STATE_CLOSED || state == XmppState.STATE_INIT)
+					if(state == XmppState.STATE_CLOSED || state == XmppState.STATE_NONE)
 					DoLogin ();
 
 					m_loginRetryTimer.Stop ();
@@ -284,14 +280,14 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_JOIN_PREMIUM_VARIATION_SUCCESS:
 				{
-					HandleJoinVariationTableSuccess();
+					HandleJoinPremiumVariationTableSuccess();
 				}
 					break;
 				case CallbackMessages.MSG_JOIN_PREMIUM_VARIATION_ERROR:
 				{
 					string reason = (string)retVal[1];
 					bool quick = (bool)retVal[2];
-					HandleJoinVariationTableError (reason, quick);
+					HandleJoinPremiumVariationTableError (reason, quick);
 				}
 					break;
 				case CallbackMessages.MSG_SELECT_VARIATION_SUCCESS:
