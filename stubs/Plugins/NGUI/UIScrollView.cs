@@ -16,6 +16,7 @@ public class UIScrollView : MonoBehaviour
 
     public Movement movement = Movement.Horizontal;
     public OnDragNotification onDragStarted;
+    public Vector3 currentMomentum = Vector3.zero;
 
     UIPanel mPanel;
     Vector3 mStartPosition;
