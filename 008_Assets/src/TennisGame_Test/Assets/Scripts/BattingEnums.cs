@@ -42,10 +42,3 @@ public enum bowlerState
     THROWING,
     THROWN,
 }
-
-public enum BatsmanState
-{
-    IDEAL,
-    CHARGE_UP,
-    SHOT_PLAYED,
-}
