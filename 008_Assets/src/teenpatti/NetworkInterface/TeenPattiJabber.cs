@@ -491,6 +491,27 @@ namespace TeenPatti.NetworkInterface
 				iMainThread_.Post(this, (int)JabberMessageType.MSG_CLEAR_NOTIFICATION, data);
 			}
 		}
+
+		public void getCrickPokerGameInfo()
+		{
+			if (iMainThread_ != null)
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_GET_CRICK_POKER_GAME_INFO, null);
+		}
+
+		public void playCrickPoker()
+		{
+			if (iMainThread_ != null)
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CRICK_POKER_PLAY, null);
+		}
+
+		public void sendCrickPokerResult(CricketWinStruct cricketWinStruct)
+		{
+			if (iMainThread_ != null)
+			{
+				var data = new GenericMessage1<CricketWinStruct>(cricketWinStruct);
+				iMainThread_.Post(this, (int)JabberMessageType.MSG_CRICK_POKER_WIN, data);
+			}
+		}
 		#endregion
 
 		#region listeners

@@ -816,6 +816,31 @@ namespace TeenPatti.NetworkInterface
 						joinPremiumVariationTask.Timeout                                  +=	new EventHandler                                                (onTimeout);
 						joinPremiumVariationTask.Start();
 						break;
+
+					case JabberMessageType.MSG_GET_CRICK_POKER_GAME_INFO:
+						GetCrickPokerGameInfo crickPokerGameInfoTask = new GetCrickPokerGameInfo(this.iXmppClient_);
+						crickPokerGameInfoTask.OnGetCrickPokerGameInfoSuccess    += new EventHandler<GenericEventArgs1<CricketInfoStruct>>            (this.GetCrickPokerGameInfoSuccess);
+						crickPokerGameInfoTask.Timeout                           += new EventHandler                                                 (onTimeout);
+						crickPokerGameInfoTask.GetCrickPokerGame(getGameServer());
+						crickPokerGameInfoTask.Start();
+						break;
+
+					case JabberMessageType.MSG_CRICK_POKER_PLAY:
+						CrickPokerPlayTask crickPokerPlayTask = new CrickPokerPlayTask(this.iXmppClient_);
+						crickPokerPlayTask.OnGetCrickPokerPlaySuccess            += new EventHandler<GenericEventArgs1<CricketInfoStruct>>            (this.CrickPokerPlaySuccess);
+						crickPokerPlayTask.Timeout                               += new EventHandler                                                 (onTimeout);
+						crickPokerPlayTask.GetCrickPokerGame(getGameServer());
+						crickPokerPlayTask.Start();
+						break;
+
+					case JabberMessageType.MSG_CRICK_POKER_WIN:
+						GenericMessage1<CricketWinStruct> crickPokerWinMessage = (GenericMessage1<CricketWinStruct>)msg.pdata;
+						GetCrickPokerWinInfo crickPokerWinTask = new GetCrickPokerWinInfo(this.iXmppClient_);
+						crickPokerWinTask.OnGetCrickPokerGameWinSuccess          += new EventHandler<GenericEventArgs1<CricketWinStruct>>             (this.CrickPokerWinSuccess);
+						crickPokerWinTask.Timeout                                += new EventHandler                                                 (onTimeout);
+						crickPokerWinTask.GetCrickPokerWin(getGameServer(), crickPokerWinMessage.Data);
+						crickPokerWinTask.Start();
+						break;
 					
 					default:
 						base.OnMessage(msg);

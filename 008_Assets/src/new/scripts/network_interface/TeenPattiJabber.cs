@@ -61,5 +61,32 @@ namespace TeenPatti.NetworkInterface
                 temp(this, e);
             }
         }
+
+        private void GetCrickPokerGameInfoSuccess(object sender, GenericEventArgs1<CricketInfoStruct> e)
+        {
+            EventHandler<GenericEventArgs1<CricketInfoStruct>> temp = OnGetCrickPokerGameInfoSuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void CrickPokerPlaySuccess(object sender, GenericEventArgs1<CricketInfoStruct> e)
+        {
+            EventHandler<GenericEventArgs1<CricketInfoStruct>> temp = OnCrickPokerPlaySuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void CrickPokerWinSuccess(object sender, GenericEventArgs1<CricketWinStruct> e)
+        {
+            EventHandler<GenericEventArgs1<CricketWinStruct>> temp = OnCrickPokerWinSuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
     }
 }

@@ -326,6 +326,12 @@ namespace TeenPatti.NetworkInterface
 
         public event EventHandler<GenericEventArgs1<string>> OnSwitchTableError;
 
+        public event EventHandler<GenericEventArgs1<CricketInfoStruct>> OnGetCrickPokerGameInfoSuccess;
+
+        public event EventHandler<GenericEventArgs1<CricketInfoStruct>> OnCrickPokerPlaySuccess;
+
+        public event EventHandler<GenericEventArgs1<CricketWinStruct>> OnCrickPokerWinSuccess;
+
         public void CreateTeenPattiTable(TableData data, string platform, string version)
         {
             if (iMainThread_ != null)

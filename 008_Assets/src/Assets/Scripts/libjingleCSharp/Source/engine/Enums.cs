@@ -121,6 +121,9 @@ namespace libjingleCSharp.Source.engine
         MSG_JOIN_PREMIUM_TABLE,
         MSG_SWITCH_TABLE,
         MSG_REDEEM_CODE,
+        MSG_GET_CRICK_POKER_GAME_INFO,
+        MSG_CRICK_POKER_PLAY,
+        MSG_CRICK_POKER_WIN,
         
     }
 
