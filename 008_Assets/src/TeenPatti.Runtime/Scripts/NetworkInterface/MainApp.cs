@@ -342,6 +342,16 @@ namespace TeenPatti.NetworkInterface
         {
             m_jabber.GetPdmsList();
         }
+
+        public void playCrickPoker()
+        {
+            m_jabber.playCrickPoker();
+        }
+
+        public void sendCrickPokerResult(CricketWinStruct cricketWinStruct)
+        {
+            m_jabber.sendCrickPokerResult(cricketWinStruct);
+        }
         internal List<GameInvitationData> getGamesList()
         {
             return m_gameInvitationList;
