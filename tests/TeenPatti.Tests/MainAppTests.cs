@@ -108,6 +108,21 @@ namespace TeenPatti.Tests
                         "missing: " + string.Join(", ", Array.FindAll(requests, r => !Received(r))));
         }
 
+        // a connection lost is not a logout: the client logs in again by itself
+        [Fact]
+        public void LostConnectionLogsInAgain()
+        {
+            LogInAsGuest();
+            int opened = 0;
+            mainApp_.OnJabberStateChange += (s, e) => { if (e.data_ == XmppState.STATE_OPEN) opened++; };
+
+            server_.Stop();
+            Assert.True(RunFramesUntil(() => !mainApp_.IsLoggedIn()), "still logged in");
+            server_.Start();
+
+            Assert.True(RunFramesUntil(() => opened > 0), "not logged in again");
+        }
+
         [Fact]
         public void TableInfoPushBecomesTheGame()
         {
