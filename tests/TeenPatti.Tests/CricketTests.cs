@@ -1,125 +1,199 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using GameServer;
-using libjingleCSharp.Source.talk_base;
-using libjingleCSharp.Source.XMPP;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
+using UnityEngine;
 using Xunit;
 
 namespace TeenPatti.Tests
 {
-    // The crick poker requests through TeenPattiJabber, logged in as MainApp does, against the server stand-in.
+    // Crick poker through MainApp (created as MainApplication creates it, its frames run by the Unity stand-in's loop,
+    // logged in as a guest) and the server stand-in; of the cricket scene, only ScreenManager runs its frames, the
+    // MenuScreen and GameManager whose methods are called stand inactive.
+    [Collection("MainApp")]
     public class CricketTests : IDisposable
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
-        private readonly string replies_ = Directory.CreateTempSubdirectory().FullName;
+        private readonly string data_ = Directory.CreateTempSubdirectory().FullName;
         private readonly XmppServer server_;
-        private readonly TeenPattiJabber jabber_;
+        private readonly GameObject controller_;
+        private readonly GameObject scene_;
+        private readonly GameObject idle_;
+        private readonly MainApp mainApp_;
+        private readonly List<string> stanzas_ = new List<string>();
+        private bool crickInfoReceived_;
 
         public CricketTests()
         {
-            server_ = new XmppServer(0, replies_);
+            // the pay table lists the better hand first; cards are the server's numbers (1 and 14 the aces of two suits)
+            Reply("game_iq_cricpokergameinfo", "<query xmlns='game:iq:cricpokergameinfo'><free_game_available>false</free_game_available>"
+                  + "<cric_bet_diamonds>3</cric_bet_diamonds><max_balls>12</max_balls><max_wickets>2</max_wickets>"
+                  + "<hands><hand>Two Pair</hand><m_factor>x5</m_factor><hand_combination>1,14,2,15</hand_combination><id>8</id></hands>"
+                  + "<hands><hand>Pair</hand><m_factor>x2</m_factor><hand_combination>1,14</hand_combination><id>9</id></hands>"
+                  + "<overs><min_ball>0</min_ball><max_ball>6</max_ball><base_value>100</base_value><m_factor>2</m_factor></overs></query>");
+            Reply("game_iq_cricpokerplay", "<query xmlns='game:iq:cricpokerplay'><card_str>1,14,2,15,30</card_str><difficulty>"
+                  + "<run><runnumber>6</runnumber><level>0.08</level></run><run><runnumber>1</runnumber><level>0.1</level></run></difficulty></query>");
+            Reply("game_iq_cricpokerwin", "<query xmlns='game:iq:cricpokerwin'><index>9</index><base_value>1000</base_value><win_amount>2000</win_amount><quit>false</quit></query>");
+            server_ = new XmppServer(0, data_);
+            server_.StanzaReceived += s => { lock (stanzas_) { stanzas_.Add(s); } };
             server_.Start();
 
-            XmppClientSettings settings = new XmppClientSettings();
-            settings.Server = TalkSocketAddress.CreateTalkSocketAddress("localhost", (ushort)server_.Port);
-            settings.Host = "localhost";
-            settings.User = "guest42";
-            settings.Pass = "guest42";
-            settings.Resource = "TeenPatti";
-            settings.Platform = "teenpattiliveandroid";
-            settings.Version = "1.0";
-            settings.Game = "TeenPattiLive";
-            settings.UseTLS = true;
-            jabber_ = new TeenPattiJabber(settings);
-            ManualResetEventSlim loggedIn = new ManualResetEventSlim();
-            jabber_.LoggedIn += (s, e) => loggedIn.Set();
-            jabber_.DoLogin();
-            Assert.True(loggedIn.Wait(Wait), "not logged in");
+            Application.persistentDataPath = data_;
+            PlayerPrefs.SetString("server", "localhost");
+            PlayerPrefs.SetInt("port", server_.Port);
+            PlayerPrefs.SetString("guest_id", "guest_42_android");
+
+            controller_ = new GameObject("GameController");
+            mainApp_ = controller_.AddComponent<MainApp>();
+            mainApp_.Start();
+            mainApp_.OnCrickInfoReceived += (s, e) => crickInfoReceived_ = true;
+            scene_ = new GameObject("CricketScene");
+            idle_ = new GameObject("idle");
+            idle_.transform.parent = scene_.transform;
+            idle_.SetActive(false);
         }
 
         public void Dispose()
         {
-            jabber_.ClearJabber(false);
+            UnityEngine.Object.DestroyImmediate(scene_);
+            UnityEngine.Object.DestroyImmediate(controller_);
             server_.Stop();
-            Directory.Delete(replies_, true);
+            Directory.Delete(data_, true);
+        }
+
+        private void Reply(string file, string query)
+        {
+            File.WriteAllText(Path.Combine(data_, file), query);
+        }
+
+        // Runs frames until the condition holds, at most 10 s.
+        private static bool RunFramesUntil(Func<bool> condition)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed > TimeSpan.FromSeconds(10))
+                    return false;
+                PlayerLoop.RunFrame(0.033f);
+                System.Threading.Thread.Sleep(5);
+            }
+            return true;
+        }
+
+        private string Request(string ns)
+        {
+            lock (stanzas_)
+            {
+                return stanzas_.FindLast(s => s.Contains(ns));
+            }
+        }
+
+        private void LogInAsGuest()
+        {
+            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
+            Assert.True(RunFramesUntil(() => crickInfoReceived_), "OnCrickInfoReceived not raised");
+        }
+
+        private GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go;
+        }
+
+        private T Add<T>() where T : Component
+        {
+            return Child(idle_, typeof(T).Name).AddComponent<T>();
+        }
+
+        // the play button of the cricket menu, once the server has answered the play
+        private void Play()
+        {
+            Add<MenuScreen>().setToPlayCricket();
+            Assert.True(RunFramesUntil(() => mainApp_.cricketInfo.cardIndexToOpen.Length == 5), "no play answer");
+        }
+
+        // the result of a game in which the hits opened that many cards
+        private string SendResult(int hits)
+        {
+            GameManager gameManager = Add<GameManager>();
+            gameManager.noOfHits = hits;
+            gameManager.sendResultPacketToServer(false);
+            Assert.True(RunFramesUntil(() => Request("game:iq:cricpokerwin") != null), "no result sent");
+            return Request("game:iq:cricpokerwin");
         }
 
         [Fact]
-        public void GameInfoIsParsed()
+        public void GameInfoAtLoginIsParsedIntoMainApp()
         {
-            File.WriteAllText(Path.Combine(replies_, "game_iq_cricpokergameinfo"),
-                              "<query xmlns='game:iq:cricpokergameinfo'><free_game_available>false</free_game_available><cric_bet_diamonds>3</cric_bet_diamonds>"
-                              + "<max_balls>12</max_balls><max_wickets>2</max_wickets><max_pot_value>50000</max_pot_value>"
-                              + "<hands><hand>Straight</hand><m_factor>x20</m_factor><hand_combination>1,2,3,4,5</hand_combination><id>4</id></hands>"
-                              + "<hands><hand>Pair</hand><m_factor>x2</m_factor><hand_combination>1,14</hand_combination><id>9</id></hands>"
-                              + "<overs><min_ball>0</min_ball><max_ball>6</max_ball><description>last over</description><base_value>100</base_value><m_factor>2</m_factor></overs></query>");
-            CricketInfoStruct info = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            jabber_.OnGetCrickPokerGameInfoSuccess += (s, e) => { info = e.data_; done.Set(); };
+            LogInAsGuest();
 
-            jabber_.getCrickPokerGameInfo();
-
-            Assert.True(done.Wait(Wait), "no game info");
+            CricketInfoStruct info = mainApp_.cricketInfo;
             Assert.False(info.isCurrentlyFree);
             Assert.Equal(3, info.diamondForNextGame);
             Assert.Equal(12, info.totalBalls);
             Assert.Equal(2, info.totalWickets);
-            Assert.Equal(50000, info.maxWinAmount);
-            Assert.Equal(new[] { "Straight", "Pair" }, info.payTableStruct.ConvertAll(hand => hand.name));
+            Assert.Equal(new[] { "Two Pair", "Pair" }, info.payTableStruct.ConvertAll(hand => hand.name));
             Assert.Equal(9, info.payTableStruct[1].payTableIndex);
             Assert.Equal("x2", info.payTableStruct[1].factor);
             Assert.Equal(new[] { 13, 26 }, info.payTableStruct[1].cardIndex);
-            DeductionAmountStruct deduction = Assert.Single(info.deductionAmountStruct);
-            Assert.Equal(6, deduction.maxBallsRemaining);
-            Assert.Equal(2, deduction.amount);
+            Assert.Equal(2, Assert.Single(info.deductionAmountStruct).amount);
         }
 
         [Fact]
-        public void PlayIsAnsweredWithCardsAndShotWindows()
+        public void PlayAnswerDeductsTheGemsAndStartsTheGame()
         {
-            File.WriteAllText(Path.Combine(replies_, "game_iq_cricpokerplay"),
-                              "<query xmlns='game:iq:cricpokerplay'><card_str>1,14,27,40,2</card_str><difficulty>"
-                              + "<run><runnumber>6</runnumber><level>0.08</level></run><run><runnumber>1</runnumber><level>0.1</level></run></difficulty></query>");
-            string request = null;
-            server_.StanzaReceived += s => { if (s.Contains("game:iq:cricpokerplay")) request = s; };
-            CricketInfoStruct play = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            jabber_.OnCrickPokerPlaySuccess += (s, e) => { play = e.data_; done.Set(); };
+            LogInAsGuest();
+            mainApp_.CurrentUser.Gems = 10;
+            ScreenManager screens = scene_.AddComponent<ScreenManager>();
+            screens.menuScreen = Add<MenuScreen>();
+            screens.gameScreen = Child(idle_, "game");
+            screens.instructionScreen = Child(scene_, "instruction");
+            screens.payTableScreen = Child(scene_, "payTable");
+            screens.quitScreen = Child(scene_, "quit");
+            screens.networkConnectionPanel = Child(scene_, "network");
+            screens.networkConnectionPanel.SetActive(false);
 
-            jabber_.playCrickPoker();
+            Play();
 
-            Assert.True(done.Wait(Wait), "no play answer");
-            Assert.Contains("type=\"get\"", request);
-            Assert.Equal(new[] { 13, 26, 39, 52, 14 }, play.cardIndexToOpen);
-            Assert.Equal(0.08f, play.perfectShot);
-            Assert.Equal(0.1f, play.oneRun);
+            Assert.Contains("type=\"get\"", Request("game:iq:cricpokerplay"));
+            Assert.Equal(new[] { 13, 26, 14, 27, 42 }, mainApp_.cricketInfo.cardIndexToOpen);
+            Assert.Equal(0.08f, mainApp_.cricketInfo.perfectShot);
+            Assert.Equal(0.1f, mainApp_.cricketInfo.oneRun);
+            Assert.Equal(7, mainApp_.CurrentUser.Gems);
+            Assert.Equal(ScreenModeEnum.RESUMESCREEN, screens.currentCricketScreen);
+            Assert.True(screens.gameScreen.activeSelf);
+            Assert.False(screens.menuScreen.gameObject.activeSelf);
         }
 
         [Fact]
         public void WinIsSentWithTheWonHandAndParsedBack()
         {
-            File.WriteAllText(Path.Combine(replies_, "game_iq_cricpokerwin"),
-                              "<query xmlns='game:iq:cricpokerwin'><index>9</index><base_value>1000</base_value><win_amount>2000</win_amount><quit>false</quit></query>");
-            string request = null;
-            server_.StanzaReceived += s => { if (s.Contains("game:iq:cricpokerwin")) request = s; };
-            CricketWinStruct won = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            jabber_.OnCrickPokerWinSuccess += (s, e) => { won = e.data_; done.Set(); };
-            CricketWinStruct result = new CricketWinStruct();
-            result.payTableIndexWon = 9;
+            LogInAsGuest();
+            Play();
+            crickInfoReceived_ = false;
 
-            jabber_.sendCrickPokerResult(result);
+            string request = SendResult(2);
 
-            Assert.True(done.Wait(Wait), "no win answer");
             Assert.Contains("type=\"set\"", request);
             Assert.Contains("<index>9</index><quit>False</quit>", request);
-            Assert.Equal(9, won.payTableIndexWon);
-            Assert.Equal(1000, won.baseAmountWon);
-            Assert.Equal(2000, won.amountWon);
-            Assert.False(won.isQuit);
+            Assert.True(RunFramesUntil(() => mainApp_.cricketWinStruct_ != null), "no win answer");
+            Assert.Equal(9, mainApp_.cricketWinStruct_.payTableIndexWon);
+            Assert.Equal(1000, mainApp_.cricketWinStruct_.baseAmountWon);
+            Assert.Equal(2000, mainApp_.cricketWinStruct_.amountWon);
+            Assert.True(RunFramesUntil(() => crickInfoReceived_), "game info not asked again");
+        }
+
+        // the hand made is the first of the pay table whose cards are all open
+        [Fact]
+        public void HandMadeIsTheBestPayTableHandAllOfWhoseCardsAreOpen()
+        {
+            LogInAsGuest();
+            Play();
+
+            Assert.Contains("<index>8</index>", SendResult(4));
         }
     }
 }

@@ -327,6 +327,7 @@ namespace TeenPatti.NetworkInterface
             GetGameInvitationsList();
             getGiftsStoreHash();
             GetActiveTables();
+            getCrickPokerGameInfo();
 
             if (setUserIDInTapjoy != null)
             {

@@ -558,6 +558,44 @@ namespace TeenPatti.NetworkInterface
             FireOnClearNotificationError(error);
         }
 
+        private void HandleCrickPokerGameInfo(CricketInfoStruct info)
+        {
+            cricketInfo = info;
+            FireOnCrickInfoSuccess();
+        }
+
+        // the play's cards and shot windows join the game info; a game that is not free costs its gems
+        private void HandleCrickPokerPlay(CricketInfoStruct playInfo)
+        {
+            cricketGamePlayInfo = playInfo;
+            cricketInfo.cardIndexToOpen = cricketGamePlayInfo.cardIndexToOpen;
+            cricketInfo.oneRun = cricketGamePlayInfo.oneRun;
+            cricketInfo.twoRun = cricketGamePlayInfo.twoRun;
+            cricketInfo.threeRun = cricketGamePlayInfo.threeRun;
+            cricketInfo.goodShot = cricketGamePlayInfo.goodShot;
+            cricketInfo.perfectShot = cricketGamePlayInfo.perfectShot;
+            if (!cricketInfo.isCurrentlyFree)
+            {
+                CurrentUser.Gems -= cricketInfo.diamondForNextGame;
+            }
+            if (ScreenManager.Instance != null)
+            {
+                ScreenManager.Instance.SetGameScreen(ScreenModeEnum.RESUMESCREEN);
+            }
+        }
+
+        // the result answered: the winning screen counts up the chips, the game info (free game, gems) is asked again
+        private void HandleCrickPokerWin(CricketWinStruct win)
+        {
+            cricketWinStruct_ = win;
+            if (ScreenManager.Instance != null)
+            {
+                ScreenManager.Instance.isWinPacketRequiredToSend = false;
+                ScreenManager.Instance.menuScreen.setWinningScreenTexts();
+            }
+            getCrickPokerGameInfo();
+        }
+
         internal void DoLogout(bool logout)
         {
             m_jabber.DoLogout(logout);

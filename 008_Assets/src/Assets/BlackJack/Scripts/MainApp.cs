@@ -408,6 +408,21 @@ namespace TeenPatti.NetworkInterface
            object[] param = { CallbackMessages.MSG_CLEAR_NOTIFICATION_ERROR, e.data_ };
            Dispatcher.BeginInvoke(new object[] { param });
        }
+       void OnGetCrickPokerGameInfoSuccess(object sender, GenericEventArgs1<CricketInfoStruct> e)
+       {
+           object[] param = { CallbackMessages.MSG_CRICK_POKER_GAME_INFO_SUCCESS, e.data_ };
+           Dispatcher.BeginInvoke(new object[] { param });
+       }
+       void OnCrickPokerPlaySuccess(object sender, GenericEventArgs1<CricketInfoStruct> e)
+       {
+           object[] param = { CallbackMessages.MSG_CRICK_POKER_PLAY_SUCCESS, e.data_ };
+           Dispatcher.BeginInvoke(new object[] { param });
+       }
+       void OnCrickPokerWinSuccess(object sender, GenericEventArgs1<CricketWinStruct> e)
+       {
+           object[] param = { CallbackMessages.MSG_CRICK_POKER_WIN_SUCCESS, e.data_ };
+           Dispatcher.BeginInvoke(new object[] { param });
+       }
        void OnJoinPremiumTableError(object sender, GenericEventArgs2<string,bool> e)
        {
            object[] param = { CallbackMessages.MSG_JOIN_PREMIUM_TABLE_ERROR, e.data1_, e.data2_ };

@@ -343,6 +343,11 @@ namespace TeenPatti.NetworkInterface
             m_jabber.GetPdmsList();
         }
 
+        public void getCrickPokerGameInfo()
+        {
+            m_jabber.getCrickPokerGameInfo();
+        }
+
         public void playCrickPoker()
         {
             m_jabber.playCrickPoker();

@@ -1153,6 +1153,15 @@ namespace TeenPatti.NetworkInterface
 					HandleSwitchTableError (reason);
 				}
 					break;
+			case CallbackMessages.MSG_CRICK_POKER_GAME_INFO_SUCCESS:
+				HandleCrickPokerGameInfo ((CricketInfoStruct)retVal[1]);
+					break;
+			case CallbackMessages.MSG_CRICK_POKER_PLAY_SUCCESS:
+				HandleCrickPokerPlay ((CricketInfoStruct)retVal[1]);
+					break;
+			case CallbackMessages.MSG_CRICK_POKER_WIN_SUCCESS:
+				HandleCrickPokerWin ((CricketWinStruct)retVal[1]);
+					break;
 			case CallbackMessages.MSG_INVITE_TO_PRIVATE_TABLE_SUCCESS:
 				{
 				}

@@ -350,6 +350,11 @@ namespace TeenPatti.NetworkInterface
 
             // on switchtable event handlers
             m_jabber.OnSwitchTableError += new System.EventHandler<GenericEventArgs1<String>>(OnSwitchTableError);
+
+            // on crick poker event handlers
+            m_jabber.OnGetCrickPokerGameInfoSuccess += new System.EventHandler<GenericEventArgs1<CricketInfoStruct>>(OnGetCrickPokerGameInfoSuccess);
+            m_jabber.OnCrickPokerPlaySuccess += new System.EventHandler<GenericEventArgs1<CricketInfoStruct>>(OnCrickPokerPlaySuccess);
+            m_jabber.OnCrickPokerWinSuccess += new System.EventHandler<GenericEventArgs1<CricketWinStruct>>(OnCrickPokerWinSuccess);
         }
         #endregion
     }
