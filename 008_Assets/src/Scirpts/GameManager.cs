@@ -3,13 +3,10 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
-using TeenPatti.Networking.Commands;
-using TeenPatti.NetworkController.Commands;
 using TeenPatti.Helpers;
 using Analytics;
 using TeenPatti.NetworkInterface;
-using LobbyNetworking;
-using LobbyNetworking.Commands;
+using TeenPatti.Structs;
 using TeenPatti;
 
 
@@ -455,7 +452,7 @@ public class GameManager : MonoBehaviour
 
     void checkBowlingInContinuation()
     {
-        if (bowlerScript.getBowlerState() == BowlerState.BOWLER_BEFORE_BOWLING)
+        if (bowlerScript.getBowlerState() == bowlerState.IDEAL)
         {
             ballBehaviorScript.resetToBowl();
         }
@@ -640,5 +637,24 @@ public class GameManager : MonoBehaviour
 
     public void sendResultPacketToServer(bool isQuit)
     {
+        CricketWinStruct cricketWinStruct = new CricketWinStruct();
+        cricketWinStruct.isQuit = isQuit;
+        cricketWinStruct.payTableIndexWon = getPayTableIndexOfHandMade();
+        MainApp.m_mainApp.sendCrickPokerResult(cricketWinStruct);
+    }
+
+    // the first hand of the pay table all of whose cards the hits have opened, -1 if none
+    int getPayTableIndexOfHandMade()
+    {
+        CricketInfoStruct info = MainApp.m_mainApp.cricketInfo;
+        List<int> openedCards = new List<int>(info.cardIndexToOpen).GetRange(0, Mathf.Min(noOfHits, info.cardIndexToOpen.Length));
+        foreach (PayTableStruct hand in info.payTableStruct)
+        {
+            if (hand.cardIndex.Length > 0 && System.Array.TrueForAll(hand.cardIndex, openedCards.Contains))
+            {
+                return hand.payTableIndex;
+            }
+        }
+        return -1;
     }
 }

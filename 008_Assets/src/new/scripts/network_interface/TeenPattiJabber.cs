@@ -2,7 +2,6 @@ using System;
 using TeenPatti.Structs;
 using libjingleCSharp.Source.talk_base.TalkEventArgs;
 using libjingleCSharp.Source.XMPP;
-using libjingleCSharp.Source.Config;
 
 namespace TeenPatti.NetworkInterface
 {
@@ -57,6 +56,33 @@ namespace TeenPatti.NetworkInterface
         private void ClearNotificationsError(object sender, GenericEventArgs1<string> e)
         {
             EventHandler<GenericEventArgs1<string>> temp = OnClearNotificationsError;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void GetCrickPokerGameInfoSuccess(object sender, GenericEventArgs1<CricketInfoStruct> e)
+        {
+            EventHandler<GenericEventArgs1<CricketInfoStruct>> temp = OnGetCrickPokerGameInfoSuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void CrickPokerPlaySuccess(object sender, GenericEventArgs1<CricketInfoStruct> e)
+        {
+            EventHandler<GenericEventArgs1<CricketInfoStruct>> temp = OnCrickPokerPlaySuccess;
+            if (temp != null)
+            {
+                temp(this, e);
+            }
+        }
+
+        private void CrickPokerWinSuccess(object sender, GenericEventArgs1<CricketWinStruct> e)
+        {
+            EventHandler<GenericEventArgs1<CricketWinStruct>> temp = OnCrickPokerWinSuccess;
             if (temp != null)
             {
                 temp(this, e);
