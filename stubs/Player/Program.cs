@@ -108,6 +108,10 @@ namespace Player
         static void BuildScene0()
         {
             s_roots.RemoveAll(go => go == null);
+            GameObject initializerObject = new GameObject("GameInitializer");
+            s_roots.Add(initializerObject);
+            GameInitializer initializer = initializerObject.AddComponent<GameInitializer>();
+            // Made after GameInitializer, so that GameInitializer.Start hands it the panels before its own Start runs.
             if (GameObject.FindGameObjectWithTag(Const.TAG_GAME_CONTROLLER) == null)
             {
                 GameObject controller = new GameObject("GameController");
@@ -115,15 +119,13 @@ namespace Player
                 controller.AddComponent<MainApplication>();
                 s_roots.Add(controller);
             }
-            GameObject initializerObject = new GameObject("GameInitializer");
-            s_roots.Add(initializerObject);
-            GameInitializer initializer = initializerObject.AddComponent<GameInitializer>();
             initializer.gameControllerPrefeb = GameObject.FindGameObjectWithTag(Const.TAG_GAME_CONTROLLER);
             foreach (FieldInfo field in typeof(GameInitializer).GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (field.FieldType != typeof(GameObject) || field.Name == "gameControllerPrefeb") continue;
                 GameObject panel = new GameObject(field.Name);
                 s_roots.Add(panel);
+                panel.SetActive(field.Name == "loginPanel");
                 string script;
                 if (PanelScripts.TryGetValue(field.Name, out script))
                 {
@@ -131,7 +133,6 @@ namespace Player
                     if (type == null) Debug.LogError("Player: no script " + script + " for " + field.Name);
                     else panel.AddComponent(type);
                 }
-                panel.SetActive(field.Name == "loginPanel");
                 field.SetValue(initializer, panel);
             }
         }
@@ -201,9 +202,9 @@ namespace Player
             foreach (Component component in target.GetComponents<Component>())
             {
                 MethodInfo info = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
                 if (info == null) continue;
-                object[] values = info.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                object[] values = info.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
                 try
                 {
                     object result = info.Invoke(component, values);
