@@ -147,7 +147,7 @@ namespace TeenPatti.Tasks
                     }
 
                     string fromPlayerId = string.Empty;
-                    XmlElement temp2 = result.FirstNamed(QN_MELVIZO_SIDE_SHOW_REPLY_TO_PLAYER);
+                    XmlElement temp2 = result.FirstNamed(QN_MELVIZO_SIDE_SHOW_REPLY_FROM_PLAYER);
                     if (temp2 != null)
                     {
                         fromPlayerId = temp2.BodyText();

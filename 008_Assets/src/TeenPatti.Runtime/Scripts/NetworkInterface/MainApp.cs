@@ -488,7 +488,7 @@ namespace TeenPatti.NetworkInterface
             if (CurrentUser != null && CurrentUser.FriendJid != null)
             {
                 GameMessageStruct gms = new GameMessageStruct();
-                gms.m_message = playerName;
+                gms.m_playerName = playerName;
                 gms.m_sender = sender;
                 gms.m_type = type;
                 gms.m_message = msg;
