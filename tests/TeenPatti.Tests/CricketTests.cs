@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using GameServer;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
 using UnityEngine;
@@ -14,15 +10,10 @@ namespace TeenPatti.Tests
     // logged in as a guest) and the server stand-in; of the cricket scene, only ScreenManager runs its frames, the
     // MenuScreen and GameManager whose methods are called stand inactive.
     [Collection("MainApp")]
-    public class CricketTests : IDisposable
+    public class CricketTests : MainAppSession
     {
-        private readonly string data_ = Directory.CreateTempSubdirectory().FullName;
-        private readonly XmppServer server_;
-        private readonly GameObject controller_;
         private readonly GameObject scene_;
         private readonly GameObject idle_;
-        private readonly MainApp mainApp_;
-        private readonly List<string> stanzas_ = new List<string>();
         private bool crickInfoReceived_;
 
         public CricketTests()
@@ -36,18 +27,6 @@ namespace TeenPatti.Tests
             Reply("game_iq_cricpokerplay", "<query xmlns='game:iq:cricpokerplay'><card_str>1,14,2,15,30</card_str><difficulty>"
                   + "<run><runnumber>6</runnumber><level>0.08</level></run><run><runnumber>1</runnumber><level>0.1</level></run></difficulty></query>");
             Reply("game_iq_cricpokerwin", "<query xmlns='game:iq:cricpokerwin'><index>9</index><base_value>1000</base_value><win_amount>2000</win_amount><quit>false</quit></query>");
-            server_ = new XmppServer(0, data_);
-            server_.StanzaReceived += s => { lock (stanzas_) { stanzas_.Add(s); } };
-            server_.Start();
-
-            Application.persistentDataPath = data_;
-            PlayerPrefs.SetString("server", "localhost");
-            PlayerPrefs.SetInt("port", server_.Port);
-            PlayerPrefs.SetString("guest_id", "guest_42_android");
-
-            controller_ = new GameObject("GameController");
-            mainApp_ = controller_.AddComponent<MainApp>();
-            mainApp_.Start();
             mainApp_.OnCrickInfoReceived += (s, e) => crickInfoReceived_ = true;
             scene_ = new GameObject("CricketScene");
             idle_ = new GameObject("idle");
@@ -55,39 +34,10 @@ namespace TeenPatti.Tests
             idle_.SetActive(false);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             UnityEngine.Object.DestroyImmediate(scene_);
-            UnityEngine.Object.DestroyImmediate(controller_);
-            server_.Stop();
-            Directory.Delete(data_, true);
-        }
-
-        private void Reply(string file, string query)
-        {
-            File.WriteAllText(Path.Combine(data_, file), query);
-        }
-
-        // Runs frames until the condition holds, at most 10 s.
-        private static bool RunFramesUntil(Func<bool> condition)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed > TimeSpan.FromSeconds(10))
-                    return false;
-                PlayerLoop.RunFrame(0.033f);
-                System.Threading.Thread.Sleep(5);
-            }
-            return true;
-        }
-
-        private string Request(string ns)
-        {
-            lock (stanzas_)
-            {
-                return stanzas_.FindLast(s => s.Contains(ns));
-            }
+            base.Dispose();
         }
 
         private void LogInAsGuest()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using GameServer;
 using libjingleCSharp.Source.XMPP;
 using TeenPatti.Game;
 using TeenPatti.NetworkInterface;
@@ -11,69 +9,17 @@ using Xunit;
 
 namespace TeenPatti.Tests
 {
-    // the Unity stand-in's loop, objects and PlayerPrefs are one for the process: these run alone
-    [CollectionDefinition("MainApp", DisableParallelization = true)]
-    public class MainAppCollection
-    {
-    }
-
-    // MainApp created on a GameObject as MainApplication creates it, its frames run by the Unity stand-in's
-    // loop, logged in as a guest against the server stand-in that the saved server and port point at.
+    // MainApp logged in as a guest against the server stand-in.
     [Collection("MainApp")]
-    public class MainAppTests : IDisposable
+    public class MainAppTests : MainAppSession
     {
         private const string Table = "table7@tables.localhost";
-        private readonly string data_ = Directory.CreateTempSubdirectory().FullName;
-        private readonly XmppServer server_;
-        private readonly GameObject controller_;
-        private readonly MainApp mainApp_;
-        private readonly List<string> stanzas_ = new List<string>();
 
-        public MainAppTests()
-        {
-            server_ = new XmppServer(0, data_);
-            server_.StanzaReceived += s => { lock (stanzas_) { stanzas_.Add(s); } };
-            server_.Start();
-
-            Application.persistentDataPath = data_;
-            PlayerPrefs.SetString("server", "localhost");
-            PlayerPrefs.SetInt("port", server_.Port);
-            PlayerPrefs.SetString("guest_id", "guest_42_android");
-
-            controller_ = new GameObject("GameController");
-            mainApp_ = controller_.AddComponent<MainApp>();
-            mainApp_.Start();
-        }
-
-        public void Dispose()
+        public override void Dispose()
         {
             if (TeenPattiGame.getInstance() != null)
                 TeenPattiGame.getInstance().destroy();
-            UnityEngine.Object.DestroyImmediate(controller_);
-            server_.Stop();
-            Directory.Delete(data_, true);
-        }
-
-        // Runs frames until the condition holds, at most 10 s.
-        private static bool RunFramesUntil(Func<bool> condition)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed > TimeSpan.FromSeconds(10))
-                    return false;
-                PlayerLoop.RunFrame(0.033f);
-                System.Threading.Thread.Sleep(5);
-            }
-            return true;
-        }
-
-        private bool Received(string ns)
-        {
-            lock (stanzas_)
-            {
-                return stanzas_.Exists(s => s.Contains(ns));
-            }
+            base.Dispose();
         }
 
         private void LogInAsGuest()
