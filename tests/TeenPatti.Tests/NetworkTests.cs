@@ -3,8 +3,6 @@ using System.IO;
 using System.Threading;
 using System.Xml.Linq;
 using GameServer;
-using libjingleCSharp.Source.talk_base;
-using libjingleCSharp.Source.XMPP;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
 using Xunit;
@@ -25,17 +23,7 @@ namespace TeenPatti.Tests
             server_ = new XmppServer(0, replies_);
             server_.Start();
 
-            XmppClientSettings settings = new XmppClientSettings();
-            settings.Server = TalkSocketAddress.CreateTalkSocketAddress("localhost", (ushort)server_.Port);
-            settings.Host = "localhost";
-            settings.User = "guest42";
-            settings.Pass = "guest42";
-            settings.Resource = "TeenPatti";
-            settings.Platform = "teenpattiliveandroid";
-            settings.Version = "1.0";
-            settings.Game = "TeenPattiLive";
-            settings.UseTLS = true;
-            jabber_ = new TeenPattiJabber(settings);
+            jabber_ = new TeenPattiJabber(XmppTests.GuestSettings("localhost", server_.Port));
             ManualResetEventSlim loggedIn = new ManualResetEventSlim();
             jabber_.LoggedIn += (s, e) => loggedIn.Set();
             jabber_.DoLogin();

@@ -61,11 +61,11 @@ namespace TeenPatti.Tests
             Directory.Delete(replies_, true);
         }
 
-        // a guest as MainApp sets one up, pointed at 127.0.0.1
-        private TestJabber NewJabber(int port)
+        // a guest as MainApp sets one up, pointed at the server's address and port
+        internal static XmppClientSettings GuestSettings(string server, int port)
         {
             XmppClientSettings settings = new XmppClientSettings();
-            settings.Server = TalkSocketAddress.CreateTalkSocketAddress("127.0.0.1", (ushort)port);
+            settings.Server = TalkSocketAddress.CreateTalkSocketAddress(server, (ushort)port);
             settings.Host = "localhost";
             settings.User = "guest42";
             settings.Pass = "guest42";
@@ -74,7 +74,13 @@ namespace TeenPatti.Tests
             settings.Version = "1.0";
             settings.Game = "TeenPattiLive";
             settings.UseTLS = true;
-            jabber_ = new TestJabber(settings);
+            return settings;
+        }
+
+        // pointed at 127.0.0.1
+        private TestJabber NewJabber(int port)
+        {
+            jabber_ = new TestJabber(GuestSettings("127.0.0.1", port));
             return jabber_;
         }
 
