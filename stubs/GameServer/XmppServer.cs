@@ -2,7 +2,7 @@
 // handshake of the game's XmppLoginTask: stream header, the PLAIN auth in the game's wrapper, SASL
 // success with the full JID; no features, no bind), answers every IQ get/set (pings included) with a
 // result carrying the same id and the reply file named after the query's namespace (':' as '_') from
-// the replies folder, else an empty query; passes a <message> on to the connected client it is
+// the replies folder, else an empty query (a reply file holding an <error> element: an error carrying it); passes a <message> on to the connected client it is
 // addressed to, and sends pushed lines to the connected clients. It has no game rules of its own.
 using System;
 using System.Collections.Generic;
@@ -190,25 +190,30 @@ namespace GameServer
             }
 
             // <iq type='result'> with the same id, from whom it was sent to, carrying the reply file of the query's namespace.
+            // A reply file holding an <error> element makes it an <iq type='error'> carrying the request's query and that error.
             private string Result(XElement iq)
             {
-                StringBuilder result = new StringBuilder("<iq type='result' id='").Append(Escape((string)iq.Attribute("id") ?? string.Empty)).Append('\'');
-                string to = (string)iq.Attribute("to");
-                if (to != null)
-                    result.Append(" from='").Append(Escape(to)).Append('\'');
-                result.Append('>');
-
+                string payload = null;
                 XElement query = iq.Elements().FirstOrDefault();
                 if (query != null)
                 {
                     string ns = query.Name.NamespaceName;
                     string file = (server_.repliesDir_ == null) ? null : Path.Combine(server_.repliesDir_, ns.Replace(':', '_'));
                     if (file != null && File.Exists(file))
-                        result.Append(File.ReadAllText(file).Trim());
+                        payload = File.ReadAllText(file).Trim();
                     else
-                        result.Append('<').Append(query.Name.LocalName).Append(" xmlns='").Append(Escape(ns)).Append("'/>");
+                        payload = "<" + query.Name.LocalName + " xmlns='" + Escape(ns) + "'/>";
                 }
-                return result.Append("</iq>").ToString();
+                bool error = payload != null && payload.StartsWith("<error");
+                if (error)
+                    payload = query.ToString(SaveOptions.DisableFormatting) + payload;
+
+                StringBuilder result = new StringBuilder("<iq type='").Append(error ? "error" : "result").Append("' id='").Append(Escape((string)iq.Attribute("id") ?? string.Empty)).Append('\'');
+                string to = (string)iq.Attribute("to");
+                if (to != null)
+                    result.Append(" from='").Append(Escape(to)).Append('\'');
+                result.Append('>');
+                return result.Append(payload).Append("</iq>").ToString();
             }
 
             public void Send(string text)

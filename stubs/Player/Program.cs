@@ -1,9 +1,10 @@
 // Does the Unity player's part: Unity would load scene 0 and run its loop; scenes are not written, so
 // this builds scene 0's start objects itself (GameInitializer, the "GameController" object carrying
 // MainApplication, one object per panel field of GameInitializer carrying the script the code looks up
-// on that panel), runs the frame loop (about 30 frames a second) until `quit`, and takes typed
+// on that panel, named as the code finds it where it finds it by name), runs the frame loop (about 30 frames a second) until `quit`, and takes typed
 // commands from stdin, one a line:
 //   send <object path> <Method> [args...]   calls that method on the object's components, as a click does
+//                                           (arguments converted to the parameter types, a Jid from its text)
 //   wait <seconds>                          lets the frames run before the next command
 //   quit                                    ends the player (exit code 0)
 // Debug.Log prints to the console; each MainApp event is printed as it fires, with its data.
@@ -16,6 +17,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Threading;
+using libjingleCSharp.Source.XMPP;
 using TeenPatti.NetworkInterface;
 using TeenPatti.UiScripts.GameScreens;
 using TeenPatti.Utils;
@@ -47,6 +49,13 @@ namespace Player
             { "betting", "BettingController" },
             { "CrossPromoAndMoneyUpdate", "CrossPromoAndMoneyUpdate" },
             { "dailyBonusPanel", "DailyBonusDialog" },
+        };
+
+        // The panels that the code finds by name carry that name, as in the scene; the others their field's name.
+        static readonly Dictionary<string, string> PanelNames = new Dictionary<string, string>
+        {
+            { "casinoPanel", Const.CASINO_DIALOG },
+            { "chatPanel", Const.GO_CHAT_DIALOG },
         };
 
         static readonly List<GameObject> s_roots = new List<GameObject>();
@@ -123,7 +132,8 @@ namespace Player
             foreach (FieldInfo field in typeof(GameInitializer).GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (field.FieldType != typeof(GameObject) || field.Name == "gameControllerPrefeb") continue;
-                GameObject panel = new GameObject(field.Name);
+                string name;
+                GameObject panel = new GameObject(PanelNames.TryGetValue(field.Name, out name) ? name : field.Name);
                 s_roots.Add(panel);
                 panel.SetActive(field.Name == "loginPanel");
                 string script;
@@ -224,6 +234,7 @@ namespace Player
         {
             if (type.IsEnum) return Enum.Parse(type, text, true);
             if (type == typeof(GameObject)) return GameObject.Find(text);
+            if (type == typeof(Jid)) return new Jid(text);
             return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
