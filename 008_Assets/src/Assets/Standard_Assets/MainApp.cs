@@ -326,6 +326,8 @@ namespace TeenPatti.NetworkInterface
             GetPdmsList();
             GetGameInvitationsList();
             getGiftsStoreHash();
+            m_jabber.GetPromotionalGames("teenpattiliveandroid");
+            m_jabber.getDealerStoreHash();
             GetActiveTables();
             getCrickPokerGameInfo();
 
@@ -564,6 +566,15 @@ namespace TeenPatti.NetworkInterface
         private void HandleJoinPremiumTableError(string error, bool showInAppDialog)
         {
             FireOnJoinPremiumTableError(error, showInAppDialog);
+        }
+
+        private void HandleStatusUpdate(Status status)
+        {
+            Friend frnd = FriendStore.GetFriendByJabberId(status.jid);
+            if (frnd != null)
+            {
+                frnd.IsOnline = status.Available;
+            }
         }
 
         private void HandleLeaderBoardSuccess(LeaderboardItemInfoList leaderboard)

@@ -170,6 +170,10 @@ public class Jabber : MessageHandler
         FacebookPostListenerTask task_fb_post = new FacebookPostListenerTask(this.iXmppClient_);
         task_fb_post.OnFbPostRequest += this.OnFbPostRequestReceived;
         task_fb_post.Start();
+
+        PresencePushTask task_presence_push = new PresencePushTask(this.iXmppClient_);
+        task_presence_push.StatusUpdate += this.OnStatusUpdate;
+        task_presence_push.Start();
 		
 	}
 	

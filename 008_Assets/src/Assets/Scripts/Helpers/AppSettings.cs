@@ -22,7 +22,7 @@ namespace TeenPatti.Helpers
               private static readonly string m_firstLoggedInTimeKeyName = "FirstLoggedInTime" + AppData.VERSION;
         private static readonly string m_numberOfPlayedGamesKeyName = "NumberOfTimesLoggedIn" + AppData.VERSION;
         private static readonly string m_shownRateAndReviewDialogueKeyName = "AlreadyShownRateAndReviewDialogue" + AppData.VERSION;
-        private const string m_gameRequestSoundKeyName = "playerNotificationActivity";
+        private const string m_gameRequestSoundKeyName = "gameRequestSound";
         private const string m_playerNotificationActivityKeyName = "playerNotificationActivity";
         private const string m_friendsNotificationActivityKeyName = "friendNotificationActivity";
         private const string m_gameSoundEnabledKeyName = "gameSoundEnabled";

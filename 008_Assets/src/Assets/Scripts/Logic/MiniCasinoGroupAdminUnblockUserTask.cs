@@ -42,7 +42,7 @@ namespace Poker.Tasks {
 			}
 
 			protected String NextId() {
-				StringBuilder sb = new StringBuilder("AdminGroupBlockUser");
+				StringBuilder sb = new StringBuilder("AdminGroupUnblockUser");
 				sb.Append(next_id++);
 				return sb.ToString();
 			}

@@ -35,6 +35,11 @@ namespace TeenPatti.NetworkInterface
             Dispatcher.BeginInvoke(new object[] { new object[] { CallbackMessages.MSG_MESSAGE_RECEIVED, e } });
 		}        
 
+		private void OnStatusUpdate(object sender, TalkEventArgs.TypedEventArgs<Status> e)
+		{
+            Dispatcher.BeginInvoke(new object[] { new object[] { CallbackMessages.MSG_STATUS_UPDATE, e.data } });
+		}
+
 		private void OnFriendsList(object sender, TalkEventArgs.GenericEventArgs2<List<FriendInfo>,bool> e)
 		{
             Dispatcher.BeginInvoke(new object[] { new object[] { CallbackMessages.MSG_FRIEND_LIST, e.data1_ , e.data2_ } });

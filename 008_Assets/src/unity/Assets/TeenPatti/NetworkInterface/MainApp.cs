@@ -71,6 +71,12 @@ namespace TeenPatti.NetworkInterface
 					HandleMessageReceived(args.jid, args.text, args.delayed, args.delay, args.type);
 				}
 					break;
+				case CallbackMessages.MSG_STATUS_UPDATE:
+				{
+					Status status = (Status)retVal[1];
+					HandleStatusUpdate(status);
+				}
+					break;
 				case CallbackMessages.MSG_FRIEND_LIST:
 				{
 					List<FriendInfo> friends = (List<FriendInfo>)retVal[1];

@@ -39,6 +39,7 @@ namespace TeenPatti.NetworkInterface
             m_jabber.LoggedOut += new System.EventHandler<LoggedOutEventArgs>(OnLoggedOut);
             m_jabber.StateChange += new System.EventHandler(OnStateChange);
             m_jabber.MessageRecieved += new System.EventHandler<MessageEventArgs>(OnMessageRecieved);
+            m_jabber.StatusUpdate += new System.EventHandler<TypedEventArgs<Status>>(OnStatusUpdate);
             m_jabber.FriendsList += new System.EventHandler<GenericEventArgs2<List<FriendInfo>, bool>>(OnFriendsList);
             m_jabber.VCardUpdated += new System.EventHandler<FriendVCardEventArgs>(OnVCardUpdated);
             m_jabber.VCardError += new System.EventHandler<FriendVCardEventArgs>(OnVCardError);

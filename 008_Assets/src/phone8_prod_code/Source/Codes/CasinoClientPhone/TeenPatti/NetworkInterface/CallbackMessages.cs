@@ -179,5 +179,6 @@ namespace TeenPatti.NetworkInterface
         MSG_CRICK_POKER_GAME_INFO_SUCCESS,
         MSG_CRICK_POKER_PLAY_SUCCESS,
         MSG_CRICK_POKER_WIN_SUCCESS,
+        MSG_STATUS_UPDATE,
     }
 }
