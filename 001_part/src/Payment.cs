@@ -1,3 +1,5 @@
+// Stand-in of the Zenbedor payment page (a billing service, not rebuilt): the page is not here, so
+// ShowBrowser answers at once as a cancelled payment; nothing is paid and nothing is sent.
 using System;
 using Zenbedor;
 
@@ -39,10 +41,13 @@ namespace ZenbedorWindowsPhone
 
         protected override void PaymentCompleted(object sender, EventArgs e)
         {
+            if (Completed != null)
+                Completed(this, (PaymentEventArgs)e);
         }
 
         protected override void ShowBrowser()
         {
+            PaymentCompleted(this, PaymentEventArgs.GetCancelledEvent("The payment page is not available.", false));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using CardsFramework;
@@ -9,6 +10,8 @@ using Xunit;
 
 namespace TeenPatti.Tests
 {
+    // the Unity stand-in's objects and persistentDataPath are one for the process: these run with the MainApp tests, not beside them
+    [Collection("MainApp")]
     public class GameLogicTests
     {
         [Theory]
@@ -61,6 +64,35 @@ namespace TeenPatti.Tests
 
             reloaded.markMessagesAsRead(me, friend);
             Assert.Empty(new DataBaseManager().getUnreadMessage(me));
+        }
+
+        // an in-app page: a URL is shown (the browser stand-in logs it); a navigation that fails closes the view
+        [Fact]
+        public void WebViewShowsPageAndClosesOnFailedNavigation()
+        {
+            GameObject page = new GameObject("WebView");
+            page.SetActive(false);
+            WebViewManager view = page.AddComponent<WebViewManager>();
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                view.Url = "https://help.example.com/faq";
+                view.openView(true);
+                Assert.True(page.activeSelf);
+                Assert.Contains("https://help.example.com/faq", log.ToString());
+
+                view.Url = string.Empty;
+                view.openView(false);
+                Assert.False(page.activeSelf);
+                Assert.Contains("WebViewManager: cannot open", log.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                UnityEngine.Object.DestroyImmediate(page);
+            }
         }
     }
 }

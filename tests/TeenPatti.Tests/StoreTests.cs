@@ -1,4 +1,5 @@
 using System.IO;
+using TeenPatti.Helpers;
 using TeenPatti.NetworkInterface;
 using UnityEngine;
 using Xunit;
@@ -46,6 +47,24 @@ namespace TeenPatti.Tests
 
             Assert.Null(mainApp_.InAppInventory);
             Assert.False(Received("melvizo:iq:payment"), "a receipt was sent for an unpaid purchase");
+        }
+
+        // pay by mobile: the Zenbedor payment is answered unpaid and shown as a failed purchase
+        [Fact]
+        public void PayByMobileUnpaidShowsFailedPurchase()
+        {
+            GameObject alert = new GameObject("AlertDialogue");
+            alert.SetActive(false);
+            alert.AddComponent<AlertDialog>().Label = alert.AddComponent<UILabel>();
+            controller_.GetComponent<MainApplication>().alertDialogue = alert;
+            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
+            Assert.True(RunFramesUntil(() => mainApp_.IsLoggedIn()), "not logged in");
+
+            new GameObject("Store").AddComponent<StoreUI>().OnZenbedorBtnClick();
+
+            Assert.True(RunFramesUntil(() => alert.activeSelf), "no failed-purchase alert");
+            Assert.StartsWith("Purchase failed.", alert.GetComponent<AlertDialog>().Label.text);
+            Assert.False(Received("melvizo:iq:payment"), "a receipt was sent for an unpaid payment");
         }
     }
 }

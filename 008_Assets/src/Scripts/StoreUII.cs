@@ -10,6 +10,8 @@ using UnityEngine;
 using TeenPatti.UiScripts;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
+using Zenbedor;
+using ZenbedorWindowsPhone;
 
 public class StoreUI : MonoBehaviour
 {
@@ -108,6 +110,17 @@ public class StoreUI : MonoBehaviour
 	
 	void PayByMobile()
 	{
+		// the Zenbedor service id and secret are in no file of the first commit
+		Payment payment = new Payment(string.Empty, string.Empty);
+		payment.Completed += OnZenbedorPaymentCompleted;
+		payment.Show();
+	}
+
+	void OnZenbedorPaymentCompleted(object sender, PaymentEventArgs e)
+	{
+		if (e.status != PaymentStatus.Billed) {
+			MainApplication.mApp.storePanel.GetComponent<OpenIABTest>().purchaseFailedEvent(e.error_message, 1);	// 1: cancelled by the user, as billing answers
+		}
 	}
 
 

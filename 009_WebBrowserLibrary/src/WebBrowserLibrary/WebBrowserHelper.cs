@@ -1,3 +1,6 @@
+// Stand-in of the phone's web browser control (not on these machines): NavigateToUrl logs the page it
+// would show; a URL that is not an absolute http or https address raises OnError, as a failed
+// navigation does.
 using System;
 using System.IO.IsolatedStorage;
 
@@ -25,6 +28,14 @@ namespace WebBrowserLibrary
 			
 		public void NavigateToUrl(string Url)
 		{
+			Uri uri;
+			if (!Uri.TryCreate(Url, UriKind.Absolute, out uri) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
+			{
+				if (OnError != null)
+					OnError(this, new GenericEventArgs1<string>("navigation failed"));
+				return;
+			}
+			Console.WriteLine("WebBrowserHelper: showing " + uri);
 		}
 
 		public void ClearCookiesAndCache()

@@ -1,3 +1,4 @@
+// Stand-in of the Zenbedor payment SDK's answer: a payment's id and status, and the cancelled answer.
 namespace Zenbedor
 {
     using Zenbedor.model;
@@ -34,11 +35,16 @@ namespace Zenbedor
 
         public PaymentEventArgs(string public_id, string status)
         {
+            this.public_id = public_id;
+            this.status = status;
         }
 
         public static PaymentEventArgs GetCancelledEvent(string message, bool isNavigationError)
         {
-            return null;
+            PaymentEventArgs e = new PaymentEventArgs(null, PaymentStatus.Cancelled);
+            e.error_message = message;
+            e.is_navigation_error = isNavigationError;
+            return e;
         }
 
         public string GetValue(string key)

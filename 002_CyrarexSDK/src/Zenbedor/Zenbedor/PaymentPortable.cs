@@ -1,3 +1,5 @@
+// Stand-in of the Zenbedor payment SDK (a billing service, not rebuilt): Show opens the payment page
+// (ShowBrowser), whose answer comes back through Completed; the other members do nothing.
 namespace Zenbedor
 {
     using Zenbedor.model;
@@ -54,6 +56,7 @@ namespace Zenbedor
 
         public void Show()
         {
+            ShowBrowser();
         }
 
         protected void UpdateViewModelURLData()
