@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using libjingleCSharp.Source.XMPP;
 using TeenPatti.Game;
 using TeenPatti.NetworkInterface;
@@ -114,9 +113,7 @@ namespace TeenPatti.Tests
             Assert.Contains(">50</tip>", Request("game:iq:tipdealer"));
             Assert.Equal("750", TeenPattiGame.getInstance().getGameDealerInfo().m_tips);
 
-            // the dealer store, asked for through MainApp's jabber (HandleLoggedIn does not ask for it yet)
-            TeenPattiJabber jabber = (TeenPattiJabber)typeof(MainApp).GetField("m_jabber", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mainApp_);
-            jabber.getDealerStoreHash();
+            // the dealer store, asked for with the session's requests
             Assert.True(RunFramesUntil(() => mainApp_.m_dealersStore != null), "no dealer store");
 
             // TeenPattiViewController.buyDealer(2)
