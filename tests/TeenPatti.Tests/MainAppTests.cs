@@ -80,7 +80,7 @@ namespace TeenPatti.Tests
             LogInAsGuest();
 
             server_.Push("<iq type='set' id='push1' from='" + Table + "/dealer'><query xmlns='teenpatti:iq:tableinfo'>"
-                         + "<maxplayers>5</maxplayers><bootvalue>100</bootvalue>"
+                         + "<maxplayers>5</maxplayers><bootvalue>100</bootvalue><tablestate>wait_for_players</tablestate>"
                          + "<seat index='2'><player>guest7@localhost</player><name>Raj</name><money>5000</money></seat>"
                          + "</query></iq>");
 
