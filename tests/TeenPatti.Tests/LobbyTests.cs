@@ -236,11 +236,11 @@ namespace TeenPatti.Tests
             mainApp_.OnJoinTournamentTableSuccess += (s, e) => level = e.data2_;
             mainApp_.OnJoin6PattiTournamentTableSuccess += (s, e) => sixLevel = e.data2_;
 
+            // both asked for together: each task takes its own reply
             mainApp_.JoinTournamentTable(3);
-            Assert.True(RunFramesUntil(() => level != null), "OnJoinTournamentTableSuccess not raised");
-            Assert.Equal("3", Element("teenpatti:iq:jointournament", "level"));
             mainApp_.Join6PattiTournamentTable(2);
-            Assert.True(RunFramesUntil(() => sixLevel != null), "OnJoin6PattiTournamentTableSuccess not raised");
+            Assert.True(RunFramesUntil(() => level != null && sixLevel != null), "level " + level + ", six-card level " + sixLevel);
+            Assert.Equal("3", Element("teenpatti:iq:jointournament\"", "level"));
             Assert.Equal("2", Element("teenpatti:iq:jointournamentsixcards", "level"));
             Assert.Equal("3", level);
             Assert.Equal("2", sixLevel);

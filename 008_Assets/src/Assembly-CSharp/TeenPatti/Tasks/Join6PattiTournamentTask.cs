@@ -78,7 +78,7 @@ namespace TeenPatti.Tasks
         
         protected virtual string NextId()
         {
-            return "JoinTournamentTask" + next_id++;
+            return "Join6PattiTournamentTask" + next_id++;
         }
 
         protected override TaskState ProcessStart() 
