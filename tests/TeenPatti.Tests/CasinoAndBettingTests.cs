@@ -33,14 +33,6 @@ namespace TeenPatti.Tests
             MainApplication.mApp = null;
         }
 
-        private void LogInAsGuest()
-        {
-            bool shown = false;
-            mainApp_.OnShowMainActivity += (s, e) => shown = true;
-            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
-            Assert.True(RunFramesUntil(() => shown), "OnShowMainActivity not raised");
-        }
-
         // the admin's two casinos and their two users, as the manage-casino screen asks for them
         private void LoadCasinos()
         {

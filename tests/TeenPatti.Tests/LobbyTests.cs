@@ -31,14 +31,6 @@ namespace TeenPatti.Tests
             MainApplication.mApp = null;
         }
 
-        private void LogInAsGuest()
-        {
-            bool shown = false;
-            mainApp_.OnShowMainActivity += (s, e) => shown = true;
-            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
-            Assert.True(RunFramesUntil(() => shown), "OnShowMainActivity not raised");
-        }
-
         // MainApplication on the GameController with the panels named, as GameInitializer hands them over
         private MainApplication Screens(params string[] panels)
         {

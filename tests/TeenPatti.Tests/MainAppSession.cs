@@ -48,6 +48,15 @@ namespace TeenPatti.Tests
             Directory.Delete(data_, true);
         }
 
+        // A guest logs in as the guest panel does; the lobby is shown.
+        protected void LogInAsGuest()
+        {
+            bool shown = false;
+            mainApp_.OnShowMainActivity += (s, e) => shown = true;
+            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
+            Xunit.Assert.True(RunFramesUntil(() => shown), "OnShowMainActivity not raised");
+        }
+
         // Runs frames until the condition holds, at most 10 s.
         protected static bool RunFramesUntil(Func<bool> condition)
         {

@@ -27,14 +27,6 @@ namespace TeenPatti.Tests
             base.Dispose();
         }
 
-        private void LogInAsGuest()
-        {
-            bool shown = false;
-            mainApp_.OnShowMainActivity += (s, e) => shown = true;
-            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
-            Assert.True(RunFramesUntil(() => shown), "OnShowMainActivity not raised");
-        }
-
         [Fact]
         public void GuestLoginRaisesStateChangesAndShowsMainActivity()
         {

@@ -40,14 +40,6 @@ namespace TeenPatti.Tests
             get { return TeenPattiGame.getInstance(); }
         }
 
-        private void LogInAsGuest()
-        {
-            bool shown = false;
-            mainApp_.OnShowMainActivity += (s, e) => shown = true;
-            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
-            Assert.True(RunFramesUntil(() => shown), "OnShowMainActivity not raised");
-        }
-
         // a push from the table (its dealer) in the namespace
         private void Push(string ns, string body, string table = Table)
         {
