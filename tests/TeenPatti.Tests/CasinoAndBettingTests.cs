@@ -30,7 +30,6 @@ namespace TeenPatti.Tests
         {
             base.Dispose();
             UnityEngine.Object.DestroyImmediate(casinoPanel_);
-            MainApplication.mApp = null;
         }
 
         // the admin's two casinos and their two users, as the manage-casino screen asks for them

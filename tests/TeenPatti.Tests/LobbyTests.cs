@@ -23,14 +23,6 @@ namespace TeenPatti.Tests
     {
         private const string Table = "table7@tables.localhost";
 
-        public override void Dispose()
-        {
-            if (TeenPattiGame.getInstance() != null)
-                TeenPattiGame.getInstance().destroy();
-            base.Dispose();
-            MainApplication.mApp = null;
-        }
-
         // MainApplication on the GameController with the panels named, as GameInitializer hands them over
         private MainApplication Screens(params string[] panels)
         {

@@ -41,11 +41,15 @@ namespace TeenPatti.Tests
             mainApp_.Start();
         }
 
+        // The game a test made, the session and the screens' MainApplication go with it.
         public virtual void Dispose()
         {
+            if (TeenPatti.Game.TeenPattiGame.getInstance() != null)
+                TeenPatti.Game.TeenPattiGame.getInstance().destroy();
             UnityEngine.Object.DestroyImmediate(controller_);
             server_.Stop();
             Directory.Delete(data_, true);
+            MainApplication.mApp = null;
         }
 
         // A guest logs in as the guest panel does; the lobby is shown.

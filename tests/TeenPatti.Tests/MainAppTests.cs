@@ -20,13 +20,6 @@ namespace TeenPatti.Tests
     {
         private const string Table = "table7@tables.localhost";
 
-        public override void Dispose()
-        {
-            if (TeenPattiGame.getInstance() != null)
-                TeenPattiGame.getInstance().destroy();
-            base.Dispose();
-        }
-
         [Fact]
         public void GuestLoginRaisesStateChangesAndShowsMainActivity()
         {

@@ -23,12 +23,6 @@ namespace TeenPatti.Tests
             controller_.AddComponent<MainApplication>().storePanel = storePanel;
         }
 
-        public override void Dispose()
-        {
-            base.Dispose();
-            MainApplication.mApp = null;
-        }
-
         [Fact]
         public void UnpaidPurchaseSendsNoReceipt()
         {

@@ -18,13 +18,6 @@ namespace TeenPatti.Tests
         private const string Raj = "guest7@localhost";
         private string me_;
 
-        public override void Dispose()
-        {
-            if (TeenPattiGame.getInstance() != null)
-                TeenPattiGame.getInstance().destroy();
-            base.Dispose();
-        }
-
         private AppDelegate App
         {
             get { return mainApp_.getAppDelegate(); }
@@ -37,10 +30,7 @@ namespace TeenPatti.Tests
 
         private void SitAtTable()
         {
-            bool shown = false;
-            mainApp_.OnShowMainActivity += (s, e) => shown = true;
-            mainApp_.doLoginAsGuest("Raj", Path.Combine(data_, "avatar.jpg"));
-            Assert.True(RunFramesUntil(() => shown), "OnShowMainActivity not raised");
+            LogInAsGuest();
             me_ = mainApp_.CurrentUser.FriendJid.BareJid.Str();
             server_.Push("<iq type='set' id='push1' from='" + Table + "/dealer'><query xmlns='teenpatti:iq:tableinfo'>"
                          + "<maxplayers>5</maxplayers><bootvalue>100</bootvalue><tablestate>wait_for_players</tablestate><dealer_info><tips>700</tips></dealer_info>"

@@ -23,13 +23,6 @@ namespace TeenPatti.Tests
         private const string Amit = "amit@localhost";
         private int pushes_;
 
-        public override void Dispose()
-        {
-            if (TeenPattiGame.getInstance() != null)
-                TeenPattiGame.getInstance().destroy();
-            base.Dispose();
-        }
-
         private AppDelegate App
         {
             get { return mainApp_.getAppDelegate(); }
