@@ -4,7 +4,8 @@
 // on that panel, named as the code finds it where it finds it by name), runs the frame loop (about 30 frames a second) until `quit`, and takes typed
 // commands from stdin, one a line:
 //   send <object path> <Method> [args...]   calls that method on the object's components, as a click does
-//                                           (arguments converted to the parameter types, a Jid from its text)
+//                                           (arguments converted to the parameter types, a Jid from its text;
+//                                           a method the game's classes declare before the engine's)
 //   wait <seconds>                          lets the frames run before the next command
 //   quit                                    ends the player (exit code 0)
 // Debug.Log prints to the console; each MainApp event is printed as it fires, with its data.
@@ -209,11 +210,14 @@ namespace Player
                 Console.WriteLine("Player: no object " + path);
                 return;
             }
-            foreach (Component component in target.GetComponents<Component>())
+            // a method the game's own classes declare goes before one the engine's Component declares (SendMessage)
+            foreach (var (component, info) in target.GetComponents<Component>()
+                .SelectMany(c => c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Where(m => m.Name == method && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional))
+                    .Select(m => (c, m)))
+                .OrderBy(pair => pair.m.DeclaringType.Assembly == typeof(Component).Assembly)
+                .Take(1))
             {
-                MethodInfo info = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
-                if (info == null) continue;
                 object[] values = info.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
                 try
                 {

@@ -88,6 +88,18 @@ namespace TeenPatti.Tests
         }
 
         [Fact]
+        public void ChatMessageSentReachesTheServer()
+        {
+            SitAtTable();
+
+            mainApp_.SendMessage(new Jid(Raj), "Good luck"); // ChatDialog.sendMessageWithString
+
+            Assert.True(RunFramesUntil(() => Received("Good luck")), "message not sent");
+            Assert.StartsWith("<message to=\"" + Raj + "\" type=\"chat\"", Request("Good luck"));
+            Assert.Contains("<body>Good luck</body>", Request("Good luck"));
+        }
+
+        [Fact]
         public void TipAndChangeOfDealerTakeTheirCostFromMyChips()
         {
             Reply("game_iq_dealershash", "<query xmlns='game:iq:dealershash'><dealershash>d1</dealershash></query>");

@@ -18,7 +18,7 @@ namespace libjingleCSharp.Source.engine
 
         public XmppReturnStatus Send(Jid jid, string str)
         {
-            if (GetState() != TaskState.STATE_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
