@@ -75,6 +75,7 @@ namespace TeenPatti.Tasks
 
         protected override TaskState OnTimeout()
         {
+            FireConvertDiamondError("timeout", null);
             return base.OnTimeout();
         }
 
