@@ -426,8 +426,8 @@ public class BettingMatch : MonoBehaviour
 
         levelChangeChips = (long)(Math.Ceiling(levelChangeChips / 100f) * 100);
 
-        levelChangeProg = 100 / betData.m_betSteps;
-        uiSlider.numberOfSteps = levelChangeProg;
+        levelChangeProg = betData.m_betSteps;
+        uiSlider.numberOfSteps = levelChangeProg + 1;
         int defIndex = (defaultIndex < 0) ? ((betData.m_defaultStep >= 0) ? betData.m_defaultStep : 0) : defaultIndex;
 
         uiSlider.value = (float)defIndex / (float)levelChangeProg;
@@ -441,7 +441,7 @@ public class BettingMatch : MonoBehaviour
     {
         UISlider uiSlider = slider.GetComponent<UISlider>();
 
-        int prg = (int)((uiSlider.value) * levelChangeProg);
+        int prg = (int)Math.Round((uiSlider.value) * levelChangeProg);
         defaultIndex = prg;
 
         bettingChips = minBetChips + (prg * levelChangeChips);
