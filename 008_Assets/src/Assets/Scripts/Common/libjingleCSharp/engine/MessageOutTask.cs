@@ -38,7 +38,7 @@ namespace libjingleCSharp.Source.engine
 
         public XmppReturnStatus SendGroup(Jid jid, string str)
         {
-            if (GetState() != TaskState.STATE_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
@@ -59,7 +59,7 @@ namespace libjingleCSharp.Source.engine
 
         public XmppReturnStatus SendBot(Jid jid, string str)
         {
-            if (GetState() != TaskState.STATE_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
