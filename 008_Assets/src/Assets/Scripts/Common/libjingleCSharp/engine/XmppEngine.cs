@@ -275,7 +275,7 @@ namespace libjingleCSharp.Source.engine
 
         public int size()
         {
-            return this.m_settings.Count;
+            return this.m_settings == null ? 0 : this.m_settings.Count;
         }
 
         public string GetKey(int i)
@@ -299,11 +299,13 @@ namespace libjingleCSharp.Source.engine
         public void push_back(string key, string val)
         {
             int exist = this.find(key);
+            if (this.m_settings == null)
+                this.m_settings = new List<MelvizoPairStrt>();
             this.m_settings.Add(new MelvizoPairStrt(key, val));
         }
         public int find(string key)
         {
-            int m_iCount =  this.m_settings.Count;
+            int m_iCount =  this.m_settings == null ? 0 : this.m_settings.Count;
             for (int i = 0; i < m_iCount; i++)
             {
                 if (this.m_settings[i].m_Key == key)
