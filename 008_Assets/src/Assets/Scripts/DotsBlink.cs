@@ -75,7 +75,7 @@ public class DotsBlink : MonoBehaviour
 
     public void stopBlinkDot(Image dotImage)
     {
-        dotImage.GetComponent<TweenAlpha>().enabled = true;
+        dotImage.GetComponent<TweenAlpha>().enabled = false;
     }
 
     public void stopAllBlinkDots()
