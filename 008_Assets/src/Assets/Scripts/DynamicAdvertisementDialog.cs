@@ -14,6 +14,7 @@ public class DynamicAdvertisementDialog : MonoBehaviour {
 	private string actionkey;
 	private string actiondata;
 	private string adimageurl;
+	private Texture2D downloadedTexture;
 	public GameObject webview1;
 
 	public string ActionKey { get; private set; }
@@ -45,6 +46,9 @@ public class DynamicAdvertisementDialog : MonoBehaviour {
 			Texture2D t = new Texture2D (4, 4, TextureFormat.ARGB32, false);
 			t.LoadImage (b);
 			BGSpriteObj.GetComponent<UITexture> ().mainTexture = t;
+			if (downloadedTexture != null)
+				Destroy (downloadedTexture);
+			downloadedTexture = t;
 			GetComponent<UIPanel> ().alpha = 1;
 		} else {
 			//Dismiss the dialog
