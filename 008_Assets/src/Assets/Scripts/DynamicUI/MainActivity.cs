@@ -58,6 +58,7 @@ namespace TeenPatti.UiScripts
         private bool isChipsStore;
 
         private int buttonCount;
+        private int baseTableColumns = -1;
 
         public GameObject betting;
         public GameObject bettingIcon;
@@ -191,7 +192,8 @@ namespace TeenPatti.UiScripts
             table.Reposition();
             yield return new WaitForEndOfFrame();
             table.transform.parent.GetComponent<UIScrollView>().ResetPosition();
-            promotionTable.transform.localPosition = new Vector3(promotionTable.transform.localPosition.x, -36, promotionTable.transform.localPosition.z);
+            if (promotionTable != null)
+                promotionTable.transform.localPosition = new Vector3(promotionTable.transform.localPosition.x, -36, promotionTable.transform.localPosition.z);
             publicTable.transform.localPosition = new Vector3(publicTable.transform.localPosition.x, -42, publicTable.transform.localPosition.z);
          }
 
@@ -389,6 +391,11 @@ namespace TeenPatti.UiScripts
         {
             if (buttonOrder != null)
             {
+                UITable uiTable = table.gameObject.GetComponent<UITable>();
+                if (baseTableColumns < 0)
+                    baseTableColumns = uiTable.columns;
+                else
+                    uiTable.columns = baseTableColumns;
                 bool isPublicButton = false;
                 bool isPrivateButton = false;
                 bool isTournyButton = false;
