@@ -101,7 +101,7 @@ namespace Poker.Tasks {
 				if (stanza != null) {
 
 					XmlElement regIq = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_GROUP_ADMIN_SETTLE_RAKE_QUERY);
-					if (!stanza.Name().Equals(XmppConstants.QN_IQ) || regIq == null) {
+					if (!stanza.Name().Equals(XmppConstants.QN_IQ) || regIq == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE))) {
 						return;
 					}
 
