@@ -45,7 +45,7 @@ namespace IxneVan
 			GameObject ixneVan = GameObject.Find(GAME_OBJECT_NAME);
 			if(ixneVan == null)
 			{
-				ixneVan = GameObject.CreatePrimitive(PrimitiveType.Plane);
+				ixneVan = new GameObject(GAME_OBJECT_NAME);
 				ixneVan.AddComponent<LocalStorage>();
 				ixneVan.name = GAME_OBJECT_NAME;	
 			}
