@@ -153,7 +153,7 @@ namespace TeenPatti.Tasks
                         fromPlayerId = temp2.BodyText();
                     }
                     
-                    FireSideShowReplySuccess(tableId, toPlayerId, fromPlayerId, reply);
+                    FireSideShowReplySuccess(tableId, fromPlayerId, toPlayerId, reply);
                 }
             }
         }
