@@ -796,7 +796,17 @@ namespace TeenPatti.UiScripts
             }
             else if (isInviteFriendDialogActive)
             {
-                wasInviteDialogClosedForcefully = true;
+                var inviteDialog_ = inviteFriendsDialog.GetComponent<InviteFriendDialog>();
+                if (inviteDialog_.isLeaderboard)
+                {
+                    wasLeaderboardClosedForcefully = true;
+                }
+                else
+                {
+                    wasInviteDialogClosedForcefully = true;
+                    tempSelectedGameFriendJids = inviteDialog_.selectedGameFriendJids;
+                    tempSelectedNonGameFriendIDs = inviteDialog_.selectedNonGameFriendIDs;
+                }
                 closeInviteFriendsDialog();
             }
             else if(changeDealer.activeInHierarchy)
