@@ -122,7 +122,7 @@ public class Join6PattiTournamentDialog : MonoBehaviour
     {
         if (levels.Count > 0)
         {
-            slider.GetComponent<UISlider>().value = (float)level / levels.Count;
+            slider.GetComponent<UISlider>().value = (float)level / Mathf.Max(1, levels.Count - 1);
             lblBuyIn.GetComponent<UILabel>().text = NumberFormatter.FormatNumber(levels[level].mBuyIn - levels[level].mRake);// This is display  buy in (on buy ouin Entry fee is substracted) 
             lblEntryFee.GetComponent<UILabel>().text = NumberFormatter.FormatNumber(levels[level].mRake);
             lblWinningAmount.GetComponent<UILabel>().text = NumberFormatter.FormatNumber(levels[level].mWinAmt);
