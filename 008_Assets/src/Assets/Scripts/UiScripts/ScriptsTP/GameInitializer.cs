@@ -46,7 +46,7 @@ namespace TeenPatti.UiScripts.GameScreens
         {
             FlurryHelper.StartSession("YOUR_FLURRY_API_KEY_ANDROID", "YOUR_FLURRY_API_KEY_WINDOWSPHONE", "YOUR_FLURRY_API_KEY_IOS");
             
-            if (PlayerPrefs.HasKey("first_login_key"))
+            if (!PlayerPrefs.HasKey("first_login_key"))
             {
                 PlayerPrefs.SetString("first_login_key", "true");
                 AppData.isFirstLogin = "true";
