@@ -168,9 +168,12 @@ namespace libjingleCSharp.Source.talk_base
             {
                 dnscache_.Add(cache);
             }
-            if (dnscache_.Count > 0)
+            foreach (DNSCache entry in dnscache_)
             {
-                return dnscache_[0];
+                if (entry.host == host)
+                {
+                    return entry;
+                }
             }
             return null;
         }
@@ -297,7 +300,10 @@ namespace libjingleCSharp.Source.talk_base
         public void SetIP(string hostname, bool use_dns = true)
         {
             hostname_ = hostname;
-            Resolve(false, use_dns);
+            if (!Resolve(false, use_dns))
+            {
+                ip_ = IPAddress.None;
+            }
         }
 
         public void SetResolvedIP(IPAddress ip)  
@@ -388,7 +394,7 @@ namespace libjingleCSharp.Source.talk_base
         }
         private bool EqualIPs(TalkSocketAddress addr)
         {
-            return (ip_.Equals(addr.ip())) || (hostname_ == addr.hostname_);
+            return (ip_.Equals(addr.ip())) || (!string.IsNullOrEmpty(hostname_) && hostname_ == addr.hostname_);
         }
         private bool EqualPorts(TalkSocketAddress addr)
         {
