@@ -227,7 +227,7 @@ namespace libjingleCSharp.Source.talk_base
         }
         public void Abort(bool nowake)
         {
-            if (aborted_ || done_)
+            if (done_)
                 return;
             aborted_ = true;
             if (!busy_)
