@@ -197,11 +197,11 @@ namespace libjingleCSharp.Source.XMPP
 			try
 			{
 				string strUri = m_xmppsettings.BoshUrl;
-				m_requestSocket = (HttpWebRequest)WebRequest.Create(strUri);
+				HttpWebRequest request = m_requestSocket = (HttpWebRequest)WebRequest.Create(strUri);
 				m_requestSocket.ContentType = "text/xml; charset=utf-8";
 				m_requestSocket.Method = "POST";
 
-				m_requestSocket.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), this);
+				request.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), Tuple.Create(this, request));
 			}
 			catch (System.Net.WebException)
 			{
@@ -319,9 +319,10 @@ namespace libjingleCSharp.Source.XMPP
 
 		private static void GetRequestStreamCallback(IAsyncResult asynchronousResult)
 		{
-			ConnectSession settings = (ConnectSession)asynchronousResult.AsyncState;
+			Tuple<ConnectSession, HttpWebRequest> state = (Tuple<ConnectSession, HttpWebRequest>)asynchronousResult.AsyncState;
+			ConnectSession settings = state.Item1;
 
-			HttpWebRequest m_requestSocket = settings.GetRequestSocket();
+			HttpWebRequest m_requestSocket = state.Item2;
 			// End the operation
 			try
 			{
@@ -341,7 +342,7 @@ namespace libjingleCSharp.Source.XMPP
 				postStream.Close();
 
 				// Begin getting the response. The response data will be processed in the callback.
-				m_requestSocket.BeginGetResponse(new AsyncCallback(GetResponseCallback), settings);
+				m_requestSocket.BeginGetResponse(new AsyncCallback(GetResponseCallback), state);
 			}
 			catch (Exception) { 
 				
@@ -351,9 +352,10 @@ namespace libjingleCSharp.Source.XMPP
 		{
 			HttpWebResponse respSocket = null;
 
-			ConnectSession settings = (ConnectSession)asynchronousResult.AsyncState;
+			Tuple<ConnectSession, HttpWebRequest> state = (Tuple<ConnectSession, HttpWebRequest>)asynchronousResult.AsyncState;
+			ConnectSession settings = state.Item1;
 
-			HttpWebRequest m_requestSocket = settings.GetRequestSocket();
+			HttpWebRequest m_requestSocket = state.Item2;
 			// End the operation
 			try
 			{
@@ -378,6 +380,7 @@ namespace libjingleCSharp.Source.XMPP
 						// Get the response code from the server.
 						responseCode = errorresp.StatusCode;
 					}
+					ex.Response.Close();
 				}
 				if( respSocket != null ) respSocket.Close ();
 				settings.HandleRequestError(ex.Status, responseCode);
