@@ -536,7 +536,7 @@ namespace TeenPatti.NetworkInterface
 
         private void HandlePlayerMoneyUpdate(PlayerInfoData infoData)
         {
-            bool oldTournamentValue = infoData.enableTournament;
+            bool oldTournamentValue = TournamentInfoData.enableTournament;
             TournamentInfoData = infoData;
             bool isTournamentValueChanged = (oldTournamentValue != TournamentInfoData.enableTournament);
 
