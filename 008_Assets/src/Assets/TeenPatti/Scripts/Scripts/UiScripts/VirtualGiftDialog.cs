@@ -147,8 +147,8 @@ public class VirtualGiftDialog : MonoBehaviour
 
         GameObject giftItem = null;
 
-        int imgHeight = giftImage.height;
-        int imgWidth = giftImage.width;
+        int imgHeight = giftImage != null ? giftImage.height : 0;
+        int imgWidth = giftImage != null ? giftImage.width : 0;
 
         int verticalGrids = imgHeight / VirtualGiftsStore.GIFTS_ICON_HEIGHT;
         int horizontalGrids = imgWidth / VirtualGiftsStore.GIFTS_ICON_WIDTH;
@@ -178,7 +178,7 @@ public class VirtualGiftDialog : MonoBehaviour
             giftItem.GetComponent<BoxCollider>().size = new Vector3(goGiftItemGrid.GetComponent<UIGrid>().cellWidth,
                                                                     goGiftItemGrid.GetComponent<UIGrid>().cellHeight, 1);
 
-            if (MainApp.m_mainApp.GiftStore.GetTotalGifts() > itemIndex)
+            if (giftImage != null && horizontalGrids > 0 && MainApp.m_mainApp.GiftStore.GetTotalGifts() > itemIndex)
             {
                 int x = itemIndex % horizontalGrids;
                 int y = itemIndex / horizontalGrids;
