@@ -202,7 +202,6 @@ namespace TeenPatti.Game
             {
                 setLeaderPlayer(tableInfo.m_leaderPlayer);
             }
-            this.m_gameState = this.getTableStateFromString(tableInfo.m_tableState);
             if(this .isVariationTable()||this.isVariationPrivateTable())
             {
                 this.chooseVariationInfo = new ChooseVariationStruct();
@@ -225,6 +224,7 @@ namespace TeenPatti.Game
             m_currentPlayerTurnInfo.m_dealerMoney = tableInfo.playerTurn.m_dealerMoney;
             m_currentPlayerTurnInfo.m_tableId = tableId;
             m_currentPlayerTurnInfo.m_index = tableInfo.playerTurn.m_index;
+            this.m_gameState = this.getTableStateFromString(tableInfo.m_tableState);
             TeenPattiPlayer player = this.getPlayerAtIndex(Convert.ToInt32(tableInfo.playerTurn.m_index));
             if (player != null)
                 m_currentPlayerTurnInfo.m_player = player.contact.FriendJid.Str();
@@ -344,7 +344,7 @@ namespace TeenPatti.Game
             {
                 TeenPattiPlayer teenPlayer = this.myPlayer();
                 int playerTurnIndex = Convert.ToInt32(m_currentPlayerTurnInfo.m_index);
-                if (teenPlayer != null || playerTurnIndex != myIndex)
+                if (teenPlayer == null || playerTurnIndex != myIndex)
                 {
                     return TeenPattiGameState.GAMESTATE_OTHER_PLAYER_TURN;
                 }
