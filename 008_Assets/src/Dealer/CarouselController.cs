@@ -75,6 +75,7 @@ public class CarouselController : MonoBehaviour
             }
         }
 
+        _buttonPosTweener = BuyButton.GetComponent<TweenPosition>();
         if (_elements[0].GetComponent<DealerItem>().dealerName.GetComponent<UILabel>().text.ToString() != TeenPattiViewController.Instance.currentDealerName)
         {
             InitialiseButton();
@@ -225,7 +226,7 @@ public class CarouselController : MonoBehaviour
                 if (_angles[i] > tempAngle.x)
                 {
                     tempAngle.x = _angles[i];
-                    _centerItemId = i;
+                    _centerItemId = _elements.Length <= 8 ? i : _currentEightElements[i].GetComponent<MyDragObject>().ID;
                 }
             }
             tempAngle.x = 360 - tempAngle.x;
@@ -238,7 +239,7 @@ public class CarouselController : MonoBehaviour
                 if (_angles[i] < tempAngle.x)
                 {
                     tempAngle.x = _angles[i];
-                    _centerItemId = i;
+                    _centerItemId = _elements.Length <= 8 ? i : _currentEightElements[i].GetComponent<MyDragObject>().ID;
                 }
             }
             tempAngle.x = -tempAngle.x;
