@@ -111,9 +111,10 @@ public class DealerDownloadManager
                     OnDownloadDealerStarted(this, new GenericEventArgs1<string >(data.dealerName));
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-
+                Debug.LogError("Downloading error " + ex);
+                IsDownloading = false;
             }
         }
     }
@@ -134,6 +135,8 @@ public class DealerDownloadManager
         {
             long totalDownloadSize = 0;
             long.TryParse(cl.ResponseHeaders ["Content-Length"], out totalDownloadSize);
+            try
+            {
             currentDownloadStream = e.Result;
             byte[] downloadedArray = StreamToByteArray(e.Result,totalDownloadSize, args);
             if(downloadedArray != null && downloadedArray.Length == totalDownloadSize && IsPlainFolderName(DealerName))
@@ -150,11 +153,26 @@ public class DealerDownloadManager
 
                 Util.ExtractZipFile(zippedFilePath, null, unzipFolderPath);
 
+                string savedDealerName = DealerName;
+                string savedDealerUrl = DealerUrl;
                 MainThreadHelper.Instance.RunOnUiThread(() =>
                 {
-                    AppSettings.Instance.SetDownloadedThemeHash(DealerName, DealerUrl);
+                    AppSettings.Instance.SetDownloadedThemeHash(savedDealerName, savedDealerUrl);
                 });
 
+            }
+            }
+            catch (Exception ex)
+            {
+                if (cancelDownload)
+                {
+                    args.Cancelled = true;
+                    cancelDownload = false;
+                }
+                else
+                {
+                    Debug.LogError("Downloading error " + ex);
+                }
             }
             if (currentDownloadStream != null)
             {
