@@ -74,7 +74,7 @@ namespace Poker.Tasks
 
 			id_ = NextId();
 			
-			XmlElement stanza = MakeIq(XmppConstants.STR_SET, server, group_id);
+			XmlElement stanza = MakeIq(XmppConstants.STR_SET, new Jid(group_id), id_);
 			
 			XmlElement query  = new XmlElement(QN_MELVIZO_MINI_CASINO_INVITE_CASINO_GROUP_QUERY, true);
 			
