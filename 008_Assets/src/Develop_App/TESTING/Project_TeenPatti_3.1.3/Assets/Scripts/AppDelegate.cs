@@ -652,8 +652,9 @@ public class AppDelegate
 					player.setTotalChips (getMoney ());
 					player.setTotalDiamonds (getDiamonds ());
 					player.setNotPlaying ();
+					TeenPattiGame.getInstance ().m_myTempPlayer = player;	
 				}
-				TeenPattiGame.getInstance ().m_myTempPlayer = player;	
+				player = TeenPattiGame.getInstance ().m_myTempPlayer;
 			} 			
 			return player;
 		}
@@ -1210,6 +1211,9 @@ public class AppDelegate
 	public TeenPattiLevelStruct getTeenPattiLevelInfoFromBootAmount (int m_bootValue)
 	{
 		TeenPattiLevelStruct levelInfo = null;
+		if (levels_ == null) {
+			return levelInfo;
+		}
 		foreach (TeenPattiLevelStruct str in levels_) {
 			if (Convert.ToInt32 (str.m_bootVal) == m_bootValue) {
 				levelInfo = str;
