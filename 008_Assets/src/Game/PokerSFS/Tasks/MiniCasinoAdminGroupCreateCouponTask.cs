@@ -93,6 +93,8 @@ namespace teenpatti.Tasks
             var query = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_CREATE_COUPON_QUERY);
             if (!stanza.Name().Equals(XmppConstants.QN_IQ) || query == null)
                 return;
+            if (stanza.Attr(XmppConstants.QN_TYPE) == "error")
+                return;
 
             Poker.Structs.MiniCasinoAdminAllUsersInviteInfoStruct adminGroupCouponInfo = new Poker.Structs.MiniCasinoAdminAllUsersInviteInfoStruct();
 
