@@ -15,7 +15,7 @@ namespace Poker.Tasks
         public MiniCasinoGroupInformationUpdateListenerTask(Task parent)
             : base(parent,HandlerLevel.HL_SINGLE)
         {
-            set_timeout_seconds(30);
+            set_timeout_seconds(0);
         }
 
         protected override TaskState ProcessStart()
@@ -72,8 +72,7 @@ namespace Poker.Tasks
 
         public override bool HandleStanza(XmlElement stanza)
         {
-            Jid from = XmppConstants.JID_EMPTY;
-            if (!MatchResponseIqFromArbitrary(stanza, from, id_))
+            if (!stanza.Name().Equals(XmppConstants.QN_IQ) || stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_GROUP_INFORMATION_UPDATE_QUERY) == null)
                 return false;
             QueueStanza(stanza);
             ParseResponse(stanza);
