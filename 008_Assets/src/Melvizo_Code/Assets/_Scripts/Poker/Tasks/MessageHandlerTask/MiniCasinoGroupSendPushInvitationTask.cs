@@ -69,7 +69,7 @@ namespace Poker.Tasks
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
             id_ = NextId();
-            XmlElement iq = MakeIq(XmppConstants.IQ_TYPE_SET, server, group_id);
+            XmlElement iq = MakeIq(XmppConstants.IQ_TYPE_SET, new Jid(group_id), id_);
             XmlElement query = new XmlElement(QN_MELVIZO_MINI_CASINO_GROUP_SEND_PUSH_INVITATION_QUERY, true);
             XmlElement version_ele = new XmlElement(QN_MELVIZO_MINI_CASINO_GROUP_SEND_PUSH_INVITATION_VERSION);
             XmlElement platform_ele = new XmlElement(QN_MELVIZO_MINI_CASINO_GROUP_SEND_PUSH_INVITATION_PLATFORM);
