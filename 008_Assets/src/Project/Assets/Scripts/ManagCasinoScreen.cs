@@ -48,6 +48,7 @@ public class ManagCasinoScreen : MonoBehaviour {
 
 	private void refreshSeats(miniCasinoAdminInfoStruct info) {
 		clearSeats();
+		itemGrid.transform.DetachChildren();
 		string groupId = groupSelected.m_groupId;
 
 		List<MiniCasinoAdminAllUsersInfoStruct> users = info.m_minicasinoAdminAllUsersInfoStruct;
