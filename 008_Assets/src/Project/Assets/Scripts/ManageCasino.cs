@@ -120,7 +120,7 @@ public class ManageCasino : MonoBehaviour {
 				}
 			}
 
-			if(octoRake > 0){
+			if(octoRake > 0 && perDiamondRake > 0){
 				settleRakeMsg.text = "To continue your casino you need to settle casino fee by " + (octoRake/perDiamondRake).ToString() + " Diamonds";
 				settleRakeAmt.text = (octoRake/perDiamondRake).ToString();
 			}else{
