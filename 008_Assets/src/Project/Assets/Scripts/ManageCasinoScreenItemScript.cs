@@ -91,7 +91,7 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 		} 
 		
 		if (slider.GetComponent<UISlider> ().value < 1) {
-			value = System.Convert.ToDouble (newSl) * 100000000;
+			value = (selected.IndexOf ('.') != -1 ? System.Convert.ToDouble (newSl) : 0) * 100000000;
 		} else {
 			value = 1e8;
 		}
@@ -108,7 +108,7 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 		}
 		
 		if (slider.GetComponent<UISlider> ().value < 1) {
-			value = System.Convert.ToDouble (newSl) * System.Convert.ToDouble (userBalance);
+			value = (selected.IndexOf ('.') != -1 ? System.Convert.ToDouble (newSl) : 0) * System.Convert.ToDouble (userBalance);
 		} else {
 			value = System.Convert.ToInt32 (userBalance);
 		}
@@ -286,7 +286,7 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 	public void onCreditMinusBtnClick(GameObject item) {
 		creditSliderPanel.SetActive (true);
 		
-		creditSliderPanel.transform.FindChild ("RightPanel").FindChild ("Slider").gameObject.GetComponent<UISlider> ().value = 1;
+		creditSliderPanel.transform.FindChild ("RightPanel").FindChild ("SliderMinus").gameObject.GetComponent<UISlider> ().value = 1;
 		(creditSliderPanel.transform.FindChild ("RightPanel").FindChild ("Slider")).gameObject.SetActive (false);
 		(creditSliderPanel.transform.FindChild ("RightPanel").FindChild ("SliderBG")).gameObject.SetActive (false);
 		(creditSliderPanel.transform.FindChild ("RightPanel").FindChild ("SliderMinus")).gameObject.SetActive (true);
@@ -304,7 +304,7 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 		} 
 		
 		if (slider.GetComponent<UISlider> ().value < 1) {
-			value_ = System.Convert.ToDouble (newSl) * 100000000;
+			value_ = (selected.IndexOf ('.') != -1 ? System.Convert.ToDouble (newSl) : 0) * 100000000;
 		} else {
 			value_ = 1e8;
 		}
@@ -321,7 +321,7 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 		}
 		
 		if (slider.GetComponent<UISlider> ().value < 1) {
-			value = System.Convert.ToDouble (newSl) * System.Convert.ToDouble (creditLimit_);
+			value = (selected.IndexOf ('.') != -1 ? System.Convert.ToDouble (newSl) : 0) * System.Convert.ToDouble (creditLimit_);
 		} else {
 			value = System.Convert.ToInt32 (creditLimit_);
 		}
