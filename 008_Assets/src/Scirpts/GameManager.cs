@@ -545,7 +545,7 @@ public class GameManager : MonoBehaviour
 
     void OnEnable()
     {
-        if (MainApp.m_mainApp != null && MainApp.m_mainApp.CurrentUser != null)
+        if (MainApp.m_mainApp != null && MainApp.m_mainApp.CurrentUser != null && MainApp.m_mainApp.cricketInfo != null)
         {
             setNewFlurryEventsForcricket(MainApp.m_mainApp.CurrentUser.Gems.ToString(), MainApp.m_mainApp.cricketInfo.isCurrentlyFree.ToString(),MainApp.m_mainApp.CurrentUser.CurrentLevel.ToString());
         }
