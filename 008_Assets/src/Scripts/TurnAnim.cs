@@ -41,6 +41,6 @@ public class TurnAnim : MonoBehaviour
 
 		void OnDisable ()
 		{
-				gameObject.transform.position = initialPos;
+				seat.position = initialPos;
 		}
 }
