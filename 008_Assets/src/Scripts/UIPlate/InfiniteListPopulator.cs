@@ -79,9 +79,11 @@ public class InfiniteListPopulator : MonoBehaviour
 
     private void clearItems()
     {
-        for (int i = 0; i < table.transform.childCount; i++)
+        for (int i = table.transform.childCount - 1; i >= 0; i--)
         {
-            Destroy(table.transform.GetChild(i).gameObject);
+            Transform child = table.transform.GetChild(i);
+            if (isActiveAndEnabled) child.parent = null;
+            Destroy(child.gameObject);
         }
     }
 }
