@@ -8,6 +8,7 @@ namespace TeenPatti.UiScripts.LeaderBoard
     {
         public GameObject friendListGrid;
 		private bool isFriendPanelOpen = true;
+		private Vector3? openPosition;
 
         private string BTN_FRIENDS ="friends_btn";
 		private string BTN_FRIENDS_PRESSED ="friends_btn_pressed";
@@ -34,9 +35,13 @@ namespace TeenPatti.UiScripts.LeaderBoard
             isFriendPanelOpen = true;
             gameObject.SetActive(true);
             TweenPosition tweenAmim = GetComponent<TweenPosition>();
-            tweenAmim.to = transform.localPosition;
-            tweenAmim.from = new Vector3(transform.localPosition.x-400, transform.localPosition.y, transform.localPosition.z);
-            tweenAmim.enabled = true;
+            if (!openPosition.HasValue)
+            {
+                openPosition = transform.localPosition;
+            }
+            tweenAmim.to = openPosition.Value;
+            tweenAmim.from = new Vector3(openPosition.Value.x-400, openPosition.Value.y, openPosition.Value.z);
+            tweenAmim.PlayForward();
         }
 
         private void setEmptySpaceCollider(Transform transDialogs)
