@@ -140,7 +140,7 @@ namespace TeenPatti.UiScripts.LeaderBoard {
 					leaderBoardItem.setActiveJoinBtn(false);
 				}
 				
-				if (friend != null)
+				if (friend != null && !(itemInfo.PlayerTableInfo == null && MainApp.m_mainApp.isCurrentUser(itemInfo.FriendJid.Str())))
 				{
 
 					if ( friend.IsOnline ) {
