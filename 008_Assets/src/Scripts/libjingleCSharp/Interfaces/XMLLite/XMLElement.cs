@@ -363,6 +363,8 @@ namespace libjingleCSharp.Interfaces.XMLLite
 				pNext.NextChild = (pPredecessor.NextChild);
 				pPredecessor.NextChild = (pNext);
 			}
+			if (pNext.NextChild == null)
+				pLastChild_ = pNext;
 		}
 
 		public void RemoveChildAfter(XmlChild pPredecessor)
