@@ -179,7 +179,7 @@ namespace libjingleCSharp.Source.XMPP
                 else if (state_ == LoginTaskState.LOGINSTATE_AUTH_SUCCESS) {
                     if ((next = NextStanza()) == null)
                         return true;
-                    if (!next.Name().Namespace.Equals(XmppConstants.QN_SASL_SUCCESS.Namespace)) {
+                    if (!next.Name().Equals(XmppConstants.QN_SASL_SUCCESS)) {
                         if (next.FirstNamed(XmppConstants.QN_MISSING_USERNAME) != null) {
                             return Failure(XmppError.ERROR_MISSING_USERNAME); 
                         }
