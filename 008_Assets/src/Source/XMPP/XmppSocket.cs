@@ -133,6 +133,8 @@ namespace libjingleCSharp.Source.XMPP
         }
 
         public bool Write(byte[] data, uint len) {
+            if (bufferlen + len > buffer_.Length)
+                Array.Resize(ref buffer_, (int)Math.Max((long)buffer_.Length * 2, (long)bufferlen + len));
             Array.Copy(data, 0, buffer_, bufferlen, len);
             bufferlen += len;
             cricket_socket__WriteEvent(cricket_socket_, EventArgs.Empty);
