@@ -53,6 +53,7 @@ namespace libjingleCSharp.Source.XMPP
             if(!resource_name.Equals(string.Empty))
             {
                 Jidstring = Jidstring.Remove(index_of_slash);
+                index_of_ampersent = Jidstring.IndexOf("@", 0);
             }
 
             /*Remove node name if any*/
