@@ -250,7 +250,7 @@ namespace TeenPatti.Tasks
                             XmlElement endTime = matchInfoEle.FirstNamed(QN_GET_MATCH_INFO_END_TIME);
                             if (endTime != null)
                             {
-                                matchInfo.m_matchDetails.m_endTime = Convert.ToInt64(endTime.BodyText());
+                                matchInfo.m_matchDetails.m_endTime = Convert.ToInt64(endTime.BodyText()) * 1000;
                             }
                             XmlElement status = matchInfoEle.FirstNamed(QN_GET_MATCH_INFO_MATCH_STATUS);
                             if (status != null)
