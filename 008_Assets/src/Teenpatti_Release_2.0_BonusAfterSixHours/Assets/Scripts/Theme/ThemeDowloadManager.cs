@@ -98,6 +98,8 @@ public class ThemeDowloadManager
 
 		if(e.Error == null && !e.Cancelled) 
 		{
+			try
+			{
 			long totalByte = 0;
 			long.TryParse(themeClient.ResponseHeaders["Content-Length"], out totalByte);
 			currentDownloadStream=e.Result;
@@ -120,6 +122,12 @@ public class ThemeDowloadManager
 				Action action = () => { AppSettings.Instance.SetDownloadedThemeHash(ThemeName, ThemeHash); };
 				ExtractZipFile(UnzipFile, null, folderName);
 				MainThreadHelper.Instance.RunOnUiThread(action);
+			}
+			}
+			catch(Exception ex)
+			{
+				Debug.LogError("Downloading error " + ex);
+				if(cancelDownload) { args.Cancelled=true; cancelDownload=false; } else args.Error=true;
 			}
 
 			if(currentDownloadStream!=null)
@@ -161,7 +169,7 @@ public class ThemeDowloadManager
         {
 			BytesReceived=0;
             int read;
-			while ((read = input.Read(WebStreamByteArray, 0, WebStreamByteArray.Length)) > 0)
+			while (!cancelDownload && (read = input.Read(WebStreamByteArray, 0, WebStreamByteArray.Length)) > 0)
             {
                 ms.Write(WebStreamByteArray, 0, read);
 				BytesReceived+=read;
