@@ -14,6 +14,7 @@ public class Target : GameModeParent
         if (GameManager.Instance.scoreInfo.score >= this.RunsAllowed)
         {
             OnLevelCompleted();
+            return false;
         }
         else if (GameManager.Instance.scoreInfo.balls >= this.ballsAllowed)
         {
