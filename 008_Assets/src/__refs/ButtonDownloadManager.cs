@@ -158,9 +158,15 @@ public class ButtonDownloadManager
                         folder.Attributes = FileAttributes.Directory;
                     }
                     
-                    FileHelper.WriteAllBytes(zipPath, data);
-                    ExtractZipFile (zipPath, null , destFolder,ZipName);
-                    DownloadableBtnCnt = DownloadableBtnCnt - 1;
+                    try
+                    {
+                        FileHelper.WriteAllBytes(zipPath, data);
+                        ExtractZipFile (zipPath, null , destFolder,ZipName);
+                        DownloadableBtnCnt = DownloadableBtnCnt - 1;
+                    } catch(Exception ex) {
+                        Debug.LogError("Downloading error " + ex);
+                        args.Error = true;
+                    }
                 }
             }
 
