@@ -87,7 +87,8 @@ public class ThemeCategoryItem : MonoBehaviour {
 
 		if (selectedIndex < 0) selectedIndex = count > 1 ? 1 : 0;
 
-		previewItemHolder.transform.GetChild(selectedIndex).GetComponent<PreviewItem>().RepositonToCenter();
+		if (selectedIndex < previewItemHolder.transform.childCount)
+			previewItemHolder.transform.GetChild(selectedIndex).GetComponent<PreviewItem>().RepositonToCenter();
 		// Wait until the NGUI performs the key operations
 		yield return new WaitForSeconds(0.3f);
 		goScrollView.GetComponent<UIPanel>().alpha= 1f;
@@ -121,7 +122,8 @@ public class ThemeCategoryItem : MonoBehaviour {
 
 		// Wait until the animation for container is over (0.5f) and reposition to center the previewItem 
 		yield return new WaitForSeconds(0.5f);
-		previewItemHolder.transform.GetChild(selectedIndex).GetComponent<PreviewItem>().RepositonToCenter();
+		if (selectedIndex < previewItemHolder.transform.childCount)
+			previewItemHolder.transform.GetChild(selectedIndex).GetComponent<PreviewItem>().RepositonToCenter();
 
 		isPreviewAnimating = false;
 
