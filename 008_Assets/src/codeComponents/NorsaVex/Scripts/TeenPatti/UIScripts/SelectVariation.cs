@@ -61,9 +61,12 @@ namespace TeenPatti.UiScripts
             else
             {
                 player = table.getPlayerForPlayerId(dealerID);
-                player.contact.PropertyChanged += UpdateUserImage;
-                setUserImage(player.contact.AvatarImage);
-                setUserName(player.contact.FriendName);
+                if (player != null)
+                {
+                    player.contact.PropertyChanged += UpdateUserImage;
+                    setUserImage(player.contact.AvatarImage);
+                    setUserName(player.contact.FriendName);
+                }
 
                 otherPlayerDialogue.SetActive(true);
                 title.SetActive(false);
@@ -81,7 +84,7 @@ namespace TeenPatti.UiScripts
 
         void OnDisable()
         {
-            if (!isMe)
+            if (!isMe && player != null)
                 player.contact.PropertyChanged -= UpdateUserImage;
             
             for (int i = variationHolderTable.transform.childCount, k = 0; k < i; k++)
@@ -124,7 +127,9 @@ namespace TeenPatti.UiScripts
             }
             int newTime = (int)timeOut / 100;
             int diffTime = 209 - newTime + 30;
-            int mod = 209 / diffTime;
+            int mod = diffTime != 0 ? 209 / diffTime : 209;
+            if (mod == 0)
+                mod = 1;
             int i = AppSettings.Instance.PreviousTimer;
             while (i >= 0)
             {
