@@ -261,7 +261,7 @@ namespace libjingleCSharp.Source.engine
         public bool Equals(Status inStatus)
         {
             if ((show_ == inStatus.show) && (status_.Equals(inStatus.status)) && (nick_.Equals(inStatus.nick))
-                && (!String.IsNullOrEmpty(photo_hash_) && photo_hash_.Equals(inStatus.photo_hash)) && (jid_.Equals(inStatus.jid)))
+                && (String.Equals(photo_hash_, inStatus.photo_hash)) && (jid_.Equals(inStatus.jid)))
                 return true;
             return false;
         }
@@ -277,7 +277,7 @@ namespace libjingleCSharp.Source.engine
 
         public static bool operator >(Status oldStatus, Status newStatus)
         {
-            return (oldStatus < newStatus);
+            return (newStatus < oldStatus);
         }
     }
 }
