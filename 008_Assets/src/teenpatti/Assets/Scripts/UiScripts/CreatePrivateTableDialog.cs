@@ -56,7 +56,7 @@ namespace TeenPatti.UiScripts
 		    maxBootText.GetComponent<UILabel>().text =
 		        MainApp.m_mainApp.getAppDelegate().getChipsInFormat(long.Parse(levels[levels.Count - 1].m_bootVal));
 
-            bootBar.GetComponent<UISlider>().numberOfSteps = levels.Count - 1;
+            bootBar.GetComponent<UISlider>().numberOfSteps = levels.Count;
 
             if (maxLevelPlayable == 0)
             {
