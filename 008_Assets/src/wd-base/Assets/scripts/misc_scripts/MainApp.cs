@@ -61,7 +61,10 @@ namespace TeenPatti.NetworkInterface
 					{
 						key = text;
 					}
-					dictionary.Add(key, value);
+					if (key != null)
+					{
+						dictionary[key] = value;
+					}
 				}
 				MainActivity component = MainApplication.mApp.mainPanel.GetComponent<MainActivity>();
 				if (component != null)
