@@ -656,7 +656,7 @@ namespace libjingleCSharp.Source.engine
 
         public XmppReturnStatus Send()
         {
-            if (GetState() != TaskState.STATE_START)
+            if (GetState() != TaskState.STATE_INIT)
             {
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
             }
