@@ -105,7 +105,7 @@ namespace Poker.Tasks {
 				if (stanza != null) {
 
 					XmlElement regIq = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_UNBLOCK_USER_QUERY);
-					if (!stanza.Name().Equals(XmppConstants.QN_IQ) || regIq == null) {
+					if (!stanza.Name().Equals(XmppConstants.QN_IQ) || regIq == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE))) {
 						return;
 					}
 

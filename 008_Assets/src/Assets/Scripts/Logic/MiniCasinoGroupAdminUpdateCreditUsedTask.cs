@@ -106,7 +106,7 @@ namespace Poker.Tasks {
             if (stanza != null) {
 
                 XmlElement regIq = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_GROUP_UPDATE_CREDIT_USED_QUERY);
-                if (!stanza.Name().Equals(XmppConstants.QN_IQ) || regIq == null) {
+                if (!stanza.Name().Equals(XmppConstants.QN_IQ) || regIq == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE))) {
                     return;
                 }
 

@@ -122,7 +122,7 @@ namespace Poker.Tasks
 
 				XmlElement queryElement = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_UPDATE_GROUP_BALANCE_QUERY);
 
-				if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElement == null) {
+				if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElement == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE))) {
 					return;
 				}
 

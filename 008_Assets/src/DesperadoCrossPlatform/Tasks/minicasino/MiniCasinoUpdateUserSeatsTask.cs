@@ -116,7 +116,7 @@ namespace Poker.Tasks
 				
 				XmlElement queryElement = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_UPDATE_USER_SEATS_QUERY);
 				
-				if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElement == null) {
+				if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElement == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE))) {
 					return;
 				}
 				

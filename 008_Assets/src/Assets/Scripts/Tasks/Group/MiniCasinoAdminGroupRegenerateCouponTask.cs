@@ -98,7 +98,7 @@ namespace teenpatti.Tasks
 		protected void ParseResponse(XmlElement stanza){
 			if (stanza != null) {
 				XmlElement query = stanza.FirstNamed (QN_MELVIZO_MINI_CASINO_GROUP_REGENERATE_COUPON_QUERY);
-				if (!(stanza.Name ().Equals (XmppConstants.QN_IQ) && query != null))
+				if (!(stanza.Name ().Equals (XmppConstants.QN_IQ) && query != null) || "error".Equals (stanza.Attr (XmppConstants.QN_TYPE)))
 					return;
 
 				MiniCasinoRegenerateCouponStruct regenerateCodeInfo = new MiniCasinoRegenerateCouponStruct ();

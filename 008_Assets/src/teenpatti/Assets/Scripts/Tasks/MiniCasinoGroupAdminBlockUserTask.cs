@@ -95,7 +95,7 @@ namespace Poker.Tasks
 		protected void ParseResponse(XmlElement stanza){
 			if (stanza != null) {
 				XmlElement query = stanza.FirstNamed (QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_BLOCK_USER_QUERY);
-				if (!(stanza.Name ().Equals (XmppConstants.QN_IQ) && query != null))
+				if (!(stanza.Name ().Equals (XmppConstants.QN_IQ) && query != null) || "error".Equals (stanza.Attr (XmppConstants.QN_TYPE)))
 					return;
 
 				MiniCasinoGroupAdminBlockUserStruct blockUserInfo = new MiniCasinoGroupAdminBlockUserStruct ();

@@ -117,7 +117,7 @@ namespace Poker.Tasks
 
                 XmlElement queryElem = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_USE_CREDIT_LIMIT_QUERY);
 
-                if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElem == null)
+                if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElem == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE)))
                     return;
 
                 Jid jid = new Jid(stanza.Attr(XmppConstants.QN_FROM));

@@ -106,7 +106,7 @@ namespace Poker.Tasks
             if (stanza != null)
             {
                 XmlElement query = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_ADMIN_GROUP_UPDATE_USER_BALANCE_QUERY);
-                if (!stanza.Name().Equals(XmppConstants.QN_IQ) || query == null)
+                if (!stanza.Name().Equals(XmppConstants.QN_IQ) || query == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE)))
                     return;
                 Poker.Structs.MiniCasinoUpdateUserBalance adminAddUserBalInfoStruct = new Poker.Structs.MiniCasinoUpdateUserBalance();
                 Jid userJidObj = new Jid(stanza.Attr(XmppConstants.QN_FROM));
