@@ -149,6 +149,47 @@ namespace TeenPatti.Tests
             Assert.Equal("4000", casino2.m_groupBalance);
         }
 
+        // an error reply to an admin request leaves the casinos as they were
+        [Fact]
+        public void RefusedSettleAndCouponChangeNoCasino()
+        {
+            LoadCasinos();
+            bool settled = false, coupon = false, balance = false;
+            mainApp_.OnAdminSettleRakeInfoRetrieved += (s, e) => settled = true;
+            mainApp_.OnInviteUserInfoRetrieved += (s, e) => coupon = true;
+            mainApp_.OnUserBalanceUpdateInfoRetrieved += (s, e) => balance = true;
+            Reply("teenpatti_iq_groupadminsettlerake", "<error>Not allowed</error>");
+            Reply("teenpatti_iq_admingroupcreatecoupon", "<error>No invites</error>");
+            Reply("teenpatti_iq_groupadminupdateuserbalance", "<query xmlns='teenpatti:iq:groupadminupdateuserbalance'><player_id>u2</player_id><amount>500</amount></query>");
+
+            mainApp_.adminSettleCasinofee(Version, Platform, Casino2);
+            mainApp_.getAdminGroupCreateCoupon(Version, Platform, Casino1);
+            mainApp_.setUserBalance(Version, Platform, Casino1, "u2", "500");
+
+            // the replies come in order: the balance's comes after the two refusals
+            Assert.True(RunFramesUntil(() => balance), "OnUserBalanceUpdateInfoRetrieved not raised");
+            Assert.False(settled, "a refused settle was taken for success");
+            Assert.False(coupon, "a refused coupon was taken for success");
+            Assert.Equal("700", mainApp_.casinoInfo.m_miniCasinoAdminAllGroupsInfoStruct[1].m_pendingTurnOver);
+            Assert.Equal("5", mainApp_.casinoInfo.m_miniCasinoAdminAllGroupsInfoStruct[0].m_invitesLeft);
+        }
+
+        // the server pushes a casino's new money and state
+        [Fact]
+        public void GroupMoneyUpdatePushUpdatesItsCasino()
+        {
+            LoadCasinos();
+
+            server_.Push("<iq type='set' id='group1' from='groups.localhost'><query xmlns='teenpatti:iq:groupmoneyupdate'><group_id>" + Casino2 + "</group_id>"
+                         + "<balance>5200</balance><status/><invites_left>1</invites_left><registered_users>3</registered_users><pending_turnover>0</pending_turnover></query></iq>");
+
+            MiniCasinoAdminAllGroupsInfoStruct casino2 = mainApp_.casinoInfo.m_miniCasinoAdminAllGroupsInfoStruct[1];
+            Assert.True(RunFramesUntil(() => casino2.m_groupBalance == "5200"), "casino not updated");
+            Assert.True(casino2.m_isActive);
+            Assert.Equal("1", casino2.m_invitesLeft);
+            Assert.Equal("0", casino2.m_pendingTurnOver);
+        }
+
         // the betting servers come with the bet stuff the server pushes after login
         private void PushBetStuff()
         {

@@ -44,6 +44,18 @@ namespace TeenPatti.Tests
                         "missing: " + string.Join(", ", Array.FindAll(requests, r => !Received(r))));
         }
 
+        // a camera photo as the guest's avatar makes a vCard larger than the socket's buffer
+        [Fact]
+        public void GuestWithALargeAvatarSendsItsVcard()
+        {
+            File.WriteAllBytes(Path.Combine(data_, "avatar.jpg"), new byte[60000]);
+
+            LogInAsGuest();
+
+            Assert.True(RunFramesUntil(() => Received("melvizo:game:vcards") && Received("teenpatti:iq:gamestuff")), "vCard or session requests not sent");
+            Assert.Contains(Convert.ToBase64String(new byte[60000]), Request("melvizo:game:vcards"));
+        }
+
         // a connection lost is not a logout: the client logs in again by itself
         [Fact]
         public void LostConnectionLogsInAgain()

@@ -56,6 +56,19 @@ namespace TeenPatti.Tests
             return cards.ConvertAll(c => c.getBaseValue());
         }
 
+        // joined while the bets go round: the turn is mine when the table's current seat is mine
+        [Fact]
+        public void JoinedDuringTheBetsAtMySeatsTurnTheTurnIsMine()
+        {
+            LogInAsGuest();
+
+            Push("teenpatti:iq:tableinfo", "<maxplayers>5</maxplayers><bootvalue>100</bootvalue><tablestate>waiting_bet</tablestate>"
+                 + Seat(1, Amit, "Amit", 900) + Seat(2, Me, "Raj", 5000) + "<current index='2'/>");
+
+            Assert.True(RunFramesUntil(() => Game != null && Game.getTableId() == Table), "no game of " + Table);
+            Assert.Equal(TeenPattiGameState.GAMESTATE_TURN, Game.getGameState());
+        }
+
         [Fact]
         public void VipActiveInTheMoneyUpdateMakesThePublicJoinPremium()
         {

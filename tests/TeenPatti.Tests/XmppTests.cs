@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml;
 using GameServer;
 using libjingleCSharp.Source.engine;
 using libjingleCSharp.Source.GameCommonTasks;
@@ -152,6 +153,48 @@ namespace TeenPatti.Tests
             Assert.True(done.Wait(Wait), "no logout");
             Assert.Equal(XmppError.ERROR_SOCKET, loggedOut.error);
             Assert.Equal((int)SocketError.ConnectionRefused, loggedOut.subcode);
+        }
+
+        // a server that answers the login with a SASL failure
+        [Fact]
+        public void RefusedLoginLogsOutUnauthorized()
+        {
+            TcpListener refusing = new TcpListener(IPAddress.Loopback, 0);
+            refusing.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    using (TcpClient tcp = refusing.AcceptTcpClient())
+                    {
+                        StreamWriter writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true };
+                        XmlReader reader = XmlReader.Create(tcp.GetStream());
+                        while (reader.Read())
+                        {
+                            if (reader.NodeType == XmlNodeType.Element && reader.Depth == 0)
+                                writer.Write("<stream:stream xmlns='jabber:client' xmlns:stream='http://etherx.jabber.org/streams' id='1' from='localhost' version='1.0'>");
+                            else if (reader.NodeType == XmlNodeType.Element && reader.Depth == 1)
+                                writer.Write("<failure xmlns='urn:ietf:params:xml:ns:xmpp-sasl'><not-authorized/></failure>");
+                        }
+                    }
+                }
+                catch (Exception e) when (e is IOException || e is XmlException || e is SocketException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            TestJabber jabber = NewJabber(((IPEndPoint)refusing.LocalEndpoint).Port);
+            bool loggedIn = false;
+            LoggedOutEventArgs loggedOut = null;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            jabber.LoggedIn += (s, e) => loggedIn = true;
+            jabber.LoggedOut += (s, e) => { loggedOut = e; done.Set(); };
+
+            jabber.DoLogin();
+
+            Assert.True(done.Wait(Wait), "no logout");
+            refusing.Stop();
+            Assert.False(loggedIn, "a refused login was taken for success");
+            Assert.Equal(XmppError.ERROR_UNAUTHORIZED, loggedOut.error);
         }
 
         [Fact]
