@@ -42,12 +42,12 @@ namespace IxneVan
 		
 		public static void AddGameObject()
 		{
-			GameObject ixneVan = GameObject.Find(GAME_OBJECT_NAME);
-			if(ixneVan == null)
+			GameObject notifierObject = GameObject.Find(GAME_OBJECT_NAME);
+			if(notifierObject == null)
 			{
-				ixneVan = new GameObject(GAME_OBJECT_NAME);
-				ixneVan.AddComponent<LocalStorage>();
-				ixneVan.name = GAME_OBJECT_NAME;	
+				notifierObject = new GameObject(GAME_OBJECT_NAME);
+				notifierObject.AddComponent<LocalStorage>();
+				notifierObject.name = GAME_OBJECT_NAME;	
 			}
 		}
 
@@ -106,23 +106,23 @@ namespace IxneVan
 
 		void Update()
 		{
-			ProcessEvent processedEvents = null;
+			ProcessEvent nextEvent = null;
 			lock(eventQueue_)
 			{
 				if(eventQueue_.Count > 0)
 				{
-					processedEvents = eventQueue_.Dequeue();
+					nextEvent = eventQueue_.Dequeue();
 				}
 			}
 			
-			if(processedEvents == null)
+			if(nextEvent == null)
 			{
 				return;
 			}
 
-			var evenType = processedEvents.Type;
-			var eventValue = processedEvents.Value;
-			switch(evenType)
+			var eventType = nextEvent.Type;
+			var eventValue = nextEvent.Value;
+			switch(eventType)
 			{
 			case Event_Type.STORE_REFERRER:
 				AddOrUpdateValue(INSTALL_REFFERS_KEY, eventValue);
