@@ -94,20 +94,20 @@ namespace TeenPatti.NetworkInterface
 
 				case CallbackMessages.MSG_FRIEND_VCARD:
 				{
-					string jid = (string)retVal[1];
-					string externImgURL = (string)retVal[2];
-					string country = (string)retVal[3];
-					byte[] imgData = (byte[])retVal[4];
+					string fbId = (string)retVal[1];
+					string hash = (string)retVal[2];
+					string fileName = (string)retVal[3];
+					byte[] imageBytes = (byte[])retVal[4];
 					
-					HandleFriendVCard(jid, externImgURL, country, imgData, false);
+					HandleFriendVCard(fbId, hash, fileName, imageBytes, false);
 				}
 					break;
 				case CallbackMessages.MSG_FRIEND_VCARD_ERROR:
 				{
-					string externImgURL = (string)retVal[1];
-					string country = (string)retVal[2];
-					string jid = (string)retVal[3];
-					HandleFriendVCardError(externImgURL, country, jid);
+					string fbId = (string)retVal[1];
+					string hash = (string)retVal[2];
+					string fileName = (string)retVal[3];
+					HandleFriendVCardError(fbId, hash, fileName);
 				}
 					break;
 				case CallbackMessages.MSG_ADMIN_MESSAGE:
@@ -126,8 +126,8 @@ namespace TeenPatti.NetworkInterface
 
 				case CallbackMessages.MSG_ACTIVE_TABLES:
 				{
-					libjingleCSharp.Source.XMPP.Jid clubJid = (libjingleCSharp.Source.XMPP.Jid)retVal[1];
-					HandleActiveTableRetrieved(clubJid);
+					libjingleCSharp.Source.XMPP.Jid tableId = (libjingleCSharp.Source.XMPP.Jid)retVal[1];
+					HandleActiveTableRetrieved(tableId);
 				}
 					break;
 
@@ -217,9 +217,9 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_JOIN_TOURNAMENT_SUCCESS:
 				{
-					string chatRoomPath = (string)retVal[1];
-					string tournamentGamePath = (string)retVal[2];
-					HandleJoinTournamentSuccess(chatRoomPath, tournamentGamePath);
+					string tableId = (string)retVal[1];
+					string level = (string)retVal[2];
+					HandleJoinTournamentSuccess(tableId, level);
 				}
 					break;
 				case CallbackMessages.MSG_JOIN_TOURNAMENT_ERROR:
@@ -231,8 +231,8 @@ namespace TeenPatti.NetworkInterface
 				case CallbackMessages.MSG_JOIN_6PATTI_TOURNAMENT_SUCCESS:
 				{
 					string tableId = (string)retVal[1];
-					string tournamentId = (string)retVal[2];
-					HandleJoin6PattiTournamentSuccess(tableId, tournamentId);
+					string level = (string)retVal[2];
+					HandleJoin6PattiTournamentSuccess(tableId, level);
 				}
 					break;
 				case CallbackMessages.MSG_JOIN_6PATTI_TOURNAMENT_ERROR:
@@ -298,8 +298,8 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_SELECT_VARIATION_SUCCESS:
 				{
-					string variationType = (string)retVal[1];
-					HandleSelectVariationSuccess(variationType);
+					string tableId = (string)retVal[1];
+					HandleSelectVariationSuccess(tableId);
 				}
 					break;
 				case CallbackMessages.MSG_SELECT_VARIATION_ERROR:
@@ -335,27 +335,27 @@ namespace TeenPatti.NetworkInterface
 				case CallbackMessages.MSG_PAYMENT_ERROR:
 				{
 					string id = (string)retVal[1];
-					string methodId = (string)retVal[2];
-					string reason = (string)retVal[3];
+					string error = (string)retVal[2];
+					string errorCode = (string)retVal[3];
 					
-					HandlePaymentError(id, methodId, reason);
+					HandlePaymentError(id, error, errorCode);
 				}
 					break;									
 				case CallbackMessages.MSG_LEADER_PLAYER_RECEIVED:
 				{
-					string jid = (string)retVal[1];
-					string clubJid = (string)retVal[2];
-					HandleLeaderPlayerReceived(jid, clubJid);
+					string tableId = (string)retVal[1];
+					string player = (string)retVal[2];
+					HandleLeaderPlayerReceived(tableId, player);
 				}
 					break;	
 				case CallbackMessages.MSG_FRIEND_INVITATION_RECEIVED:
 				{
-					string friendJid = (string)retVal[1];
-					string senderJid = (string)retVal[2];
-					string senderName = (string)retVal[3];
-					string uniqueId = (string)retVal[4];
-					bool flag = (bool)retVal[5];
-					HandleFriendInvitationReceived(friendJid, senderJid, senderName, uniqueId, flag);
+					string tableId = (string)retVal[1];
+					string sender = (string)retVal[2];
+					string tableType = (string)retVal[3];
+					string pointValue = (string)retVal[4];
+					bool forDestroy = (bool)retVal[5];
+					HandleFriendInvitationReceived(tableId, sender, tableType, pointValue, forDestroy);
 				}
 					break;
 				case CallbackMessages.MSG_PLAYER_BET_RECEIVED:
@@ -394,26 +394,26 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_TABLE_LEAVE_RECEIVED:
 				{
-					string playerID = (string)retVal[1];
-					string name = (string)retVal[2];
-					HandlePlayerLeaveReceived(playerID, name);
+					string tableId = (string)retVal[1];
+					string player = (string)retVal[2];
+					HandlePlayerLeaveReceived(tableId, player);
 				}
 					break;
 				case CallbackMessages.MSG_TABLE_SEAT_UPDATE_RECEIVED:
 				{
-					string playerID = (string)retVal[1];	
+					string tableId = (string)retVal[1];	
 					SeatInfoStruct st = (SeatInfoStruct)retVal[2];	
-					bool wasPreviouslyVisible = (bool)retVal[3];
-					HandleTableSeatUpdate(playerID, st, wasPreviouslyVisible);
+					bool destroy = (bool)retVal[3];
+					HandleTableSeatUpdate(tableId, st, destroy);
 				}
 					break;
 				case CallbackMessages.MSG_BOOT_RECEIVED:
 				{
-					string name = (string)retVal[1];	
-					string id = (string)retVal[2];	
-					string profileURL = (string)retVal[3];	
-					List<string> bootUsersList = (List<string>)retVal[4];
-					HandleBootReceived(name, id, profileURL, bootUsersList);
+					string tableId = (string)retVal[1];	
+					string dealerIndex = (string)retVal[2];	
+					string bootValue = (string)retVal[3];	
+					List<string> playerIdsList = (List<string>)retVal[4];
+					HandleBootReceived(tableId, dealerIndex, bootValue, playerIdsList);
 				}
 					break;
 				case CallbackMessages.MSG_SIX_CARD_RECEIVED:
@@ -424,44 +424,44 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_CARDS_SEEN_RECEIVED:
 				{
-					string id = (string)retVal[1];
-					string name = (string)retVal[2];
+					string tableId = (string)retVal[1];
+					string playerId = (string)retVal[2];
 					List<string> cards = (List<string>)retVal[3];
-					int isBlind = (int)retVal[4];
-					int betAmount  = (int)retVal[5];
-					int maxbet = (int)retVal[6];
+					int chaalMin = (int)retVal[4];
+					int chaalInc  = (int)retVal[5];
+					int chaalMax = (int)retVal[6];
 					ShowSideShowState state = (ShowSideShowState)retVal[7];
-					HandleCardsSeendReceived(id, name, cards, isBlind, betAmount, maxbet, state);
+					HandleCardsSeendReceived(tableId, playerId, cards, chaalMin, chaalInc, chaalMax, state);
 				}
 					break;
 				case CallbackMessages.MSG_SHOW_RECEIVED:
 				{
 					string id = (string)retVal[1];
-					string cardOne = (string)retVal[2];
-					string cardTwo = (string)retVal[3];
-					string cardThree = (string)retVal[4];
+					string toPlayer = (string)retVal[2];
+					string fromPlayer = (string)retVal[3];
+					string bet = (string)retVal[4];
 					
-					HandleShowReceived(id, cardOne, cardTwo, cardThree);
+					HandleShowReceived(id, toPlayer, fromPlayer, bet);
 				}		
 					break;
 				case CallbackMessages.MSG_SIDE_SHOW_RECEIVED:
 				{
 					string id = (string)retVal[1];
-					string cardOne = (string)retVal[2];
-					string cardTwo = (string)retVal[3];
-					string cardThree = (string)retVal[4];
+					string toPlayer = (string)retVal[2];
+					string fromPlayer = (string)retVal[3];
+					string bet = (string)retVal[4];
 					long timeOut = (long)retVal[5];
-					HandleSideShowReceived(id, cardOne, cardTwo, cardThree, timeOut);
+					HandleSideShowReceived(id, toPlayer, fromPlayer, bet, timeOut);
 				}		
 					break;
 				case CallbackMessages.MSG_SIDE_SHOW_REPLY_RECEIVED:
 				{
 					string id = (string)retVal[1];
-					string cardOne = (string)retVal[2];
-					string cardTwo = (string)retVal[3];
+					string toPlayer = (string)retVal[2];
+					string fromPlayer = (string)retVal[3];
 					bool accepted = (bool)retVal[4];
 					
-					HandleSideShowReplyReceived(id, cardOne, cardTwo, accepted);
+					HandleSideShowReplyReceived(id, toPlayer, fromPlayer, accepted);
 				}
 					break;
 				case CallbackMessages.MSG_SIDE_SHOW_RESULT_RECEIVED:
@@ -509,11 +509,11 @@ namespace TeenPatti.NetworkInterface
 					case CallbackMessages.MSG_TABLE_PLAYER_MONEY_UPDATE_RECEIVED:
 				{	
 					Debug.LogError("inside mainapp case=======================");
-					string id = (string)retVal[1];
-					string pocket = (string)retVal[2];
-					string onTable = (string)retVal[3];
-					string bankAc = (string)retVal[4];
-					HandleTablePlayerMoneyUpdateReceived(id, pocket, onTable, bankAc);
+					string tableId = (string)retVal[1];
+					string playerId = (string)retVal[2];
+					string money = (string)retVal[3];
+					string diamond = (string)retVal[4];
+					HandleTablePlayerMoneyUpdateReceived(tableId, playerId, money, diamond);
 					break;
 				}
 					
@@ -590,9 +590,9 @@ namespace TeenPatti.NetworkInterface
 				}
 				case CallbackMessages.MSG_CASINO_ADMIN_ADD_USER_SEAT_INFO_SUCCESS:
 				{
-					MiniCasinoUpdateUserSeats miniTeenPattiUserBalance = (MiniCasinoUpdateUserSeats)retVal[1];
+					MiniCasinoUpdateUserSeats seatInfo = (MiniCasinoUpdateUserSeats)retVal[1];
 					Debug.LogError("inisde mainapp======MSG_CASINO_ADMIN_ADD_USER_SEAT_INFO_SUCCESS");
-					HandleCasinoAdminAddUserSeatInfo (miniTeenPattiUserBalance);
+					HandleCasinoAdminAddUserSeatInfo (seatInfo);
 					break;
 				}
 			case CallbackMessages.MSG_CASINO_ADMIN_ADD_USER_CREDIT_LIMIT_INFO_SUCCESS:
@@ -654,18 +654,18 @@ namespace TeenPatti.NetworkInterface
 				}
 				case CallbackMessages.MSG_CHANGE_DEALER_SUCCESS:
 				{
-					string dealerid= (string)retVal[1];
-					string name = (string)retVal[2];
-					HandleChangeDealerSuccess(dealerid, name);
+					string tableId= (string)retVal[1];
+					string dealerCost = (string)retVal[2];
+					HandleChangeDealerSuccess(tableId, dealerCost);
 				}
 					break;
 
 				case CallbackMessages.MSG_CHANGE_DEALER_ERROR:
 				{
-					string dealerid= (string)retVal[1];
-					string name = (string)retVal[2];
+					string tableId= (string)retVal[1];
+					string dealerCost = (string)retVal[2];
 					string reason = (string)retVal[3];
-					HandleChangeDealerError(dealerid, name, reason);
+					HandleChangeDealerError(tableId, dealerCost, reason);
 				}
 					break;
 
@@ -755,16 +755,16 @@ namespace TeenPatti.NetworkInterface
 				break;
 			case CallbackMessages.MSG_REDEEM_DIAMONDS_SUCCESS:
                     {
-                        string data = (string)retVal[1];
-                        string messageId = (string)retVal[2];
-                        HandleRedeemDiamondSuccess(data, messageId);
+                        string money = (string)retVal[1];
+                        string tableId = (string)retVal[2];
+                        HandleRedeemDiamondSuccess(money, tableId);
                     }
                     break;
                 case CallbackMessages.MSG_REDEEM_DIAMONDS_ERROR:
                     {
                         string msg = (string)retVal[1];
-                        string messageId = (string)retVal[2];
-                        HandleRedeemDiamondError(msg, messageId);
+                        string tableId = (string)retVal[2];
+                        HandleRedeemDiamondError(msg, tableId);
                     }
                     break;
 
@@ -789,8 +789,8 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_USE_CREDIT_ERROR:
 				{
-					string jid = (string)retVal[1];
-					HandlePlayerUseCreditError (jid);
+					string info = (string)retVal[1];
+					HandlePlayerUseCreditError (info);
 				}
 					break;
 				case CallbackMessages.MSG_LEAVE_SUCCESS:
@@ -801,8 +801,8 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_LEAVE_ERROR:
 				{
-					string msg = (string)retVal[1];
-					HandleLeaveTableError(msg);
+					string tableId = (string)retVal[1];
+					HandleLeaveTableError(tableId);
 				}
 					break;
 				case CallbackMessages.MSG_STAND_UP_SUCCESS:
@@ -820,9 +820,9 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_CARDS_SEE_ERROR:
 				{
-					string reason = (string)retVal[1];
-					string jid = (string)retVal[2];
-					HandleCardsSeenError(reason, jid );
+					string tableId = (string)retVal[1];
+					string error = (string)retVal[2];
+					HandleCardsSeenError(tableId, error );
 				}
 					break;
 				case CallbackMessages.MSG_CARDS_SEE_SUCCESS:
@@ -833,10 +833,10 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_CHOOSE_INDEX_ERROR:
 				{
-					string reason = (string)retVal[1];
-					string jid = (string)retVal[2];
-					string ind = (string)retVal[3];
-					HandleSelectDesiredSeatError (reason, jid, ind);
+					string tableId = (string)retVal[1];
+					string index = (string)retVal[2];
+					string error = (string)retVal[3];
+					HandleSelectDesiredSeatError (tableId, index, error);
 				}
 
 					break;
@@ -849,51 +849,51 @@ namespace TeenPatti.NetworkInterface
 					break;
 				case CallbackMessages.MSG_SHOW_SUCCESS:
 				{
-					string id = (string)retVal[1];
-					string isBlind = (string)retVal[2];
-					HandleShowSuccess (id, isBlind);
+					string tableId = (string)retVal[1];
+					string bet = (string)retVal[2];
+					HandleShowSuccess (tableId, bet);
 				}
 
 					break;
 				case CallbackMessages.MSG_SHOW_ERROR:
                 {
-                    string reason = (string)retVal[1];
-                    string id = (string)retVal[2];
-                    string isBlind = (string)retVal[3];
-                    HandleShowError (reason, id, isBlind);
+                    string tableId = (string)retVal[1];
+                    string bet = (string)retVal[2];
+                    string error = (string)retVal[3];
+                    HandleShowError (tableId, bet, error);
                 }
                     break;
                 case CallbackMessages.MSG_SIDE_SHOW_ERROR:
                     {
-                        string reason = (string)retVal[1];
-                        string id = (string)retVal[2];
-                        string isBlind = (string)retVal[3];
-                        HandleSideShowError (reason, id, isBlind);
+                        string tableId = (string)retVal[1];
+                        string bet = (string)retVal[2];
+                        string error = (string)retVal[3];
+                        HandleSideShowError (tableId, bet, error);
                     }
                     break;
                 case CallbackMessages.MSG_SIDE_SHOW_SUCCESS:
                     {
                         string id = (string)retVal[1];
-                        string cardOne = (string)retVal[2];
-                        string cardTwo = (string)retVal[3];
-                        string cardThree = (string)retVal[4];
-                        HandleSideShowSuccess (id, cardOne, cardTwo, cardThree);
+                        string bet = (string)retVal[2];
+                        string toPlayer = (string)retVal[3];
+                        string fromPlayer = (string)retVal[4];
+                        HandleSideShowSuccess (id, bet, toPlayer, fromPlayer);
                     }
                     break;
                 case CallbackMessages.MSG_SIDE_SHOW_REPLY_SUCCESS:
                     {
                         string id = (string)retVal[1];
-                        string cardOne = (string)retVal[2];
-                        string cardTwo = (string)retVal[3];
+                        string fromPlayerId = (string)retVal[2];
+                        string toPlayerId = (string)retVal[3];
                         bool accepted = (bool)retVal[4];
-                        HandleSideShowReplySuccess (id, cardOne, cardTwo, accepted);
+                        HandleSideShowReplySuccess (id, fromPlayerId, toPlayerId, accepted);
                     }
                     break;
                 case CallbackMessages.MSG_SIDE_SHOW_REPLY_ERROR:
                     {
-                        string reason = (string)retVal[1];
-                        string id = (string)retVal[2];
-                        HandleSideShowReplyError (reason, id);
+                        string tableId = (string)retVal[1];
+                        string error = (string)retVal[2];
+                        HandleSideShowReplyError (tableId, error);
                     }
                     break;
                 case CallbackMessages.MSG_INAPP_PRODUCT_LIST:
@@ -932,25 +932,25 @@ namespace TeenPatti.NetworkInterface
 				break;
 			case CallbackMessages.MSG_BUY_GIFT_SUCCESS:
 			{
-				string playerid = (string)retVal[1];
-				HandleBuyGiftSuccess (playerid);
+				string cost = (string)retVal[1];
+				HandleBuyGiftSuccess (cost);
 			}
 				break;
 			case CallbackMessages.MSG_RECEIVED_GIFT_ITEM_SUCCESS:
 			{
-				string jid = (string)retVal[1];
-				string itemid = (string)retVal[2];
-				int units = (int)retVal[3];
-				string timestamp = (string)retVal[4];
-				HandleReceivedGift (jid, itemid, units, timestamp);
+				string from = (string)retVal[1];
+				string to = (string)retVal[2];
+				int giftIndex = (int)retVal[3];
+				string buyAmount = (string)retVal[4];
+				HandleReceivedGift (from, to, giftIndex, buyAmount);
 			}
 					break;
 			case CallbackMessages.MSG_RECEIVED_REDEEM_DIAMOND_SUCCESS:
 			{
-				string jid = (string)retVal[1];
-				string amt = (string)retVal[2];
-				string timestamp = (string)retVal[3];
-				HandleReceivedDiamond (jid, amt, timestamp);
+				string playerId = (string)retVal[1];
+				string playerName = (string)retVal[2];
+				string diamond = (string)retVal[3];
+				HandleReceivedDiamond (playerId, playerName, diamond);
 			}
 					break;
 			case CallbackMessages.MSG_THEME_STORE_HASH_SUCCESS:
@@ -982,10 +982,10 @@ namespace TeenPatti.NetworkInterface
 			case CallbackMessages.MSG_BUY_THEME_SUCCESS:
 			{
 				int idx = (int)retVal[1];
-				string name = (string)retVal[2];
-				string effect = (string)retVal[3];
-				string sound = (string)retVal[4];
-				HandleBuyThemeSuccess (idx, name, effect, sound);
+				string themeUrl = (string)retVal[2];
+				string themeCost = (string)retVal[3];
+				string themeHash = (string)retVal[4];
+				HandleBuyThemeSuccess (idx, themeUrl, themeCost, themeHash);
 				break;
 			}
 
@@ -1004,8 +1004,8 @@ namespace TeenPatti.NetworkInterface
 			case CallbackMessages.MSG_REPLY_INVITE_TO_PRIVATE_TABLE_ERROR:
 				{
 					string jid = (string)retVal[1];
-					string reason = (string)retVal[2];
-					HandleReplyInviteToFriendError(jid, reason);
+					string accept = (string)retVal[2];
+					HandleReplyInviteToFriendError(jid, accept);
 				}
 					break;
 	//GetBetStuff        
