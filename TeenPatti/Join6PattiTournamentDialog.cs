@@ -240,9 +240,9 @@ public class Join6PattiTournamentDialog : MonoBehaviour
     {
         if (url.Contains("?"))
         {
-            String[] umns = url.Split('?');
-            string umn = umns[1];
-            return umn != null ? umn : string.Empty;
+            String[] urlParts = url.Split('?');
+            string query = urlParts[1];
+            return query != null ? query : string.Empty;
         }
         return string.Empty;
     }

@@ -948,13 +948,13 @@ public class AppDelegate
 	public void OnShowError (string tableId, string bet, string error)
 	{
 		if (matchTableId (tableId)) {
-			ShowError stwrap = new ShowError ();
-			stwrap.tableId = tableId;
-			stwrap.bet = bet;
-			stwrap.error = error;
+			ShowError showError = new ShowError ();
+			showError.tableId = tableId;
+			showError.bet = bet;
+			showError.error = error;
 			IncomingNetworkEvent incomingEvent = new IncomingNetworkEvent ();
 			incomingEvent.m_event = IncomingNetworkEventForGame.SHOW_ERROR;
-			incomingEvent.item = stwrap;
+			incomingEvent.item = showError;
 			TeenPattiGame.getInstance ().insertOnIncomingNetworkEvent (incomingEvent);
 		}
 	}

@@ -2200,12 +2200,12 @@ namespace TeenPatti.Game
             applyOutgoingNetworkEvent();
         }
 
-        public void standUpFromTable(bool falsew, int set)
+        public void standUpFromTable(bool now, int set)
         {
             OutgoingNetworkEvent obj = new OutgoingNetworkEvent();
             obj.m_event = OutgoingNetworkEventForGame.SEND_STANDUP;
             obj.m_int = set;
-            obj.m_bool = falsew;
+            obj.m_bool = now;
 
             lock (m_outgoingNetworkEventArray)
             {
@@ -2472,14 +2472,12 @@ namespace TeenPatti.Game
 
         public void subtractChipsFromPot(Int64 chips)
         {
-            long subtractionResult = m_moneyInPot - chips;
-            m_moneyInPot = subtractionResult;
+            m_moneyInPot -= chips;
         }
 
         public void addChipsToPot(Int64 chips)
         {
-            long addResult = m_moneyInPot + chips;
-            m_moneyInPot = addResult;
+            m_moneyInPot += chips;
         }
 
         public Int64 getMoneyInPot()
@@ -2644,8 +2642,7 @@ namespace TeenPatti.Game
 
         public List<TeenPattiPlayer> getAcitvePlayers()
         {
-            List<TeenPattiPlayer> values = new List<TeenPattiPlayer>(this.activePlayers.Values);
-            return values;
+            return new List<TeenPattiPlayer>(this.activePlayers.Values);
         }
     }
 }

@@ -27,9 +27,7 @@ namespace TeenPatti.Helpers
 
 		public static DateTime GetLastTimeFromSeconds(long seconds)
 		{
-			DateTime lastLoginTime = new DateTime(seconds*1000*10000);
-			
-			return lastLoginTime;
+			return new DateTime(seconds*1000*10000);
 		}
 		public static string GetTimeInFormat(DateTime lastTime)
 		{
@@ -123,14 +121,12 @@ namespace TeenPatti.Helpers
 		public static long getTimeDifference(long time)
 		{
 			long currentTime = getCurrentTime();
-			long dif  = time - currentTime;
-			return dif;
+			return time - currentTime;
 		}
 
 		public static long getCurrentTime()
 		{
-			long ticks = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
-			return ticks;
+			return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 		}
 	}
 }

@@ -50,7 +50,7 @@ namespace TeenPatti.NetworkInterface
             TeenPatti.Structs.MatchStruct nextMatchIdObj = getNextMatchId();           
             if (nextMatchIdObj != null)
                 m_jabber.getMatchInfo(bettingserver, nextMatchIdObj.matchId);
-            currentMatchNO = curval;
+            currentMatchNO = nextMatchId;
             
         }
         internal void placeBet(String m_matchId,String teamId,String teamOdd,String betAmt) {
@@ -86,7 +86,7 @@ namespace TeenPatti.NetworkInterface
         }
         internal TeenPatti.Structs.MatchStruct getNextMatchId() {
 
-            curval = String.Empty;
+            nextMatchId = String.Empty;
             if(betMatchIdsStruct == null || betMatchIdsStruct.m_matchIds.Count() <= 1) {
                 
                 return null;
@@ -109,7 +109,7 @@ namespace TeenPatti.NetworkInterface
                 else
                     currentId = 0;
             }
-            curval = currentId < 0 ? string.Empty : betMatchIdsStruct.m_matchIds[currentId].matchId;
+            nextMatchId = currentId < 0 ? string.Empty : betMatchIdsStruct.m_matchIds[currentId].matchId;
             return currentId < 0 ? null  : betMatchIdsStruct.m_matchIds[currentId];   
         }
         internal void getMyCurrentMatchBetHistory() {

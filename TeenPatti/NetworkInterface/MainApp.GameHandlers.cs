@@ -281,9 +281,9 @@ namespace TeenPatti.NetworkInterface
                     friend.AvatarImage = imageBytes;
                     friendJid = friend.FriendJid;
 
-                    foreach (GameInvitationData invitationttt in m_gameInvitationList)
+                    foreach (GameInvitationData invitation in m_gameInvitationList)
                     {
-                        if (friendJid != null && invitationttt.Sender.BareEquals(friendJid))
+                        if (friendJid != null && invitation.Sender.BareEquals(friendJid))
                         {
                             break;
                         }
@@ -1101,9 +1101,9 @@ namespace TeenPatti.NetworkInterface
         /**
          * Join tournament success.
          */
-        private void HandleJoinTournamentSuccess(string TableInfoDialog, string level)
+        private void HandleJoinTournamentSuccess(string tableId, string level)
         {
-            FireOnJoinTournamentTableSuccess(TableInfoDialog, level);
+            FireOnJoinTournamentTableSuccess(tableId, level);
         }
 
         /**
@@ -1119,9 +1119,9 @@ namespace TeenPatti.NetworkInterface
         /**
          * Join tournament success.
          */
-        private void HandleJoin6PattiTournamentSuccess(string TableInfoDialog, string level)
+        private void HandleJoin6PattiTournamentSuccess(string tableId, string level)
         {
-            FireOnJoin6PattiTournamentTableSuccess(TableInfoDialog, level);
+            FireOnJoin6PattiTournamentTableSuccess(tableId, level);
         }
 
         /**

@@ -49,7 +49,7 @@ namespace TeenPatti.NetworkInterface
         internal BetNotificationStruct betNotificationStruct;
         private int m_numberOfJabberExceptionsOccured;
         public VipFeatureState vipFeatureState;
-        private string curval;
+        private string nextMatchId;
         private float sysTime;
         private float avatarTime;
         private float difTime;

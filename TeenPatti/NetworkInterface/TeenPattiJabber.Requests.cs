@@ -519,139 +519,139 @@ namespace TeenPatti.NetworkInterface
 		{
 			base.InitListeners();
 
-			var stask1 = new FriendInvitationListenerTask(iXmppClient_);
-			stask1.OnFriendInvitationReceived += FriendInvitationReceived;
-			stask1.Start();
+			var friendInvitationListener = new FriendInvitationListenerTask(iXmppClient_);
+			friendInvitationListener.OnFriendInvitationReceived += FriendInvitationReceived;
+			friendInvitationListener.Start();
 
-			var stask2 = new LeaderPlayerListenerTask(iXmppClient_);
-			stask2.OnLeaderPlayerReceived += LeaderPlayerReceived;
-			stask2.Start();
+			var leaderPlayerListener = new LeaderPlayerListenerTask(iXmppClient_);
+			leaderPlayerListener.OnLeaderPlayerReceived += LeaderPlayerReceived;
+			leaderPlayerListener.Start();
 
-			var stask3 = new MoneyDistributionListenerTask(iXmppClient_);
-			stask3.OnMoneyDistributionReceived += MoneyDistributionReceived;
-			stask3.Start();
+			var moneyDistributionListener = new MoneyDistributionListenerTask(iXmppClient_);
+			moneyDistributionListener.OnMoneyDistributionReceived += MoneyDistributionReceived;
+			moneyDistributionListener.Start();
 
-			var stask4 = new PlayerForceBetListenerTask(iXmppClient_);
-			stask4.OnForceBetReceived += ForceBetReceived;
-			stask4.Start();
+			var playerForceBetListener = new PlayerForceBetListenerTask(iXmppClient_);
+			playerForceBetListener.OnForceBetReceived += ForceBetReceived;
+			playerForceBetListener.Start();
 
-			var stask5 = new PlayerBetReceivedListenerTask(iXmppClient_);
-			stask5.OnPlayerBetReceived += PlayerBetReceived;
-			stask5.Start();
+			var playerBetReceivedListener = new PlayerBetReceivedListenerTask(iXmppClient_);
+			playerBetReceivedListener.OnPlayerBetReceived += PlayerBetReceived;
+			playerBetReceivedListener.Start();
 
-			var stask6 = new PlayerTurnListenerTask(iXmppClient_);
-			stask6.OnPlayerTurnReceived += PlayerTurnReceived;
-			stask6.Start();
+			var playerTurnListener = new PlayerTurnListenerTask(iXmppClient_);
+			playerTurnListener.OnPlayerTurnReceived += PlayerTurnReceived;
+			playerTurnListener.Start();
 
-			var stask7 = new PlayerUpdateMoneyListenerTask(iXmppClient_);
-			stask7.OnPlayerUpdateMoneyReceived += PlayerUpdateMoneyReceived;
-			stask7.Start();
+			var playerUpdateMoneyListener = new PlayerUpdateMoneyListenerTask(iXmppClient_);
+			playerUpdateMoneyListener.OnPlayerUpdateMoneyReceived += PlayerUpdateMoneyReceived;
+			playerUpdateMoneyListener.Start();
 
-			var stask8 = new TableInformationListenerTask(iXmppClient_);
-			stask8.OnTableInformationReceived += TableInformationReceived;
-			stask8.Start();
+			var tableInformationListener = new TableInformationListenerTask(iXmppClient_);
+			tableInformationListener.OnTableInformationReceived += TableInformationReceived;
+			tableInformationListener.Start();
 
-			var stask9 = new TableUpdateListenerTask(iXmppClient_);
-			stask9.OnTableLeaveReceived += TableLeaveReceived;
-			stask9.OnTableSeatUpdateReceived += TableSeatUpdateReceived;
-			stask9.Start();
+			var tableUpdateListener = new TableUpdateListenerTask(iXmppClient_);
+			tableUpdateListener.OnTableLeaveReceived += TableLeaveReceived;
+			tableUpdateListener.OnTableSeatUpdateReceived += TableSeatUpdateReceived;
+			tableUpdateListener.Start();
 
-			var stask10 = new TeenPattiBootListenerTask(iXmppClient_);
-			stask10.OnBootReceived += BootReceived;
-			stask10.Start();
+			var teenPattiBootListener = new TeenPattiBootListenerTask(iXmppClient_);
+			teenPattiBootListener.OnBootReceived += BootReceived;
+			teenPattiBootListener.Start();
 
-			var stask11 = new TeenPattiCardsSeenListenerTask(iXmppClient_);
-			stask11.OnCardsSeenReceived += CardsSeenReceived;
-			stask11.Start();
+			var teenPattiCardsSeenListener = new TeenPattiCardsSeenListenerTask(iXmppClient_);
+			teenPattiCardsSeenListener.OnCardsSeenReceived += CardsSeenReceived;
+			teenPattiCardsSeenListener.Start();
 
-			var stask12 = new TeenPattiShowListenerTask(iXmppClient_);
-			stask12.OnShowReceived += ShowReceived;
-			stask12.Start();
+			var teenPattiShowListener = new TeenPattiShowListenerTask(iXmppClient_);
+			teenPattiShowListener.OnShowReceived += ShowReceived;
+			teenPattiShowListener.Start();
 
-			var stask13 = new TeenPattiSixCardsListenerTask(iXmppClient_);
-			stask13.OnPlayerCardReceived += PlayerCardReceived;
-			stask13.Start();
+			var teenPattiSixCardsListener = new TeenPattiSixCardsListenerTask(iXmppClient_);
+			teenPattiSixCardsListener.OnPlayerCardReceived += PlayerCardReceived;
+			teenPattiSixCardsListener.Start();
 
-			var stask14 = new TeenPattiSideShowListenerTask(iXmppClient_);
-			stask14.OnSideShowReceived += SideShowReceived;
-			stask14.Start();
+			var teenPattiSideShowListener = new TeenPattiSideShowListenerTask(iXmppClient_);
+			teenPattiSideShowListener.OnSideShowReceived += SideShowReceived;
+			teenPattiSideShowListener.Start();
 
-			var stask15 = new TeenPattiSideShowReplyListenerTask(iXmppClient_);
-			stask15.OnSideShowReplyReceived += SideShowReplyReceived;
-			stask15.Start();
+			var teenPattiSideShowReplyListener = new TeenPattiSideShowReplyListenerTask(iXmppClient_);
+			teenPattiSideShowReplyListener.OnSideShowReplyReceived += SideShowReplyReceived;
+			teenPattiSideShowReplyListener.Start();
 
-			var stask16 = new TeenPattiSideShowResultListenerTask(iXmppClient_);
-			stask16.OnSideShowResultReceived += SideShowResultReceived;
-			stask16.Start();
+			var teenPattiSideShowResultListener = new TeenPattiSideShowResultListenerTask(iXmppClient_);
+			teenPattiSideShowResultListener.OnSideShowResultReceived += SideShowResultReceived;
+			teenPattiSideShowResultListener.Start();
 
-			var stask17 = new TeenPattiWinnerListenerTask(iXmppClient_);
-			stask17.OnWinnerReceived += WinnerReceived;
-			stask17.Start();
+			var teenPattiWinnerListener = new TeenPattiWinnerListenerTask(iXmppClient_);
+			teenPattiWinnerListener.OnWinnerReceived += WinnerReceived;
+			teenPattiWinnerListener.Start();
 
-			var s001 = new DealerMessageListenerTask(iXmppClient_);
-			s001.OnDealerMessageReceived += DealerMessageReceived;
-			s001.Start();
+			var dealerMessageListener = new DealerMessageListenerTask(iXmppClient_);
+			dealerMessageListener.OnDealerMessageReceived += DealerMessageReceived;
+			dealerMessageListener.Start();
 
-			var s002 = new GameChangeDealerListenerTask(iXmppClient_);
-			s002.OnChangeDealerReceived += ChangeDealerReceived;
-			s002.Start();
+			var gameChangeDealerListener = new GameChangeDealerListenerTask(iXmppClient_);
+			gameChangeDealerListener.OnChangeDealerReceived += ChangeDealerReceived;
+			gameChangeDealerListener.Start();
 
-			var s003 = new TipDealerListenerTask(iXmppClient_);
-			s003.OnTipDealerReceived += TipDealerReceived;
-			s003.Start();
+			var tipDealerListener = new TipDealerListenerTask(iXmppClient_);
+			tipDealerListener.OnTipDealerReceived += TipDealerReceived;
+			tipDealerListener.Start();
 
-			var s004 = new TeenPattiDistributeCardsListenerTask(iXmppClient_);
-			s004.OnDistributeCardsReceived += DistributeCardsReceived;
-			s004.Start();
+			var teenPattiDistributeCardsListener = new TeenPattiDistributeCardsListenerTask(iXmppClient_);
+			teenPattiDistributeCardsListener.OnDistributeCardsReceived += DistributeCardsReceived;
+			teenPattiDistributeCardsListener.Start();
 
-			var s005 = new BuyGiftItemResponseListenerTask(iXmppClient_);
-			s005.OnBuyGiftError += BuyGiftError;
-			s005.OnBuyGiftSuccess += BuyGiftSuccess;
-			s005.Start();
+			var buyGiftItemResponseListener = new BuyGiftItemResponseListenerTask(iXmppClient_);
+			buyGiftItemResponseListener.OnBuyGiftError += BuyGiftError;
+			buyGiftItemResponseListener.OnBuyGiftSuccess += BuyGiftSuccess;
+			buyGiftItemResponseListener.Start();
 
-			var s006 = new ReceiveGiftItemListenerTask(iXmppClient_);
-			s006.OnRecvGiftItemSuccess += RecvGiftItemSuccess;
-			s006.Start();
+			var receiveGiftItemListener = new ReceiveGiftItemListenerTask(iXmppClient_);
+			receiveGiftItemListener.OnRecvGiftItemSuccess += RecvGiftItemSuccess;
+			receiveGiftItemListener.Start();
 
-			var s007 = new RedeemDiamondListenerTask(iXmppClient_);
-			s007.OnRedeemDiamondReceived += RecvRedeemDiamondSuccess;
-			s007.Start();
+			var redeemDiamondListener = new RedeemDiamondListenerTask(iXmppClient_);
+			redeemDiamondListener.OnRedeemDiamondReceived += RecvRedeemDiamondSuccess;
+			redeemDiamondListener.Start();
 
-			var s008 = new PlayerTurnUpdateListenerTask(iXmppClient_);
-			s008.OnPlayerTurnUpdateReceived += PlayerTurnUpdateReceived;
-			s008.Start();
+			var playerTurnUpdateListener = new PlayerTurnUpdateListenerTask(iXmppClient_);
+			playerTurnUpdateListener.OnPlayerTurnUpdateReceived += PlayerTurnUpdateReceived;
+			playerTurnUpdateListener.Start();
 
-			var task201 = new TablePlayerMoneyUpdateListenerTask(iXmppClient_);
-			task201.OnTablePlayerMoneyUpdateReceived += TablePlayerMoneyUpdateReceived;
-			task201.Start();
+			var tablePlayerMoneyUpdateListener = new TablePlayerMoneyUpdateListenerTask(iXmppClient_);
+			tablePlayerMoneyUpdateListener.OnTablePlayerMoneyUpdateReceived += TablePlayerMoneyUpdateReceived;
+			tablePlayerMoneyUpdateListener.Start();
 
-			var task202 = new MiniCasinoGroupInformationUpdateListenerTask(iXmppClient_);
-			task202.OnGroupMoneyUpdateReceived += GroupMoneyUpdateReceived;
-			task202.Start();
+			var miniCasinoGroupInformationUpdateListener = new MiniCasinoGroupInformationUpdateListenerTask(iXmppClient_);
+			miniCasinoGroupInformationUpdateListener.OnGroupMoneyUpdateReceived += GroupMoneyUpdateReceived;
+			miniCasinoGroupInformationUpdateListener.Start();
 
-			var t301 = new TournamentInfoListenerTask(iXmppClient_);
-			t301.OnTournamentUpdateInfoReceived += TournamentInfoReceived;
-			t301.Start();
+			var tournamentInfoListener = new TournamentInfoListenerTask(iXmppClient_);
+			tournamentInfoListener.OnTournamentUpdateInfoReceived += TournamentInfoReceived;
+			tournamentInfoListener.Start();
 
-			var s101 = new ButtonsOrderListenerTask(iXmppClient_);
-			s101.OnGetButtonsIndexReceived += GetButtonsIndexReceived;
-			s101.Start();
+			var buttonsOrderListener = new ButtonsOrderListenerTask(iXmppClient_);
+			buttonsOrderListener.OnGetButtonsIndexReceived += GetButtonsIndexReceived;
+			buttonsOrderListener.Start();
 
-			var s102 = new VariationModeSelectionListenerTask(iXmppClient_);
-			s102.OnVariationModeSelectionReceived += VariationModeSelectionReceived;
-			s102.Start();
+			var variationModeSelectionListener = new VariationModeSelectionListenerTask(iXmppClient_);
+			variationModeSelectionListener.OnVariationModeSelectionReceived += VariationModeSelectionReceived;
+			variationModeSelectionListener.Start();
 
-			var s103 = new ChooseVariationModesListenerTask(iXmppClient_);
-			s103.OnChooseVariation += ChooseVariation;
-			s103.Start();
+			var chooseVariationModesListener = new ChooseVariationModesListenerTask(iXmppClient_);
+			chooseVariationModesListener.OnChooseVariation += ChooseVariation;
+			chooseVariationModesListener.Start();
 
-			var s104 = new BetStuffListenerTask(iXmppClient_);
-			s104.OnGetBetStuffReceived += GetBetStuffReceived;
-			s104.Start();
+			var betStuffListener = new BetStuffListenerTask(iXmppClient_);
+			betStuffListener.OnGetBetStuffReceived += GetBetStuffReceived;
+			betStuffListener.Start();
 
-			var s105 = new PayPerEventListenerTask(iXmppClient_);
-			s105.OnPayPerEventReceived += PayPerEventReceived;
-			s105.Start();
+			var payPerEventListener = new PayPerEventListenerTask(iXmppClient_);
+			payPerEventListener.OnPayPerEventReceived += PayPerEventReceived;
+			payPerEventListener.Start();
 
 			var redeemCouponListenerTask = new RedeemCouponListenerTask(iXmppClient_);
 			redeemCouponListenerTask.IncomingRedeemCouponNotification+=IncomingRedeemCouponNotification;

@@ -58,7 +58,7 @@ namespace TeenPatti.Tasks
         public GetCrickPokerGameInfo(Task parent)
             : base(parent, HandlerLevel.HL_SINGLE)
         {
-            set_timeout_seconds((int)30);
+            set_timeout_seconds(30);
         }
 
         public override void Destructor()

@@ -43,7 +43,7 @@ namespace TeenPatti.Tasks
         public GetCrickPokerWinInfo(Task parent)
             : base(parent, HandlerLevel.HL_SINGLE)
         {
-            set_timeout_seconds((int)30);
+            set_timeout_seconds(30);
         }
 
         public override void Destructor()

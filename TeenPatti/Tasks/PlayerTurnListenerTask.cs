@@ -186,8 +186,8 @@ namespace TeenPatti.Tasks
                     XmlElement message = query.FirstNamed (QN_MELVIZO_PLAYERTURN_MSG);
                     if(message != null)
                     {
-                        XmlElement showfooMsg = message.FirstNamed (QN_MELVIZO_PLAYER_TURN_SHOW_NOT_YOUR_TURN_MESSAGE);
-                        if(showfooMsg != null)
+                        XmlElement notYourTurnMessage = message.FirstNamed (QN_MELVIZO_PLAYER_TURN_SHOW_NOT_YOUR_TURN_MESSAGE);
+                        if(notYourTurnMessage != null)
                         {
                             XmlElement footerMsg = message.FirstNamed (QN_MELVIZO_PLAYERTURN_MSGSTR);
                             XmlElement defaultMsg = message.FirstNamed (QN_MELVIZO_PLAYERTURN_DEFAULT_MSG);

@@ -82,23 +82,23 @@ namespace TeenPatti.Tasks
 			XmlElement group_name_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_GROUP_NAME);
 			XmlElement users_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_USERS);
 			XmlElement group_type_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_GROUP_TYPE);
-			XmlElement admin_type_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_ADMIN_RAKE);
-			XmlElement is_nolimit_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_CLASSIC);
+			XmlElement admin_rake_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_ADMIN_RAKE);
+			XmlElement classic_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_CLASSIC);
 			XmlElement variation_name = new XmlElement(QN_MELVIZO_MINI_CASINO_START_MINI_CASINO_VARIATION);
 			client_version.AddText(version);
 			platform_name.AddText(platform);
 			group_name_name.AddText(group_name);		
 			users_name.AddText(users);	
 			group_type_name.AddText(group_type);
-			admin_type_name.AddText(admin_rake);
+			admin_rake_name.AddText(admin_rake);
 			
 			query.AddElement(client_version);
 			query.AddElement(platform_name);
 			query.AddElement(group_name_name);
 			query.AddElement(users_name);
 			query.AddElement(group_type_name);
-			query.AddElement(admin_type_name);
-			query.AddElement(is_nolimit_name);
+			query.AddElement(admin_rake_name);
+			query.AddElement(classic_name);
 			query.AddElement(variation_name);
 
             iq.AddElement(query);

@@ -248,7 +248,7 @@ namespace TeenPatti.UiScripts
 		private void UpdateSoundBtn(){
 			UIButton btn = goSoundBtn.GetComponent<UIButton>();
 			btn.normalSprite=AppSettings.Instance.IsGameSoundEnabled?"BtnSounds":"mute";
-			Color color = AppSettings.Instance.IsGameSoundEnabled?new Color(1f,1f,(float)0.7176471f,1f):Color.red;
+			Color color = AppSettings.Instance.IsGameSoundEnabled?new Color(1f,1f,0.7176471f,1f):Color.red;
 			btn.defaultColor = color;
 			btn.pressed = color;
 			btn.hover = color;

@@ -1103,8 +1103,8 @@ namespace TeenPatti.UiScripts
                 {
                     string appVersion = DeviceHelper.GetApplicationVersion();
                     string packageName = "teenpattiliveandroid";
-                    string free = "all_groups";
-                    MainApp.m_mainApp.getAdminGroupInfo(appVersion, packageName, free, string.Empty);
+                    string infoType = "all_groups";
+                    MainApp.m_mainApp.getAdminGroupInfo(appVersion, packageName, infoType, string.Empty);
                     Util.ShowSceneLoadingDialog("Please wait..Retriving.");
                 }
 

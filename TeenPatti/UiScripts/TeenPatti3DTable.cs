@@ -218,10 +218,10 @@ namespace TeenPatti.UiScripts
 		}
 		public TeenPatti3DPlayer getPlayerSpriteForPlayer (TeenPattiPlayer player)
 		{
-			var strRetVal = (TeenPatti3DPlayer)null;
+			var foundPlayer = (TeenPatti3DPlayer)null;
 			 
 			if(player == null){
-				 return strRetVal;
+				 return foundPlayer;
 			}
 			var no_of_players = TeenPattiViewController.getInstance().m_maxPlayers;
 			for (int i = 1; i <= no_of_players; i++)
@@ -232,17 +232,17 @@ namespace TeenPatti.UiScripts
 					TeenPatti3DPlayer playerSpt = player3D ;
 					if (playerSpt.Player.contact.FriendJid.BareEquals(player.contact.FriendJid))
 					{
-						strRetVal = playerSpt ;
+						foundPlayer = playerSpt ;
 						break ;
 					}
 				}                                
 			}
 	
-			return strRetVal ;
+			return foundPlayer ;
 		}
 		public TeenPattiPlayer getPlayerForFbId (string Id)
 		{
-			var strRetVal = (TeenPattiPlayer)null;
+			var foundPlayer = (TeenPattiPlayer)null;
 
 			var no_of_players = TeenPattiViewController.getInstance().m_maxPlayers;
 			for (int i = 1; i <= no_of_players; i++)
@@ -255,12 +255,12 @@ namespace TeenPatti.UiScripts
 					var fr = p == null ? null : p.contact;
 					if (fr != null && fr.FriendId != null && fr.FriendId.Equals(Id))
 					{
-						strRetVal = p ;
+						foundPlayer = p ;
 						break ;
 					}
 				}                                
 			}
-			return strRetVal ;
+			return foundPlayer ;
 		}
 		private bool isItMe (Friend contact)
 		{
@@ -391,9 +391,9 @@ namespace TeenPatti.UiScripts
 		
 		public TeenPatti3DPlayer getPlayerSpriteForPlayerId (string playerId)
 		{
-			var strRetVal = (TeenPatti3DPlayer)null;
+			var foundPlayer = (TeenPatti3DPlayer)null;
 			if(string.IsNullOrEmpty(playerId)){
-				return strRetVal;
+				return foundPlayer;
 			}
 			 
 			var controller = TeenPattiViewController.getInstance ();
@@ -409,12 +409,12 @@ namespace TeenPatti.UiScripts
 					if (fr!=null && fr.FriendJid != null && fr.FriendJid.BareJid.Str().CompareTo(playerId) == 0)
 					{
 						
-						strRetVal = player ;
+						foundPlayer = player ;
 						break ;
 					}
 				}
 			}			
-			return strRetVal ;
+			return foundPlayer ;
 		}
 		
 		public void playChaalForPlayer (TeenPattiBetInfoStruct betInfo,EVENT_TYPE eventType)
@@ -1622,7 +1622,7 @@ namespace TeenPatti.UiScripts
 		
 		public TeenPattiPlayer getPlayerForPlayerId (string playerId)
 		{
-			TeenPattiPlayer retVal = (TeenPattiPlayer)null;
+			TeenPattiPlayer retVal = null;
 			if (playerId == null || playerId.Length == 0) {
 				return retVal ;
 			} else {

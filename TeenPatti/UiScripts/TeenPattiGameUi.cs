@@ -1311,9 +1311,8 @@ namespace TeenPatti.UiScripts
          * Here changing layout of table will happen because a player left the table.
          * If my index is sent 0 . Get bet history from server.
          * */
-        public void animateTableLeaveReceived(string wrap)
+        public void animateTableLeaveReceived(string playerId)
         {
-            String playerId = wrap;
             Game.TeenPattiPlayer player = teenPattiTable.getPlayerForPlayerId(playerId);
             if (player != null)
             {

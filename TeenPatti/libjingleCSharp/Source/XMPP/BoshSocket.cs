@@ -49,7 +49,7 @@ namespace libjingleCSharp.Source.XMPP
 			monitoring_thread_ = pth;
 
 			ConnectSession push_connection = new ConnectSession(settings_);
-			ConnectSession.stest++;
+			ConnectSession.sessionCount++;
 			ConnectSession pull_connection = new ConnectSession(settings_);
 
             m_connections.Add(push_connection);

@@ -31,7 +31,7 @@ namespace libjingleCSharp.Source.XMPP
 		private TalkSocketAddress m_serverAddress;
 		private XmppClientSettings m_xmppsettings;
 		private HttpWebRequest m_requestSocket;
-		private int test;
+		private int sessionNumber;
 		private List<string> m_waitingRespData = new List<string>();
 		private object m_crit = new object();
 		private object m_readCrit = new object();
@@ -58,10 +58,10 @@ namespace libjingleCSharp.Source.XMPP
 			m_settings.ack = 1;
 			m_settings.authid = String.Empty;
 
-			test = stest;
+			sessionNumber = sessionCount;
 		}
 
-		public static int stest = 1;
+		public static int sessionCount = 1;
 
 		public void Destructor()
 		{

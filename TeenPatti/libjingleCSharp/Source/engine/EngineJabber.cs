@@ -813,8 +813,7 @@ public class Jabber : MessageHandler
 
 			case (Int32)JabberMessageType.MSG_GET_PDMS:
 				GetPdmsTask pdmsTask = new GetPdmsTask (iXmppClient_);
-				Jid gameServer3 = getGameServer ();
-				pdmsTask.GetPdms(gameServer3);
+				pdmsTask.GetPdms(getGameServer ());
 				pdmsTask.OnGetPdmsSuccess += this.GetPdmsSuccess;
 				pdmsTask.OnGetPdmsError += this.GetPdmsError;
 				pdmsTask.Timeout += OnPingmeBackFailed;
