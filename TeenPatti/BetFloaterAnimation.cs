@@ -1,5 +1,6 @@
 using UnityEngine;
 using TeenPatti.UiScripts;
+using TeenPatti.Utils;
 
 
 
@@ -37,32 +38,32 @@ public class BetFloaterAnimation : MonoBehaviour {
 		icon.GetComponent<SpriteSheetScript>().index=index;
 		switch(index)       
 		{
-		case 0:
+		case Const.BET_INFO_BLIND:
 		{
 			 colorA=ColorData.BTN_BLIND_COLOR;
 		}
 			break;
-		case 1:
+		case Const.BET_INFO_BLIND_RAISE:
 		{
 			 colorA=ColorData.BTN_BLIND_RAISE_COLOR;
 		}
 			break;
-		case 2:
+		case Const.BET_INFO_CHAAL:
 		{
 			colorA=ColorData.BTN_CHAAL_COLOR;
 		}
 			break;
-		case 3:
+		case Const.BET_INFO_CHAAL_RAISE:
 		{
 			colorA=ColorData.BTN_CHAAL_RAISE_COLOR;
 		}
 			break;
-		case 4:
+		case Const.BET_INFO_SHOW:
 		{
 			colorA=ColorData.BTN_SHOW_COLOR;
 		}
 			break;
-		case 5:
+		case Const.BET_INFO_SHIDE_SHOW:
 		{
 			colorA=ColorData.BTN_SIDE_SHOW_COLOR;
 		}

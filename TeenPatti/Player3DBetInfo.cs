@@ -1,4 +1,5 @@
 using UnityEngine;
+using TeenPatti.Utils;
 
 public class Player3DBetInfo : MonoBehaviour
 {
@@ -23,23 +24,23 @@ public class Player3DBetInfo : MonoBehaviour
         transform.Find("bg").GetComponent<SpriteSheetScript>().index = Index;
         switch (Index)
         {
-            case 0:
+            case Const.BET_INFO_BLIND:
                 tempColor = ColorData.BTN_BLIND_COLOR; 
                 break;
-            case 1: 
+            case Const.BET_INFO_BLIND_RAISE: 
                 tempColor = ColorData.BTN_BLIND_RAISE_COLOR; 
                 break;
-            case 2:
+            case Const.BET_INFO_CHAAL:
                 tempColor = ColorData.BTN_CHAAL_COLOR;
                 break;
-            case 3: 
+            case Const.BET_INFO_CHAAL_RAISE: 
                 tempColor = ColorData.BTN_CHAAL_RAISE_COLOR; 
 
                 break;
-            case 4:
+            case Const.BET_INFO_SHOW:
                 tempColor = ColorData.BTN_SHOW_COLOR;
                 break;
-            case 5:
+            case Const.BET_INFO_SHIDE_SHOW:
                 tempColor = ColorData.BTN_SIDE_SHOW_COLOR;
                 break;
         }

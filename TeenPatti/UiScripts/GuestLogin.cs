@@ -327,8 +327,8 @@ namespace TeenPatti.UiScripts
                 resetPreviousAvatar();
                 _previouslySelctedAvatar = null;
 
-                if (_scale_tex.width > 96 || _scale_tex.height > 96)
-                    TextureScaleHelper.Bilinear(_scale_tex, 96, 96);
+                if (_scale_tex.width > _WEBCAM_WIDTH || _scale_tex.height > _WEBCAM_HEIGHT)
+                    TextureScaleHelper.Bilinear(_scale_tex, _WEBCAM_WIDTH, _WEBCAM_HEIGHT);
 
                 saveImage();
             }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Net.Sockets;
 using libjingleCSharp.Source.engine;
+using libjingleCSharp.Source.talk_base;
 
 namespace libjingle.Source.talk_base
 {
@@ -17,7 +18,7 @@ namespace libjingle.Source.talk_base
                 return pool_.Pop();
             }
             SocketAsyncEventArgs args = new SocketAsyncEventArgs();
-            args.SetBuffer(new byte[4000], 0, 4000);
+            args.SetBuffer(new byte[TalkPhysicalSocket.MAX_BUFFER_SIZE], 0, TalkPhysicalSocket.MAX_BUFFER_SIZE);
             return args;
         }
 
