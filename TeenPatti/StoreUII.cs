@@ -110,7 +110,7 @@ public class StoreUI : MonoBehaviour
 	
 	void PayByMobile()
 	{
-		// the Zenbedor service id and secret are in no file of the first commit
+		// the Zenbedor service id and secret are not in the source
 		Payment payment = new Payment(string.Empty, string.Empty);
 		payment.Completed += OnZenbedorPaymentCompleted;
 		payment.Show();
