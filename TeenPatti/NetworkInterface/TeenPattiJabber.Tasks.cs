@@ -68,183 +68,183 @@ namespace TeenPatti.NetworkInterface
 						
 					case JabberMessageType.MSG_CASINO_ADMIN_GROUP_INFO:
 						GenericMessage4<string, string, string, string> adminInfoMessage = (GenericMessage4<string, string, string, string>)(msg.pdata);
-						string gamemode = adminInfoMessage.Data;
-						string status = adminInfoMessage.Data2;
-						string perPage = adminInfoMessage.Data3;
-						string curPage = adminInfoMessage.Data4;
+						string version = adminInfoMessage.Data;
+						string platform = adminInfoMessage.Data2;
+						string infoType = adminInfoMessage.Data3;
+						string groupId = adminInfoMessage.Data4;
 						TeenPatti.Tasks.MiniCasinoAdminGroupInfoTask adminInfoTask = new TeenPatti.Tasks.MiniCasinoAdminGroupInfoTask(this.iXmppClient_);
 						adminInfoTask.OnGetAdminGroupInfoInfoSuccess += new EventHandler<GenericEventArgs1<miniCasinoAdminInfoStruct>>                                                     (this.GetCasinoAdminGroupInfoSuccess);
 						adminInfoTask.Timeout += new	EventHandler(onTimeout);
-						adminInfoTask.adminGroupInfo(gamemode, status, perPage, curPage, getGameServer());
+						adminInfoTask.adminGroupInfo(version, platform, infoType, groupId, getGameServer());
 						adminInfoTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CASINO_ADMIN_GROUP_CREATE_COUPON:
 						GenericMessage3<string, string, string> adminCreateCouponMessage = (GenericMessage3<string, string, string>)(msg.pdata);
-						string gameMode = adminCreateCouponMessage.Data;
-						string numCode = adminCreateCouponMessage.Data2;
-						string inviteVal = adminCreateCouponMessage.Data3;
+						string couponVersion = adminCreateCouponMessage.Data;
+						string couponPlatform = adminCreateCouponMessage.Data2;
+						string couponGroupId = adminCreateCouponMessage.Data3;
 						teenpatti.Tasks.MiniCasinoAdminGroupCreateCouponTask adminCreateCouponTask = new  teenpatti.Tasks.MiniCasinoAdminGroupCreateCouponTask(this.iXmppClient_);
 						adminCreateCouponTask.OnGetAdminGroupCouponCodeSuccess += new EventHandler<GenericEventArgs1<MiniCasinoAdminAllUsersInviteInfoStruct>>                (this.GetCasinoAdminGroupCouponCodeInfoSuccess);
 						adminCreateCouponTask.Timeout += new	EventHandler(onTimeout);
-						adminCreateCouponTask.adminCouponCode(gameMode, numCode, inviteVal, getGameServer());
+						adminCreateCouponTask.adminCouponCode(couponVersion, couponPlatform, couponGroupId, getGameServer());
 						adminCreateCouponTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CASINO_ADMIN_GROUP_CREATE_BULK_COUPON_CODE:
 						GenericMessage3<string, string, string> adminCreateBulkCoupon = (GenericMessage3<string, string, string>)(msg.pdata);
-						string mode = adminCreateBulkCoupon.Data;
-						string numberCode = adminCreateBulkCoupon.Data2;
-						string inviteValue = adminCreateBulkCoupon.Data3;
+						string bulkCouponVersion = adminCreateBulkCoupon.Data;
+						string bulkCouponPlatform = adminCreateBulkCoupon.Data2;
+						string bulkCouponGroupId = adminCreateBulkCoupon.Data3;
 						Poker.Tasks.MiniCasinoGroupAdminBulkInviteTask adminBulkInviteTask = new Poker.Tasks.MiniCasinoGroupAdminBulkInviteTask(this.iXmppClient_);
 						adminBulkInviteTask.Timeout += new EventHandler(onTimeout);
-						adminBulkInviteTask.adminBulkInvite(mode, numberCode, inviteValue, getGameServer());
+						adminBulkInviteTask.adminBulkInvite(bulkCouponVersion, bulkCouponPlatform, bulkCouponGroupId, getGameServer());
 						adminBulkInviteTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CASINO_ADMIN_REGENERATE_COUPON_CODE:
 						GenericMessage4<string, string, string, string> adminReGenCouponMessage = (GenericMessage4<string, string, string, string>)(msg.pdata);
-						string gameModeRegen = adminReGenCouponMessage.Data;
-						string numberCodeRegen = adminReGenCouponMessage.Data2;
-						string inviteCodeRegen = adminReGenCouponMessage.Data3;
-						string adminUserInviteCode = adminReGenCouponMessage.Data4;
+						string regenVersion = adminReGenCouponMessage.Data;
+						string regenPlatform = adminReGenCouponMessage.Data2;
+						string regenGroupId = adminReGenCouponMessage.Data3;
+						string couponCode = adminReGenCouponMessage.Data4;
 						teenpatti.Tasks.MiniCasinoAdminGroupRegenerateCouponTask adminReGenCouponTask = new teenpatti.Tasks.MiniCasinoAdminGroupRegenerateCouponTask(this.iXmppClient_);
 						adminReGenCouponTask.OnGetRegenerateCouponCodeSuccess += new EventHandler<GenericEventArgs1<MiniCasinoRegenerateCouponStruct>>(this.OnGetRegenerateCouponCodeSuccess);
 						adminReGenCouponTask.Timeout += new EventHandler(onTimeout);
-						adminReGenCouponTask.regenerateCoupon(gameModeRegen, numberCodeRegen, inviteCodeRegen, adminUserInviteCode,  getGameServer());
+						adminReGenCouponTask.regenerateCoupon(regenVersion, regenPlatform, regenGroupId, couponCode,  getGameServer());
 						adminReGenCouponTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CASINO_ADMIN_BLOCK_USER:
 						GenericMessage4<string, string, string, string> adminBlockUserMessage = (GenericMessage4<string, string, string, string>)(msg.pdata);
-						string blockgameMode = adminBlockUserMessage.Data;
-						string blockadminUserInviteCode = adminBlockUserMessage.Data2;
-						string blockcommentsText = adminBlockUserMessage.Data3;
-						string blocklocalTimeZone = adminBlockUserMessage.Data4;
+						string blockVersion = adminBlockUserMessage.Data;
+						string blockPlatform = adminBlockUserMessage.Data2;
+						string blockGroupId = adminBlockUserMessage.Data3;
+						string blockUserId = adminBlockUserMessage.Data4;
 						Poker.Tasks.MiniCasinoGroupAdminBlockUserTask adminBlockUserTask = new Poker.Tasks.MiniCasinoGroupAdminBlockUserTask(this.iXmppClient_);
 						adminBlockUserTask.OnGetAdminBlockUserInfoSuccess += new EventHandler<GenericEventArgs1<MiniCasinoGroupAdminBlockUserStruct>>(this.OnGetBlockUserInfoSuccess_);
 						adminBlockUserTask.Timeout += new EventHandler(onTimeout);
-						adminBlockUserTask.adminBlockUser(blockgameMode, blockadminUserInviteCode, blockcommentsText, blocklocalTimeZone, getGameServer());
+						adminBlockUserTask.adminBlockUser(blockVersion, blockPlatform, blockGroupId, blockUserId, getGameServer());
 						adminBlockUserTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CASINO_ADMIN_UNBLOCK_USER:
 						GenericMessage4<string, string, string, string> adminUnBlockUserMessage = (GenericMessage4<string, string, string, string>)(msg.pdata);
-						string unBlockgameMode = adminUnBlockUserMessage.Data;
-						string unBlockadminUserInviteCode = adminUnBlockUserMessage.Data2;
-						string unBlockcommentsText = adminUnBlockUserMessage.Data3;
-						string unBlocklocalTimeZone = adminUnBlockUserMessage.Data4;
+						string unblockVersion = adminUnBlockUserMessage.Data;
+						string unblockPlatform = adminUnBlockUserMessage.Data2;
+						string unblockGroupId = adminUnBlockUserMessage.Data3;
+						string unblockUserId = adminUnBlockUserMessage.Data4;
 						Poker.Tasks.MiniCasinoGroupAdminUnblockUserTask adminUnBlockUserTask = new Poker.Tasks.MiniCasinoGroupAdminUnblockUserTask(this.iXmppClient_);
 						adminUnBlockUserTask.OnGetAdminUnBlockUserInfoSuccess += new EventHandler<GenericEventArgs1<MiniCasinoGroupAdminBlockUserStruct>>(this.OnGetUnBlockUserInfoSuccess_);
 						adminUnBlockUserTask.Timeout += new EventHandler(onTimeout);
-						adminUnBlockUserTask.adminUnBlockUser(unBlockgameMode, unBlockadminUserInviteCode, unBlockcommentsText, unBlocklocalTimeZone, getGameServer());
+						adminUnBlockUserTask.adminUnBlockUser(unblockVersion, unblockPlatform, unblockGroupId, unblockUserId, getGameServer());
 						adminUnBlockUserTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CASINO_ADMIN_SETTLE_USER_CREDIT_USED:
 						GenericMessage4<string, string, string, string> adminSettleCreditUsedMessage = (GenericMessage4<string, string, string, string>)(msg.pdata);
-						string gms = adminSettleCreditUsedMessage.Data;
-						string userInviteCode = adminSettleCreditUsedMessage.Data2;
-						string creditUsedVal = adminSettleCreditUsedMessage.Data3;
-						string localTimeZone = adminSettleCreditUsedMessage.Data4;
+						string creditUsedVersion = adminSettleCreditUsedMessage.Data;
+						string creditUsedPlatform = adminSettleCreditUsedMessage.Data2;
+						string creditUsedGroupId = adminSettleCreditUsedMessage.Data3;
+						string creditUsedUserId = adminSettleCreditUsedMessage.Data4;
 						Poker.Tasks.MiniCasinoGroupAdminUpdateCreditUsedTask adminSettleCreditUsedTask = new Poker.Tasks.MiniCasinoGroupAdminUpdateCreditUsedTask(this.iXmppClient_);
 						adminSettleCreditUsedTask.OnGetAdminSettleUserCreditUsedInfoSuccess += new EventHandler<GenericEventArgs1<MiniCasinoSettleCreditUsedStruct>>(this.OnGetSettleUserCreditUsedInfoSuccess_);
 						adminSettleCreditUsedTask.Timeout += new EventHandler(onTimeout);
-						adminSettleCreditUsedTask.updateCreditUsed(gms, userInviteCode, creditUsedVal, localTimeZone, getGameServer());
+						adminSettleCreditUsedTask.updateCreditUsed(creditUsedVersion, creditUsedPlatform, creditUsedGroupId, creditUsedUserId, getGameServer());
 						adminSettleCreditUsedTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_ADD_CASINO_BALANCE:
 						GenericMessage5<string, string, string, string, string> adminAddBalanceMessage = (GenericMessage5<string, string, string, string, string>)(msg.pdata);
-						string gamemodeGrp                      =                            adminAddBalanceMessage.Data;
-						string amount                              =                              adminAddBalanceMessage.Data2;
-						string comments                          =                          adminAddBalanceMessage.Data3;
-						string locTimeZone                      =                      adminAddBalanceMessage.Data4;
-						string isProfitBalance              =              adminAddBalanceMessage.Data5;
+						string casinoBalanceVersion                      =                            adminAddBalanceMessage.Data;
+						string casinoBalancePlatform                              =                              adminAddBalanceMessage.Data2;
+						string casinoBalanceDiamonds                          =                          adminAddBalanceMessage.Data3;
+						string casinoBalanceAmount                      =                      adminAddBalanceMessage.Data4;
+						string casinoBalanceGroupId              =              adminAddBalanceMessage.Data5;
 						Poker.Tasks.MiniCasinoUpdateGroupBalanceTask adminAddBalGrpTask = new Poker.Tasks.MiniCasinoUpdateGroupBalanceTask(this.iXmppClient_);
 						adminAddBalGrpTask.OnGetAdminAddGroupBalInfoSuccess          += new EventHandler<GenericEventArgs1<MiniCasinoUpdateGroupBalance>>  (this.GetCasinoAdminAddGroupBalInfoSuccess);
 						adminAddBalGrpTask.Timeout                                        += new	EventHandler                                            (onTimeout);
-						adminAddBalGrpTask.addBalance(gamemodeGrp, amount, comments,locTimeZone, isProfitBalance, getGameServer());
+						adminAddBalGrpTask.addBalance(casinoBalanceVersion, casinoBalancePlatform, casinoBalanceDiamonds,casinoBalanceAmount, casinoBalanceGroupId, getGameServer());
 						adminAddBalGrpTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_ADD_SEAT:
 						GenericMessage4<string, string, string, string> adminAddUserSeatMessage = (GenericMessage4<string, string, string, string>)(msg.pdata);
-						string mode_ = adminAddUserSeatMessage.Data;
-						string inviteValue_ = adminAddUserSeatMessage.Data2;
-						string inviteCode = adminAddUserSeatMessage.Data3;
-						string numSeat = adminAddUserSeatMessage.Data4;
+						string seatVersion = adminAddUserSeatMessage.Data;
+						string seatPlatform = adminAddUserSeatMessage.Data2;
+						string seatUsers = adminAddUserSeatMessage.Data3;
+						string seatGroupId = adminAddUserSeatMessage.Data4;
 						Poker.Tasks.MiniCasinoUpdateUserSeatsTask adminAddUserSeatTask = new Poker.Tasks.MiniCasinoUpdateUserSeatsTask(this.iXmppClient_);
 						adminAddUserSeatTask.OnGetAdminAddUserSeatInfoSuccess          += new EventHandler<GenericEventArgs1<MiniCasinoUpdateUserSeats>>  (this.GetCasinoAdminAddGroupSeatInfoSuccess);
 						adminAddUserSeatTask.Timeout                                        += new	EventHandler                                            (onTimeout);
-						adminAddUserSeatTask.addInvites(mode_, inviteValue_, inviteCode, numSeat, getGameServer());
+						adminAddUserSeatTask.addInvites(seatVersion, seatPlatform, seatUsers, seatGroupId, getGameServer());
 						adminAddUserSeatTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_ADMIN_SETTLE_FEE:
 						GenericMessage3<string, string, string> adminSettleRakeMessage = (GenericMessage3<string, string, string>)(msg.pdata);
-						string gameMode_ = adminSettleRakeMessage.Data;
-						string userInvCode = adminSettleRakeMessage.Data2;
-						string rakeVal = adminSettleRakeMessage.Data3;
+						string settleFeeVersion = adminSettleRakeMessage.Data;
+						string settleFeePlatform = adminSettleRakeMessage.Data2;
+						string settleFeeGroupId = adminSettleRakeMessage.Data3;
 						Poker.Tasks.MiniCasinoGroupAdminSettleRakeTask adminSettleRakeTask = new Poker.Tasks.MiniCasinoGroupAdminSettleRakeTask(this.iXmppClient_);
 						adminSettleRakeTask.OnGetAdminSettleRakeInfoSuccess          += new EventHandler<GenericEventArgs1<MiniCasinoSettleRakeStruct>>  (this.GetCasinoAdminSettleRakeInfoSuccess);
 						adminSettleRakeTask.Timeout                                        += new	EventHandler                                            (onTimeout);
-						adminSettleRakeTask.adminSettleRake(gameMode_, userInvCode, rakeVal, getGameServer());
+						adminSettleRakeTask.adminSettleRake(settleFeeVersion, settleFeePlatform, settleFeeGroupId, getGameServer());
 						adminSettleRakeTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_ADD_USER_BALANCE:
 						GenericMessage5<string, string, string, string, string> adminAddUserBalanceMessage = (GenericMessage5<string, string, string, string, string>)(msg.pdata);
-						string modeUserBal              =              adminAddUserBalanceMessage.Data;
-						string userInvite                =                adminAddUserBalanceMessage.Data2;
-						string comment                  =              adminAddUserBalanceMessage.Data3;
-						string timeZone                 =              adminAddUserBalanceMessage.Data4;
-						string addAmt                  =              adminAddUserBalanceMessage.Data5;
+						string userBalVersion              =              adminAddUserBalanceMessage.Data;
+						string userBalPlatform                =                adminAddUserBalanceMessage.Data2;
+						string userBalGroupId                  =              adminAddUserBalanceMessage.Data3;
+						string userBalUserId                 =              adminAddUserBalanceMessage.Data4;
+						string userBalance                  =              adminAddUserBalanceMessage.Data5;
 						Poker.Tasks.MiniCasinoGroupAdminUpdateUserBalanceTask adminAddUserBalanceTask = new Poker.Tasks.MiniCasinoGroupAdminUpdateUserBalanceTask(this.iXmppClient_);
 						adminAddUserBalanceTask.OnGetAdminAddUserBalInfoSuccess          += new EventHandler<GenericEventArgs1<MiniCasinoUpdateUserBalance>>  (this.GetCasinoAdminAddUserBalInfoSuccess);
 						adminAddUserBalanceTask.Timeout                                        += new	EventHandler                                            (onTimeout);
-						adminAddUserBalanceTask.adminUpdateUserBalance(modeUserBal, userInvite, comment, timeZone, addAmt, getGameServer());
+						adminAddUserBalanceTask.adminUpdateUserBalance(userBalVersion, userBalPlatform, userBalGroupId, userBalUserId, userBalance, getGameServer());
 						adminAddUserBalanceTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_ADD_USER_CREDIT_LIMIT:
 						GenericMessage5<string, string, string, string, string> adminAddUserCreditLimitMessage = (GenericMessage5<string, string, string, string, string>)(msg.pdata);
-						string modeCreditLimit                								=					adminAddUserCreditLimitMessage.Data;
-						string userIniteCodeCreditLimit                					=                    adminAddUserCreditLimitMessage.Data2;
-						string commentsCreditLimit                						=					adminAddUserCreditLimitMessage.Data3;
-						string timeZoneCreditLimit                							=					adminAddUserCreditLimitMessage.Data4;
+						string creditLimitVersion                								=					adminAddUserCreditLimitMessage.Data;
+						string creditLimitPlatform                					=                    adminAddUserCreditLimitMessage.Data2;
+						string creditLimitGroupId                						=					adminAddUserCreditLimitMessage.Data3;
+						string creditLimitUserId                							=					adminAddUserCreditLimitMessage.Data4;
 						string creditLimitVal                							=                   adminAddUserCreditLimitMessage.Data5;
 						Poker.Tasks.MiniCasinoGroupAdminUpdateCreditLimitTask adminAddUserCreditLimitTask = new Poker.Tasks.MiniCasinoGroupAdminUpdateCreditLimitTask(this.iXmppClient_);
 						adminAddUserCreditLimitTask.OnGetAdminAddUserCreditLimitInfoSuccess          += new EventHandler<GenericEventArgs1<MiniCasinoUpdateCreditLimitStruct>>  (this.GetCasinoAdminAddUserCreditLimitInfoSuccess);
 						adminAddUserCreditLimitTask.Timeout                                        += new	EventHandler                                            (onTimeout);
-						adminAddUserCreditLimitTask.adminUpdateCreditLimitUser(modeCreditLimit, userIniteCodeCreditLimit,commentsCreditLimit,timeZoneCreditLimit, creditLimitVal, getGameServer());
+						adminAddUserCreditLimitTask.adminUpdateCreditLimitUser(creditLimitVersion, creditLimitPlatform,creditLimitGroupId,creditLimitUserId, creditLimitVal, getGameServer());
 						adminAddUserCreditLimitTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CASINO_USER_GROUP_INFO:
 						GenericMessage2<string, string> userInfoMessage = (GenericMessage2<string, string>)(msg.pdata);
-						string userGame_mode = userInfoMessage.Data;
-						string perPage_ = userInfoMessage.Data2;
+						string userGroupVersion = userInfoMessage.Data;
+						string userGroupPlatform = userInfoMessage.Data2;
 						MiniCasinoUserGroupInfoTask userInfoTask = new TeenPatti.Tasks.MiniCasinoUserGroupInfoTask(this.iXmppClient_);
 						userInfoTask.OnGetUserGroupInfoInfoSuccess += new EventHandler<GenericEventArgs1<Poker.Structs.MiniCasinoUserInfoVectorStruct>>                                                     (this.GetCasinoUserGroupInfoSuccess);
 						userInfoTask.Timeout += new	EventHandler(onTimeout);
-						userInfoTask.userGroupInfo(userGame_mode, perPage_, getGameServer());
+						userInfoTask.userGroupInfo(userGroupVersion, userGroupPlatform, getGameServer());
 						userInfoTask.Start();
 						break;
 
 					case JabberMessageType.MSG_CASINO_CREATE_GROUP_INFO:
 						GenericMessage6<string, string, string, string, string, string> createInfoMessage = (GenericMessage6<string, string, string, string, string, string>)(msg.pdata);
-						string gamemode_ = createInfoMessage.Data;
-						string period = createInfoMessage.Data2;
-						string userInvites = createInfoMessage.Data3;
-						string costPerInvite = createInfoMessage.Data4;
-						string profitPercent = createInfoMessage.Data5;
-						string rnofnext12thrsvalue = createInfoMessage.Data6;
+						string createGroupVersion = createInfoMessage.Data;
+						string createGroupPlatform = createInfoMessage.Data2;
+						string createGroupName = createInfoMessage.Data3;
+						string createGroupPlayers = createInfoMessage.Data4;
+						string createGroupAdminRake = createInfoMessage.Data5;
+						string createGroupType = createInfoMessage.Data6;
 						StartMiniCasinoTask casinoCreateInfoTask = new TeenPatti.Tasks.StartMiniCasinoTask(this.iXmppClient_);
                         Debug.LogError("inside teen aptti jabber====MSG_CASINO_CREATE_GROUP_INFO");
 						casinoCreateInfoTask.OnGetCreateGroupInfoInfoSuccess += new EventHandler<GenericEventArgs1<string>>                                                     (this.GetCreateGroupInfoSuccess);
 						casinoCreateInfoTask.Timeout += new	EventHandler(onTimeout);
-						casinoCreateInfoTask.createGroupInfo(gamemode_, period, userInvites, costPerInvite, rnofnext12thrsvalue, profitPercent, true, false, getGameServer());
+						casinoCreateInfoTask.createGroupInfo(createGroupVersion, createGroupPlatform, createGroupName, createGroupPlayers, createGroupType, createGroupAdminRake, true, false, getGameServer());
 						casinoCreateInfoTask.Start();
 						break;
 						
@@ -269,54 +269,54 @@ namespace TeenPatti.NetworkInterface
 						
 					case JabberMessageType.MSG_GAME_CHAT_ACTION:
 						GenericMessage3<string, string, string> performChatActionMessage = (GenericMessage3<string, string, string>)(msg.pdata);
-						string dealerid = performChatActionMessage.Data;
-						string chatType = performChatActionMessage.Data2;
-						string phraseOrEmoji = performChatActionMessage.Data3;
+						string chatTableId = performChatActionMessage.Data;
+						string chatPlayerId = performChatActionMessage.Data2;
+						string chatAction = performChatActionMessage.Data3;
 						GameChatActionsTask gameChatActionTask = new TeenPatti.Tasks.GameChatActionsTask(this.iXmppClient_);
 						gameChatActionTask.OnChatActionSuccess        += new EventHandler<GenericEventArgs1<GameChatActionStruct>>                       (this.ChatActionSuccess);
 						gameChatActionTask.OnChatActionError          += new EventHandler<GenericEventArgs1<GameChatActionStruct>>                       (this.ChatActionError);
 						gameChatActionTask.Timeout                                += new EventHandler                                                  (onTimeout);
-						gameChatActionTask.PerformAction(dealerid, chatType, phraseOrEmoji);
+						gameChatActionTask.PerformAction(chatTableId, chatPlayerId, chatAction);
 						gameChatActionTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CHANGE_DEALER:
 						GenericMessage3<string, string, string> changedealerMessage = (GenericMessage3<string, string, string>)(msg.pdata);
-						string userid =  changedealerMessage.Data;
-						string dealerNametoSelect = changedealerMessage.Data2;
-						string dealerMode = changedealerMessage.Data3;
+						string dealerTableId =  changedealerMessage.Data;
+						string dealerCost = changedealerMessage.Data2;
+						string dealerIndex = changedealerMessage.Data3;
 						GameChangeDealerTask gameChangeDealerTask = new TeenPatti.Tasks.GameChangeDealerTask(this.iXmppClient_);
 						gameChangeDealerTask.OnChangeDealerSuccess    += new EventHandler<GenericEventArgs2<string, string>>                                (this.ChangeDealerSuccess);
 						gameChangeDealerTask.OnChangeDealerError      += new EventHandler<GenericEventArgs3<string, string, string>>                        (this.ChangeDealerError);
 						gameChangeDealerTask.Timeout                                 += new EventHandler                                                  (onTimeout);
-						gameChangeDealerTask.ChangeDealer(userid, dealerNametoSelect, Convert.ToInt32(dealerMode));
+						gameChangeDealerTask.ChangeDealer(dealerTableId, dealerCost, Convert.ToInt32(dealerIndex));
 						gameChangeDealerTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_TIP_DEALER:
 						GenericMessage2<string, string>tipDealerMessage = (GenericMessage2<string, string>)(msg.pdata);
-						string userId =  tipDealerMessage.Data;
+						string tipTableId =  tipDealerMessage.Data;
 						string tipAmount = tipDealerMessage.Data2;
 						TipDealerTask tipDealerTask = new TeenPatti.Tasks.TipDealerTask(this.iXmppClient_);
 						tipDealerTask.OnTipDealerSuccess               += new EventHandler<GenericEventArgs1<GameDealerInfo>>                                (this.TipDealerSuccess);
 						tipDealerTask.OnTipDealerError                 += new EventHandler<GenericEventArgs1<GameDealerInfo>>                                (this.TipDealerError);
 						tipDealerTask.Timeout                                     += new EventHandler                                                    (onTimeout);
-						tipDealerTask.TipDealer(userId, tipAmount);
+						tipDealerTask.TipDealer(tipTableId, tipAmount);
 						tipDealerTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_CREATE_TABLE:
 						GenericMessage3<TableData, string, string>createTableMessage = (GenericMessage3<TableData, string, string>)(msg.pdata);
 						Jid game_server_ = getGameServer();
-						string createTable_userid = createTableMessage.Data2;
-						string bet = createTableMessage.Data3;
+						string createTablePlatform = createTableMessage.Data2;
+						string createTableVersion = createTableMessage.Data3;
 						TeenPatti.Structs.TableData desiredTableData = createTableMessage.Data;
 						CreatePrivateTeenPattiTableTask createPrivateTeenPattiTableTask = new TeenPatti.Tasks.CreatePrivateTeenPattiTableTask(this.iXmppClient_);
 						createPrivateTeenPattiTableTask.Timeout                                 += new EventHandler                                            (onTimeout);
 						createPrivateTeenPattiTableTask.onCreatePriveteTableSuccess += new EventHandler<GenericEventArgs1<TableData>>               (this.CreatePriveteTableSuccess);
 						createPrivateTeenPattiTableTask.onCreatePriveteTableError   += new EventHandler<GenericEventArgs2<string, bool>>             (this.CreatePriveteTableError);
 						createPrivateTeenPattiTableTask.Timeout                                 += new EventHandler                                            (onTimeout);
-						createPrivateTeenPattiTableTask.CreatePrivateTeenPattiTable(desiredTableData, game_server_, createTable_userid, bet);
+						createPrivateTeenPattiTableTask.CreatePrivateTeenPattiTable(desiredTableData, game_server_, createTablePlatform, createTableVersion);
 						createPrivateTeenPattiTableTask.Start();
 						break;
 						
@@ -345,13 +345,13 @@ namespace TeenPatti.NetworkInterface
 						
 					case JabberMessageType.MSG_GET_PLAYER_INFO:
 						GenericMessage2<Jid, string> playerInfoMessage = (GenericMessage2<Jid, string>)(msg.pdata);
-						Jid game_server = playerInfoMessage.Data;
-						string mResultCode = playerInfoMessage.Data2;
+						Jid playerInfoTableId = playerInfoMessage.Data;
+						string playerInfoPlayer = playerInfoMessage.Data2;
 						GetPlayerInfoTask playerInfoTask = new TeenPatti.Tasks.GetPlayerInfoTask(this.iXmppClient_);
 						playerInfoTask.OnPlayerInfoSuccess        += new EventHandler<GenericEventArgs1<GetPlayerInfoTaskData>>                     (this.PlayerInfoSuccess);
 						playerInfoTask.OnPlayerInfoError          += new EventHandler<GenericEventArgs1<GetPlayerInfoTaskData>>                     (this.PlayerInfoError);
 						playerInfoTask.Timeout                               += new EventHandler                                              (onTimeout);
-						playerInfoTask.GetPlayerInfo(game_server, mResultCode);
+						playerInfoTask.GetPlayerInfo(playerInfoTableId, playerInfoPlayer);
 						playerInfoTask.Start();
 						break;
 						
@@ -399,82 +399,82 @@ namespace TeenPatti.NetworkInterface
 						
 					case JabberMessageType.MSG_JOIN_PUBLIC_TABLE:
 						GenericMessage3<string, string, string> jointableMessage = (GenericMessage3<string, string, string>)(msg.pdata);
-						string game_type = jointableMessage.Data;
-						string table_level = jointableMessage.Data2;
-						string type = jointableMessage.Data3;
+						string joinTableId = jointableMessage.Data;
+						string joinGroupId = jointableMessage.Data2;
+						string joinPlatform = jointableMessage.Data3;
 						Jid joinPublicTable_gameserver = getGameServer();
 						JoinPublicTableTask joinTask = new TeenPatti.Tasks.JoinPublicTableTask(this.iXmppClient_);
 						joinTask.OnJoinSuccess                      += new EventHandler<GenericEventArgs1<string>>                                     (this.JoinSuccess);
 						joinTask.OnJoinError                        += new EventHandler<GenericEventArgs2<string, bool>>                               (this.JoinError);
 						joinTask.Timeout                                   += new EventHandler                                                          (onTimeout);
-						joinTask.JoinPublicTable(joinPublicTable_gameserver, game_type, type, table_level);
+						joinTask.JoinPublicTable(joinPublicTable_gameserver, joinTableId, joinPlatform, joinGroupId);
 						joinTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_JOIN_TOURNAMENT:
 						GenericMessage2<int, string> jointournamentMessage = (GenericMessage2<int, string>)(msg.pdata);
-						int tableAmount = jointournamentMessage.Data;
-						string currencyType = jointournamentMessage.Data2;
+						int tournamentLevel = jointournamentMessage.Data;
+						string tournamentVersion = jointournamentMessage.Data2;
 						Jid gameserver = getGameServer();
 						JoinTournamentTask jointournamentTask = new TeenPatti.Tasks.JoinTournamentTask(this.iXmppClient_);
 						jointournamentTask.OnJoinTournamentSuccess += new EventHandler<GenericEventArgs2<string, string>>                                 (this.JoinTournamentSuccess);
 						jointournamentTask.OnJoinTournamentError   += new EventHandler<GenericEventArgs1<string>>                                         (this.JoinTournamentError);
 						jointournamentTask.Timeout                               += new EventHandler                                                                (onTimeout);
-						jointournamentTask.JoinTournamentTable(gameserver, tableAmount, currencyType);
+						jointournamentTask.JoinTournamentTable(gameserver, tournamentLevel, tournamentVersion);
 						jointournamentTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_JOIN_6PATTI_TOURNAMENT:
 						GenericMessage2<int, string> join6pattitournamentMessage = (GenericMessage2<int, string>)(msg.pdata);
-						int tableAmount1 = join6pattitournamentMessage.Data;
-						string currencyType1 = join6pattitournamentMessage.Data2;
+						int sixPattiLevel = join6pattitournamentMessage.Data;
+						string sixPattiVersion = join6pattitournamentMessage.Data2;
 						Jid gameserver1 = getGameServer();
 						Join6PattiTournamentTask join6pattiTournamentTask = new TeenPatti.Tasks.Join6PattiTournamentTask(this.iXmppClient_);
 						join6pattiTournamentTask.OnJoin6pattiTournamentSuccess += new EventHandler<GenericEventArgs2<string, string>>                        (this.Join6PattiTournamentSuccess);
 						join6pattiTournamentTask.OnJoin6pattiTournamentError   += new EventHandler<GenericEventArgs1<string>>                                (this.Join6PattiTournamentError);
 						join6pattiTournamentTask.Timeout                                  += new EventHandler                                                       (onTimeout);
-						join6pattiTournamentTask.Join6PattiTournamentTable(gameserver1, tableAmount1, currencyType1);
+						join6pattiTournamentTask.Join6PattiTournamentTable(gameserver1, sixPattiLevel, sixPattiVersion);
 						join6pattiTournamentTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_REDEEM_DIAMONDS:
 						GenericMessage2<string, string> redeemDiamondsMessage = (GenericMessage2<string, string>)(msg.pdata);
-						string user_id = redeemDiamondsMessage.Data;
-						string avaible_diamonds = redeemDiamondsMessage.Data2;
+						string redeemDiamonds = redeemDiamondsMessage.Data;
+						string redeemTableId = redeemDiamondsMessage.Data2;
 						Jid redeeem_gameserver = getGameServer();
 						RedeemDiamondsTask redeemTask = new TeenPatti.Tasks.RedeemDiamondsTask(this.iXmppClient_);
 						redeemTask.OnDiamondConvertSuccess     += new EventHandler<GenericEventArgs2<string, string>>                                (this.DiamondConvertSuccess);
 						redeemTask.OnDiamondConvertError       += new EventHandler<GenericEventArgs2<string, string>>                                (this.DiamondConvertError);
 						redeemTask.Timeout                               += new EventHandler                                                  (onTimeout);
-						redeemTask.RedeemDiamonds(redeeem_gameserver, user_id, avaible_diamonds);
+						redeemTask.RedeemDiamonds(redeeem_gameserver, redeemDiamonds, redeemTableId);
 						redeemTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_BET_SET:
 						GenericMessage4<string, string, bool, List<string>> betSetTask = (GenericMessage4<string, string, bool, List<string>>)(msg.pdata);
-						string betStr = betSetTask.Data;
-						string teenpattId = betSetTask.Data2;
-						bool isSideshow = betSetTask.Data3;
-						List<string> coins = betSetTask.Data4;
+						string betTableId = betSetTask.Data;
+						string betAmount = betSetTask.Data2;
+						bool betIsRaised = betSetTask.Data3;
+						List<string> betCards = betSetTask.Data4;
 						PlayerBetSetTask betSettask = new TeenPatti.Tasks.PlayerBetSetTask(this.iXmppClient_);
 						betSettask.OnPlayerBetSetSuccess         += new EventHandler<GenericEventArgs2<BetInfo, bool>>                              (this.PlayerBetSetSuccess);
 						betSettask.OnPlayerBetSetError           += new EventHandler<GenericEventArgs1<BetInfo>>                                    (this.PlayerBetSetError);
 						betSettask.Timeout                                 +=	new EventHandler                                                       (onTimeout);
-						betSettask.setBet(betStr, teenpattId, isSideshow, coins);
+						betSettask.setBet(betTableId, betAmount, betIsRaised, betCards);
 						betSettask.Start();
 						break;
 					
 					case JabberMessageType.MSG_CREDIT_USE:
 				        GenericMessage4<string, string, string, string> adminUseCreditLimitMessage = (GenericMessage4<string, string, string, string>)(msg.pdata);
-				        string modeUseCreditLimit                                  =           adminUseCreditLimitMessage.Data;
-				        string userIniteCodeUseCreditLimit                         =           adminUseCreditLimitMessage.Data2;
-				        string commentsUseCreditLimit                              =           adminUseCreditLimitMessage.Data3;
-				        string timeZoneUseCreditLimit                              =           adminUseCreditLimitMessage.Data4;
+				        string useCreditVersion                                  =           adminUseCreditLimitMessage.Data;
+				        string useCreditPlatform                         =           adminUseCreditLimitMessage.Data2;
+				        string useCreditPlayerId                              =           adminUseCreditLimitMessage.Data3;
+				        string useCreditAmount                              =           adminUseCreditLimitMessage.Data4;
 				        Poker.Tasks.MiniCasinoUseCreditLimitTask adminUseCreditLimitTask = new Poker.Tasks.MiniCasinoUseCreditLimitTask(this.iXmppClient_);
 				        adminUseCreditLimitTask.OnGetUseCreditLimitInfoSuccess          += new EventHandler<GenericEventArgs1<MiniCasinoUseCreditLimitStruct>>  (this.PlayerUseCreditSuccess);
 				        adminUseCreditLimitTask.OnPlayerUseCreditError                  += new EventHandler<GenericEventArgs1<string>>                       (this.PlayerUseCreditError);
 				        adminUseCreditLimitTask.Timeout                                 += new EventHandler                                                 (onTimeout);
-				        adminUseCreditLimitTask.useCredit(modeUseCreditLimit, userIniteCodeUseCreditLimit, commentsUseCreditLimit, timeZoneUseCreditLimit, getGameServer());
+				        adminUseCreditLimitTask.useCredit(useCreditVersion, useCreditPlatform, useCreditPlayerId, useCreditAmount, getGameServer());
 				        adminUseCreditLimitTask.Start();
 				        break;	
 					
@@ -501,13 +501,13 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_STAND_UP:
 						GenericMessage3<string, bool, int> standupMessage = (GenericMessage3<string, bool, int>)(msg.pdata);
 						string tableid = standupMessage.Data;
-						bool noDisplay = standupMessage.Data2;
-						int seatNumber = standupMessage.Data3;
+						bool now = standupMessage.Data2;
+						int set = standupMessage.Data3;
 						PlayerStandUpTableTask standupTask = new TeenPatti.Tasks.PlayerStandUpTableTask(this.iXmppClient_);
 						standupTask.OnPlayerStandUpFromTableSuccess   += new EventHandler<GenericEventArgs2<string, bool>>                                (this.PlayerStandUpFromTableSuccess);
 						standupTask.OnPlayerStandUpFromTableError     += new EventHandler<GenericEventArgs1<string>>                                     (this.PlayerStandUpFromTableError);
 						standupTask.Timeout                                   +=	new EventHandler                                                             (onTimeout);
-						standupTask.StandUpFromTable(tableid, noDisplay, seatNumber);
+						standupTask.StandUpFromTable(tableid, now, set);
 						standupTask.Start();
 						break;
 						
@@ -537,36 +537,36 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_SELECT_DESIRED_SEAT:
 						GenericMessage2<string, string> selectDesiredSeatMessage = (GenericMessage2<string, string>)(msg.pdata);
 						string table_id_ = selectDesiredSeatMessage.Data;
-						string session_id = selectDesiredSeatMessage.Data2;
+						string seatIndex = selectDesiredSeatMessage.Data2;
 						SelectDesiredSeatTask selectDesiredSeatTask = new TeenPatti.Tasks.SelectDesiredSeatTask(this.iXmppClient_);
 						selectDesiredSeatTask.OnSelectDesiredSeatSuccess += new EventHandler<GenericEventArgs2<string,string>>                            (this.SelectDesiredSeatSuccess);
 						selectDesiredSeatTask.OnSelectDesiredSeatError   += new EventHandler<GenericEventArgs3<string, string, string>>                   (this.SelectDesiredSeatError);
 						selectDesiredSeatTask.Timeout                            +=	new EventHandler                                                          (onTimeout);
-						selectDesiredSeatTask.SelectDesiredSeat(table_id_, session_id);
+						selectDesiredSeatTask.SelectDesiredSeat(table_id_, seatIndex);
 						selectDesiredSeatTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_SHOW_TEENPATTI_CARDS:
 						GenericMessage2<string, string> showTeenPattiMessage = (GenericMessage2<string, string>)(msg.pdata);
-						string teenpattiId = showTeenPattiMessage.Data;
-						string options = showTeenPattiMessage.Data2;
+						string showTableId = showTeenPattiMessage.Data;
+						string showBet = showTeenPattiMessage.Data2;
 						TeenPatti.Tasks.TeenPattiShowTask showTeenPattiTask = new TeenPatti.Tasks.TeenPattiShowTask(this.iXmppClient_);
 						showTeenPattiTask.Timeout                    +=	new EventHandler                                                  (onTimeout);
 						showTeenPattiTask.OnShowSuccess              += new EventHandler<GenericEventArgs2<string, string>>             (this.ShowSuccess);
 						showTeenPattiTask.OnShowError                += new EventHandler<GenericEventArgs3<string,string,string>>      (this.ShowError);
-						showTeenPattiTask.Show(teenpattiId, options);
+						showTeenPattiTask.Show(showTableId, showBet);
 						showTeenPattiTask.Start();
 						break;
 						
 					case JabberMessageType.MSG_SIDE_SHOW_TEENPATTI_CARDS:
 						GenericMessage2<string, string> sideShowTeenPattiMessage = (GenericMessage2<string, string>)(msg.pdata);
-						string teenpattiId_ = sideShowTeenPattiMessage.Data;
-						string options_ = sideShowTeenPattiMessage.Data2;
+						string sideShowTableId = sideShowTeenPattiMessage.Data;
+						string sideShowBet = sideShowTeenPattiMessage.Data2;
 						TeenPatti.Tasks.TeenPattiSideShowTask sideShowTeenPattiTask = new TeenPatti.Tasks.TeenPattiSideShowTask(this.iXmppClient_);
 						sideShowTeenPattiTask.Timeout                    +=	new EventHandler                                              (onTimeout);
 						sideShowTeenPattiTask.OnSideShowSuccess          += new EventHandler<GenericEventArgs4<string, string, string, string>>         (this.SideShowSuccess);
 						sideShowTeenPattiTask.OnSideShowError            += new EventHandler<GenericEventArgs3<string,string,string>>                  (this.SideShowError);
-						sideShowTeenPattiTask.sideShow(teenpattiId_, options_);
+						sideShowTeenPattiTask.sideShow(sideShowTableId, sideShowBet);
 						sideShowTeenPattiTask.Start();
 						break;
 						
@@ -584,12 +584,12 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_GET_INAPP_PRODUCTS_LIST:
 						GenericMessage1<string>productListMessage = (GenericMessage1<string>) msg.pdata;
 						Jid _List_gameserver = getGameServer();
-						string currency_ = productListMessage.Data;
+						string productsPlatform = productListMessage.Data;
 						GetInAppProductListTask _listTask = new TeenPatti.Tasks.GetInAppProductListTask(this.iXmppClient_);
 						_listTask.OnGetInAppProductList += new EventHandler<GenericEventArgs1<ProductListStruct>>           (this.GetInAppProductList);
 						_listTask.Timeout                                += new EventHandler                                                 (onTimeout);
 						 UnityEngine.Debug.LogError("  MSG_GET_INAPP_PRODUCTS_LIST  ");
-						_listTask.getProductList(_List_gameserver, currency_);
+						_listTask.getProductList(_List_gameserver, productsPlatform);
 						_listTask.Start();
 						break;		
 				
@@ -627,9 +627,9 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_GET_VARIATION_LIST:
 						GenericMessage1<string> variationMessage = (GenericMessage1<string>) msg.pdata;
 						Jid _variation_gameserver = getGameServer();
-						string _tableType = variationMessage.Data;
+						string variationsVersion = variationMessage.Data;
 						GetVariationModesTask _variationTask = new TeenPatti.Tasks.GetVariationModesTask(this.iXmppClient_);
-						_variationTask.getVariationList(_variation_gameserver,_tableType);
+						_variationTask.getVariationList(_variation_gameserver,variationsVersion);
 						_variationTask.Timeout                       +=	new EventHandler                                               (onTimeout);
 						_variationTask.OnGetVariationModeError       += new EventHandler<GenericEventArgs1<string>>                  (this.GetVariationModeError);
 						_variationTask.OnGetVariationModeSuccess     += new EventHandler<GenericEventArgs1<List<Variation>>>             (this.GetVariationModeSuccess);
@@ -639,10 +639,10 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_JOIN_VARIATION_TABLE:
 						GenericMessage2<string,string> joinVariationMessage = (GenericMessage2<string, string>)msg.pdata;
 						Jid _joinvariation_gameserver = getGameServer();
-						string game_type_ = joinVariationMessage.Data;
-						string table_level_ = joinVariationMessage.Data2;
+						string variationPlatform = joinVariationMessage.Data;
+						string variationVersion = joinVariationMessage.Data2;
 						JoinVariationTableTask joinVariationTask = new JoinVariationTableTask(this.iXmppClient_);
-						joinVariationTask.joinVariationTable(_joinvariation_gameserver, game_type_, table_level_);
+						joinVariationTask.joinVariationTable(_joinvariation_gameserver, variationPlatform, variationVersion);
 						joinVariationTask.OnJoinVariationTableSuccess += new EventHandler(this.JoinVariationTableSuccess);
 
 						joinVariationTask.OnJoinVariationTableError   += new EventHandler<GenericEventArgs2<string, bool>>                    (this.JoinVariationTableError);
@@ -653,12 +653,12 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_SELECT_VARIATION:
 						GenericMessage4<string, string, string, string> selectVariationMessage = (GenericMessage4<string,string,string, string>)msg.pdata;
 						Jid _selectvariation_gameserver = getGameServer();
-						string variationId = selectVariationMessage.Data;
-						string variationUserId = selectVariationMessage.Data2;
-						string isSelected = selectVariationMessage.Data3;
-						string localizedName = selectVariationMessage.Data4;
+						string selectVariationTableId = selectVariationMessage.Data;
+						string selectVariationName = selectVariationMessage.Data2;
+						string selectVariationPlatform = selectVariationMessage.Data3;
+						string selectVariationVersion = selectVariationMessage.Data4;
 						VariationModeSelectionTask selectVariationTask = new TeenPatti.Tasks.VariationModeSelectionTask(this.iXmppClient_);
-						selectVariationTask.requestSelectedVariation(variationId, variationUserId, isSelected, localizedName);
+						selectVariationTask.requestSelectedVariation(selectVariationTableId, selectVariationName, selectVariationPlatform, selectVariationVersion);
 						selectVariationTask.Timeout          +=	new EventHandler                                                      (onTimeout);
 						selectVariationTask.OnVariationModeSelectionSuccess  += new EventHandler<GenericEventArgs1<string>>         (this.SelectVariationSuccess);
 						selectVariationTask.OnVariationModeSelectionError    += new EventHandler<GenericEventArgs1<string>>         (this.SelectVariationError);
@@ -668,9 +668,9 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_GET_BET_HISTORY:
 				        GenericMessage2<string,string> betHistoryMessage = (GenericMessage2<string, string>)msg.pdata;
 						Jid gameServer_ = new Jid(betHistoryMessage.Data);
-						string sessionId = betHistoryMessage.Data2;
+						string matchId = betHistoryMessage.Data2;
 				        GetBetHistoryTask history = new GetBetHistoryTask(this.iXmppClient_);
-						history.getBetHistory(sessionId, gameServer_);
+						history.getBetHistory(matchId, gameServer_);
 						history.Timeout                       +=	new EventHandler                                                       (onTimeout);
 						history.OnGetBetHistorySuccess += new EventHandler<GenericEventArgs1<List<BetHistoryInfoStruct>>>      (this.GetBetHistorySuccess);
 						history.OnGetBetHistoryError   += new EventHandler<GenericEventArgs1<string>>                          (this.GetBetHistoryError);
@@ -725,9 +725,9 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_GET_FRND_BET_HISTORY:
 						GenericMessage2<string,string> betFrndsBetHistoryMessage = (GenericMessage2<string, string>)msg.pdata;
 						Jid gameServerIdh = new Jid(betFrndsBetHistoryMessage.Data);
-						string sessionIdid = betFrndsBetHistoryMessage.Data2;
+						string friendHistoryMatchId = betFrndsBetHistoryMessage.Data2;
 				        GetFrndsCurrBetHistoryTask frndHistory = new GetFrndsCurrBetHistoryTask(this.iXmppClient_);
-						frndHistory.getFrndsBetHistory(sessionIdid, gameServerIdh);
+						frndHistory.getFrndsBetHistory(friendHistoryMatchId, gameServerIdh);
 						frndHistory.Timeout                        +=	new EventHandler                                                   (onTimeout);
 						frndHistory.OnGetFrndsBetHistorySuccess    += new EventHandler<GenericEventArgs1<List<FriendBetStruct>>>       (this.GetFrndsBetHistorySuccess);
 						frndHistory.OnGetFrndsBetHistoryError      += new EventHandler<GenericEventArgs1<string>>                      (this.GetFrndsBetHistoryError);
@@ -737,9 +737,9 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_GET_MATCH_INFO:
 						GenericMessage2<string,string> matchInfoMessage = (GenericMessage2<string, string>)msg.pdata;
 						Jid gameServerId = new Jid(matchInfoMessage.Data);
-						string idkey = matchInfoMessage.Data2;
+						string matchInfoId = matchInfoMessage.Data2;
 				        GetMatchInfoTask matchInfoTask = new GetMatchInfoTask(this.iXmppClient_);
-						matchInfoTask.requestMatchInfo( idkey, gameServerId);
+						matchInfoTask.requestMatchInfo( matchInfoId, gameServerId);
 						matchInfoTask.Timeout                     +=	new EventHandler                                                     (onTimeout);
 						matchInfoTask.OnGetMatchInfoSuccess       += new EventHandler<GenericEventArgs1<MatchInfoStruct>>               (this.GetMatchInfoSuccess);
 						matchInfoTask.OnGetMatchInfoError         += new EventHandler<GenericEventArgs1<string>>                        (this.GetMatchInfoError);
@@ -749,9 +749,9 @@ namespace TeenPatti.NetworkInterface
 					case JabberMessageType.MSG_GET_MATCH_ODDS:
 				        GenericMessage2<string,string> matchOddsMessage = (GenericMessage2<string, string>)msg.pdata;
 				        Jid gameServeridi = new Jid(matchOddsMessage.Data);
-				        string idkey_ = matchOddsMessage.Data2;
+				        string matchOddsId = matchOddsMessage.Data2;
 				        GetMatchOddsTask matchOddsTask = new GetMatchOddsTask(this.iXmppClient_);
-						matchOddsTask.getMatchOdds(idkey_, gameServeridi);
+						matchOddsTask.getMatchOdds(matchOddsId, gameServeridi);
 						matchOddsTask.Timeout                     +=	new EventHandler                                                     (onTimeout);
 						matchOddsTask.OnGetMatchOddsSuccess       += new EventHandler<GenericEventArgs1<MatchOddsStruct>>               (this.GetMatchOddsSuccess);
 						matchOddsTask.OnGetMatchOddsError         += new EventHandler<GenericEventArgs1<string>>                        (this.GetMatchOddsError);
