@@ -47,8 +47,7 @@ public class ManagCasinoScreen : MonoBehaviour {
 	}
 
 	private void refreshSeats(miniCasinoAdminInfoStruct info) {
-		clearSeats();
-		itemGrid.transform.DetachChildren();
+		NGUITools.DestroyChildren(itemGrid.transform);
 		string groupId = groupSelected.m_groupId;
 
 		List<MiniCasinoAdminAllUsersInfoStruct> users = info.m_minicasinoAdminAllUsersInfoStruct;

@@ -87,12 +87,6 @@ namespace UnityEngine
             copy.localScale = localScale;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray())
-                child.SetParent(null, true);
-        }
-
         public bool IsChildOf(Transform parent)
         {
             for (Transform t = this; (object)t != null; t = t.m_parent)
