@@ -147,6 +147,12 @@ namespace TeenPatti.NetworkInterface
 					{
 						string text5 = text2;
 						text5 = Util.decodeUrl(text5);
+						Uri uri;
+						if (!Uri.TryCreate(text5, UriKind.Absolute, out uri) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)
+							|| (uri.Host != "game.example" && !uri.Host.EndsWith(".game.example")))
+						{
+							return true;
+						}
 						WebViewManager component2 = MainApplication.mApp.goWebview.GetComponent<WebViewManager>();
 						component2.Url = text5;
 						component2.openView(true);

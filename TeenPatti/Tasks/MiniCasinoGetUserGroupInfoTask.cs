@@ -231,7 +231,7 @@ namespace TeenPatti.Tasks
                                 XmlElement statusElem = userElem.FirstNamed(QN_MELVIZO_MINI_CASINO_USER_GROUP_INFO_CLIENT_STATUS);
                                 if (statusElem != null)
                                 {
-                                    miniCasinoUserGroupInfoStruct.m_isActive = true;
+                                    miniCasinoUserGroupInfoStruct.m_isActive = statusElem.BodyText() == "active";
                                 }
                                 XmlElement groupNameElem = userElem.FirstNamed(QN_MELVIZO_MINI_CASINO_USER_GROUP_INFO_GROUP_NAME);
                                 if (groupNameElem != null)

@@ -168,19 +168,43 @@ namespace TeenPatti.Tests
             Assert.Equal(new[] { "removed", "active" }, mainApp_.casinoInfo.m_minicasinoAdminAllUsersInfoStruct.Select(u => u.m_status));
         }
 
+        // a deep link opens only the game's own pages in the app's web view
+        [Fact]
+        public void DeepLinkOpensOnlyTheGamesPagesInside()
+        {
+            LogInAsGuest();
+            MainApplication app = controller_.AddComponent<MainApplication>();
+            app.mainPanel = new GameObject("MainPanel");
+            app.goWebview = new GameObject("WebView");
+            app.goWebview.SetActive(false);
+            WebViewManager view = app.goWebview.AddComponent<WebViewManager>();
+            view.title = app.goWebview.AddComponent<UILabel>();
+            Assert.True(RunFramesUntil(() => MainApplication.mApp == app), "MainApplication not started");
+
+            mainApp_.DeepLinkAction("open_webview_inside=" + Uri.EscapeDataString("http://pages.example/login"));
+            Assert.False(app.goWebview.activeSelf);
+
+            mainApp_.DeepLinkAction("open_webview_inside=" + Uri.EscapeDataString("https://www.game.example/promo"));
+            Assert.True(app.goWebview.activeSelf);
+            Assert.Equal("https://www.game.example/promo", view.Url);
+            UnityEngine.Object.DestroyImmediate(app.mainPanel);
+            UnityEngine.Object.DestroyImmediate(app.goWebview);
+        }
+
         // the casino dialog's Play tab: the casinos the player belongs to reach MainApp
         [Fact]
         public void PlayTabListsThePlayersCasinos()
         {
             Reply("teenpatti_iq_usergroupinfo", "<query xmlns='teenpatti:iq:usergroupinfo'><users>"
-                  + "<user><group_id>club1@groups.localhost</group_id><group_name>RoyalClub</group_name></user>"
-                  + "<user><group_id>club2@groups.localhost</group_id><group_name>NightOwls</group_name></user></users></query>");
+                  + "<user><group_id>club1@groups.localhost</group_id><group_name>RoyalClub</group_name><status>active</status></user>"
+                  + "<user><group_id>club2@groups.localhost</group_id><group_name>NightOwls</group_name><status>removed</status></user></users></query>");
             LogInAsGuest();
             GameObject panel = new GameObject(Const.CASINO_DIALOG);
             panel.AddComponent<CasinoDialog>().onPlayTabClick();
 
             Assert.True(RunFramesUntil(() => mainApp_.userGroupInfo != null), "no casinos");
             Assert.Equal(new[] { "RoyalClub", "NightOwls" }, mainApp_.userGroupInfo.m_miniCasinoUserGroupInfoVector.Select(c => c.m_groupName));
+            Assert.Equal(new[] { true, false }, mainApp_.userGroupInfo.m_miniCasinoUserGroupInfoVector.Select(c => c.m_isActive));
             UnityEngine.Object.DestroyImmediate(panel);
         }
     }
