@@ -221,9 +221,9 @@ namespace libjingleCSharp.Source.XMPP
                 // Note: Refusing to send the password unencrypted.
                 return string.Empty;
             }
-            else if (jid_.Domain != "google.com" && mechanisms.Contains("PLAIN"))
+            else if (encrypted && jid_.Domain != "google.com" && mechanisms.Contains("PLAIN"))
             {
-                // PLAIN is the only option available, and the password will be sent insecurely.
+                // PLAIN is the only option available; the channel is encrypted, so the password is not sent in the clear.
                 return "PLAIN";
             }
 
