@@ -311,16 +311,16 @@ namespace TeenPatti.Tasks
 						bool.TryParse (autoDownloadString, out autoDownload);
 						tableData.m_gameDealerInfo.m_autoDownload = autoDownload;
 					}
-
-					XmlElement reconnectTimeoutElement = xmlQueryNode.FirstNamed (QN_MELVIZO_CREATE_TEENPATTI_RECONNECT_TIMEOUT);
-					if (reconnectTimeoutElement != null) {
-						long tableReconnectTimeOut = -1;
-						long.TryParse(reconnectTimeoutElement.BodyText (), out tableReconnectTimeOut);
-						tableData.reconnectTimeout = tableReconnectTimeOut;
-					}
-					
-					FireCreatePrivateTeenPattiTableSuccess(tableData);
 				}
+
+				XmlElement reconnectTimeoutElement = xmlQueryNode.FirstNamed (QN_MELVIZO_CREATE_TEENPATTI_RECONNECT_TIMEOUT);
+				if (reconnectTimeoutElement != null) {
+					long tableReconnectTimeOut = -1;
+					long.TryParse(reconnectTimeoutElement.BodyText (), out tableReconnectTimeOut);
+					tableData.reconnectTimeout = tableReconnectTimeOut;
+				}
+					
+				FireCreatePrivateTeenPattiTableSuccess(tableData);
 			}
 		}
 		

@@ -194,6 +194,21 @@ namespace TeenPatti.Tests
             Assert.Equal("Priya", created.m_gameDealerInfo.m_dealerName);
         }
 
+        // a table the server creates without a dealer of its own is created all the same
+        [Fact]
+        public void CreatedTableWithoutADealerIsCreatedWithItsReconnectTimeout()
+        {
+            LogInAsGuest();
+            Reply("teenpatti_iq_createtable", "<query xmlns='teenpatti:iq:createtable'><index>1</index><bootvalue>500</bootvalue><reconnecttimeout>45</reconnecttimeout></query>");
+            TableData created = null;
+            mainApp_.OnCreateTableSuccess += (s, e) => created = e.data_;
+
+            mainApp_.CreateTeenPattiTable(new TableData { bootValue_ = "500", maxPlayers_ = "4", playerMoney_ = "10000" });
+
+            Assert.True(RunFramesUntil(() => created != null), "OnCreateTableSuccess not raised");
+            Assert.Equal(45, created.reconnectTimeout);
+        }
+
         [Fact]
         public void VariationTableIsJoinedAndVariationSentToTheTable()
         {
