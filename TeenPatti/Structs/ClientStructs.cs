@@ -308,6 +308,7 @@ namespace TeenPatti.Structs
 	public class MoneyDistributionStruct {
 
 		public string m_tableId;
+		public string m_rake;
 		public List<WinningPlayersStruct> m_seats;
 
 		public MoneyDistributionStruct() {

@@ -114,7 +114,7 @@ namespace TeenPatti.Tasks
 					
 					if (tableRake != null)
 					{
-						moneyInfo.m_tableId = tableRake.BodyText();
+						moneyInfo.m_rake = tableRake.BodyText();
 					}
 					
 					

@@ -106,6 +106,23 @@ namespace TeenPatti.Tests
             Assert.Equal(50, info.m_gameDealerInfo.m_minTip);
         }
 
+        // the winners of a hand, with the table's rake
+        [Fact]
+        public void WinnersPushKeepsItsTableAndRake()
+        {
+            MoneyDistributionStruct winners = null;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            jabber_.OnMoneyDistributionReceived += (s, e) => { winners = e.data_; done.Set(); };
+
+            server_.Push("<iq type='set' id='push2' from='" + Table + "/dealer'><query xmlns='teenpatti:iq:winners'>"
+                         + "<seat index='2'><amount>900</amount><card>14</card></seat><rake>100</rake></query></iq>");
+
+            Assert.True(done.Wait(Wait), "no winners");
+            Assert.Equal(Table, winners.m_tableId);
+            Assert.Equal("100", winners.m_rake);
+            Assert.Equal("900", Assert.Single(winners.m_seats).m_wonamount);
+        }
+
         // ReplyInviteToPrivateTableTask, SeeMyCardsTask and SelectDesiredSeatTask, which TeenPattiJabber creates
         [Fact]
         public void InviteReplySeeCardsAndSeatRequestsGetTheirReplies()
