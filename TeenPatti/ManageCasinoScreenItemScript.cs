@@ -40,6 +40,7 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 	public MiniCasinoAdminAllUsersInfoStruct selectedSeatUser = new MiniCasinoAdminAllUsersInfoStruct();
 
 	double subAmount;
+	double subAmount_;
 	
 	string status_;
 	private enum CurrenyType
@@ -321,15 +322,15 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 		}
 		
 		if (slider.GetComponent<UISlider> ().value < 1) {
-			value = (selected.IndexOf ('.') != -1 ? System.Convert.ToDouble (newSl) : 0) * System.Convert.ToDouble (creditLimit_);
+			value_ = (selected.IndexOf ('.') != -1 ? System.Convert.ToDouble (newSl) : 0) * System.Convert.ToDouble (creditLimit_);
 		} else {
-			value = System.Convert.ToInt32 (creditLimit_);
+			value_ = System.Convert.ToInt32 (creditLimit_);
 		}
 		
-		sliderCreditLimit.text = setAmtValues (System.Convert.ToInt32 (value).ToString());
-		addedCreditLimit.text = "-"+setAmtValues ((System.Convert.ToInt32 (creditLimit_) - System.Convert.ToInt32 (value)).ToString());
+		sliderCreditLimit.text = setAmtValues (System.Convert.ToInt32 (value_).ToString());
+		addedCreditLimit.text = "-"+setAmtValues ((System.Convert.ToInt32 (creditLimit_) - System.Convert.ToInt32 (value_)).ToString());
 
-		subAmount = System.Convert.ToInt32 (creditLimit_) - System.Convert.ToInt32 (value);
+		subAmount_ = System.Convert.ToInt32 (creditLimit_) - System.Convert.ToInt32 (value_);
 
 	}
 	
@@ -344,7 +345,7 @@ public class ManageCasinoScreenItemScript : MonoBehaviour {
 			
 		} else {
 			
-			MainApp.m_mainApp.setUserCreditLimit (version, app_name, groupId, userId,"-"+System.Convert.ToInt32 (subAmount).ToString());
+			MainApp.m_mainApp.setUserCreditLimit (version, app_name, groupId, userId,"-"+System.Convert.ToInt32 (subAmount_).ToString());
 			
 		}
 		

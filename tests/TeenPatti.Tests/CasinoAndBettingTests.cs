@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Poker.Structs;
 using TeenPatti.NetworkInterface;
 using TeenPatti.Structs;
+using TeenPatti.Utils;
 using UnityEngine;
 using Xunit;
 
@@ -129,6 +131,38 @@ namespace TeenPatti.Tests
             Assert.Equal("700", users[1].m_creditLimit);
             Assert.Equal("1000", users[0].m_balance);
             Assert.Equal("200", users[0].m_creditLimit);
+        }
+
+        // a seat's balance withdrawal sends its own amount, also after the seat's credit limit slider has moved
+        [Fact]
+        public void BalanceWithdrawalSendsItsOwnAmountAfterACreditLimitMove()
+        {
+            LoadCasinos();
+            GameObject row = new GameObject("Seat_2");
+            Func<UILabel> label = () => { GameObject o = new GameObject("Label"); o.transform.parent = row.transform; return o.AddComponent<UILabel>(); };
+            ManageCasinoScreenItemScript seat = row.AddComponent<ManageCasinoScreenItemScript>();
+            seat.seatNo = label(); seat.userName = label(); seat.userBal = label(); seat.creditLimit = label(); seat.creditLimitUsed = label();
+            seat.sliderUserBal = label(); seat.addedBal = label(); seat.sliderCreditLimit = label(); seat.addedCreditLimit = label();
+            seat.action = seat.overlay = seat.settleBtn = seat.balanceSliderPanel = seat.creditSliderPanel = label().gameObject;
+            seat.action.AddComponent<UIButton>();
+            GameObject dialog = new GameObject(Const.CASINO_DIALOG);
+            GameObject manageScreen = dialog.AddComponent<CasinoDialog>().manageScreenHolder = label().gameObject;
+            manageScreen.SetActive(false);
+            manageScreen.AddComponent<ManagCasinoScreen>().casinoBalText = manageScreen.GetComponent<UILabel>();
+            manageScreen.GetComponent<UILabel>().text = "90000";
+            seat.setValues("2", "Sunil", "3000", "400", "0", "u2", Casino1, "90000", "active", true);
+            UISlider slider = label().gameObject.AddComponent<UISlider>();
+
+            slider.value = 0.5f;
+            seat.onBalanceMinusSliderValueChange(slider.gameObject);
+            slider.value = 0.25f;
+            seat.onCrediteMinusSliderValueChange(slider.gameObject);
+            seat.onBalanceAddBtnClick();
+
+            Assert.True(RunFramesUntil(() => Received("teenpatti:iq:groupadminupdateuserbalance")), "balance not sent");
+            Assert.Contains("<player_id>u2</player_id><amount>-1500</amount>", Request("teenpatti:iq:groupadminupdateuserbalance"));
+            UnityEngine.Object.DestroyImmediate(dialog);
+            UnityEngine.Object.DestroyImmediate(row);
         }
 
         // the settled casino has no turnover pending and is active again
