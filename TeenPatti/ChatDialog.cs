@@ -70,7 +70,7 @@ public class ChatDialog : MonoBehaviour {
 			string[] allMessages = fileContent.Split('-');
 			foreach(string message  in allMessages){
 				if(message != string.Empty){
-					createPDMorig(message,true);
+					createPDMorig(Util.decodeUrl(message),true);
 				}
 			}
 		}
@@ -581,11 +581,13 @@ public class ChatDialog : MonoBehaviour {
 			return;
 		}
 		string path = Application.persistentDataPath + "/PDM.txt";
+		// a hyphen in the message is kept escaped, as the file's messages are parted by hyphens
+		string savedText = text.Replace("%", "%25").Replace("-", "%2D");
 		if(File.Exists(path)){
 			string fileContent = FileHelper.ReadAllText(path);
-			FileHelper.WriteAllText(path,text+"-"+fileContent);
+			FileHelper.WriteAllText(path,savedText+"-"+fileContent);
 		}else{
-			FileHelper.WriteAllText(path,text+"-");
+			FileHelper.WriteAllText(path,savedText+"-");
 		}
 		GameObject pdmObj = Instantiate(chatPDMPrefab) as GameObject;
 		pdmObj.transform.FindChild("Label").gameObject.GetComponent<UILabel>().text = text;

@@ -46,7 +46,7 @@ public class PDMHandler : MonoBehaviour
 		{
 			string mydata = FileHelper.ReadAllText(path);
 			
-			string value = transform.Find("Label").GetComponent<UILabel>().text;
+			string value = transform.Find("Label").GetComponent<UILabel>().text.Replace("%", "%25").Replace("-", "%2D");
 			if(mydata.StartsWith(value+"-"))
 			{
 				value+="-";
