@@ -158,8 +158,7 @@ namespace TeenPatti.UiScripts.LeaderBoard {
 				leaderBoardItem.setUserLevel(itemInfo.Level);
 				leaderBoardItem.Jid = itemInfo.FriendJid.Str();
 				leaderBoardItem.screen = this;
-				Texture2D tex = new Texture2D(4, 4, TextureFormat.ARGB32, false);
-				tex.LoadImage(itemInfo.AvatarImage);
+				leaderBoardItem.setUserImage(itemInfo.AvatarImage);
 
 				if ( index < 3 ) {
 					leaderBoardItem.setActiveRankIcon(true, index + 1);
