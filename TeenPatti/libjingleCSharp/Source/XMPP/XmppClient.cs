@@ -170,9 +170,9 @@ namespace libjingleCSharp.Source.XMPP
             return engine_.GetError(ref subcode);
         }
 
-        public void GetRegisterErrorStrings(string code, string type, string name, string text)
+        public void GetRegisterErrorStrings(ref string code, ref string type, ref string name, ref string text)
         {
-            engine_.GetRegisterErrorStrings(code, type, name, text);
+            engine_.GetRegisterErrorStrings(ref code, ref type, ref name, ref text);
         }
 
         // Reads what has come in on the socket, as its read event does.

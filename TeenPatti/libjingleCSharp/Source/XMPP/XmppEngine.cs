@@ -188,6 +188,6 @@ namespace libjingleCSharp.Source.XMPP
 
         void Destructor();
 
-        void GetRegisterErrorStrings(string code, string type, string name, string text);
+        void GetRegisterErrorStrings(ref string code, ref string type, ref string name, ref string text);
     }
 }

@@ -430,7 +430,7 @@ namespace libjingleCSharp.Source.XMPP
         }
 
         // There is no in-band registration here, so there are no registration errors to give.
-        public void GetRegisterErrorStrings(string code, string type, string name, string text)
+        public void GetRegisterErrorStrings(ref string code, ref string type, ref string name, ref string text)
         {
         }
 

@@ -450,7 +450,7 @@ public class Jabber : MessageHandler
         }	
 	}
 	
-	public void GetRegisterErrorStrings(String code, String type, String name, String text)
+	public void GetRegisterErrorStrings(ref String code, ref String type, ref String name, ref String text)
 	{
 		code = this.register_error_code_;
 		type = this.register_error_type_;
@@ -1023,7 +1023,7 @@ public class Jabber : MessageHandler
 					
 					int merr = (Int32)serr;
 
-                   	this.iXmppClient_.GetRegisterErrorStrings(this.register_error_code_, this.register_error_type_, this.register_error_name_, this.register_error_text_);
+                   	this.iXmppClient_.GetRegisterErrorStrings(ref this.register_error_code_, ref this.register_error_type_, ref this.register_error_name_, ref this.register_error_text_);
 
                     string errorstring = this.strerror(err);
                     this.jabberStateString_ = "Logged Out...";
