@@ -256,9 +256,9 @@ namespace libjingleCSharp.Source.talk_base
 				if (s_.Connected)
 				{
 					s_.Shutdown(SocketShutdown.Both);
-					s_.Close();
-					s_ = null;
 				}
+				s_.Close();
+				s_ = null;
             }
             return 0;
         }
