@@ -701,7 +701,7 @@ namespace libjingleCSharp.Source.engine
             return true;
         }
 
-        public virtual TaskState OnTimeout()
+        protected override TaskState OnTimeout()
         {
             SignalError(EventArgs.Empty);
             return TaskState.STATE_DONE;
