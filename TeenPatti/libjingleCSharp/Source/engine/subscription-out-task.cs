@@ -15,7 +15,7 @@ namespace libjingleCSharp.Source.engine
         {
         }
 
-        XmppReturnStatus Send(Jid jid, String str)
+        public XmppReturnStatus Send(Jid jid, String str)
         {
             if (GetState() != TaskState.STATE_INIT)
                 return XmppReturnStatus.XMPP_RETURN_BADSTATE;
