@@ -98,6 +98,10 @@ namespace libjingleCSharp.Source.engine
                     SignalVCardSetOk(EventArgs.Empty);
                 }
             }
+            else
+            {
+                SignalError(new Source.talk_base.TalkEventArgs.VCardErrorEventArgs(m_jid, set_));
+            }
 
             return TaskState.STATE_DONE;
         }
