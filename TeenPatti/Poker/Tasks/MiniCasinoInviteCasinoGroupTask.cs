@@ -13,6 +13,7 @@ namespace Poker.Tasks
 	{
 		private XmlElement stanza_;
 		private string id_;
+		public event EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<MiniCasinoUserInfoVectorStruct>> OnInviteCasinoGroupSuccess;
 
 		public MiniCasinoInviteCasinoGroupTask(Task parent) : base(parent, HandlerLevel.HL_SINGLE)
 		{
@@ -115,7 +116,7 @@ namespace Poker.Tasks
 				
 				XmlElement queryElement = stanza.FirstNamed(QN_MELVIZO_MINI_CASINO_INVITE_CASINO_GROUP_QUERY);
 				
-				if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElement == null) {
+				if (!stanza.Name().Equals(XmppConstants.QN_IQ) || queryElement == null || "error".Equals(stanza.Attr(XmppConstants.QN_TYPE))) {
 					return;
 				}
 				
@@ -142,6 +143,12 @@ namespace Poker.Tasks
 
 					minicasino_invite_cashino_group.m_miniCasinoUserInfoVector.Add(m_minicasino_invite_cashino_group_info);
 					userElement = userElement.NextNamed(QN_MELVIZO_MINI_CASINO_INVITE_CASINO_GROUP_USER);
+				}
+
+				EventHandler<libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<MiniCasinoUserInfoVectorStruct>> OnInviteCasinoGroupSuccess = this.OnInviteCasinoGroupSuccess;
+				if (OnInviteCasinoGroupSuccess != null)
+				{
+					OnInviteCasinoGroupSuccess(this, new libjingleCSharp.Source.talk_base.TalkEventArgs.GenericEventArgs1<MiniCasinoUserInfoVectorStruct>(minicasino_invite_cashino_group));
 				}
 			}
 		}
