@@ -575,14 +575,18 @@ public class ChatDialog : MonoBehaviour {
 
 
 
+	// a message as PDM.txt holds it: its hyphens kept escaped, as the file's messages are parted by hyphens
+	public static string escapePDM(string text){
+		return text.Replace("%", "%25").Replace("-", "%2D");
+	}
+
 	void createNewPDM(string text){
 
 		if(text == string.Empty){
 			return;
 		}
 		string path = Application.persistentDataPath + "/PDM.txt";
-		// a hyphen in the message is kept escaped, as the file's messages are parted by hyphens
-		string savedText = text.Replace("%", "%25").Replace("-", "%2D");
+		string savedText = escapePDM(text);
 		if(File.Exists(path)){
 			string fileContent = FileHelper.ReadAllText(path);
 			FileHelper.WriteAllText(path,savedText+"-"+fileContent);

@@ -46,7 +46,7 @@ public class PDMHandler : MonoBehaviour
 		{
 			string mydata = FileHelper.ReadAllText(path);
 			
-			string value = transform.Find("Label").GetComponent<UILabel>().text.Replace("%", "%25").Replace("-", "%2D");
+			string value = ChatDialog.escapePDM(transform.Find("Label").GetComponent<UILabel>().text);
 			if(mydata.StartsWith(value+"-"))
 			{
 				value+="-";
